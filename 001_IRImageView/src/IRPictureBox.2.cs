@@ -1,0 +1,50 @@
+using System.Windows.Forms;
+using IRMeterLibrary;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Drawing.Drawing2D;
+using IRImageView.DrawIRObj;
+using System.Timers;
+using System.Drawing.Text;
+using Timer = System.Timers.Timer;
+
+namespace IRImageView
+{
+    internal enum MouseType
+    {
+        None,
+        Down,
+        Up,
+        Move
+    }
+
+    public enum IRObjType
+    {
+        None,
+        Point,
+        Line,
+        Rect,
+        PointToPoint
+    }
+
+    public enum IRObjShowType
+    {
+        None,
+        All,
+        Point,
+        Line,
+        Rect,
+        PointToPoint
+    }
+
+    public enum TempType
+    {
+        C, F, K
+    }
+
+    public enum PointRect
+    {
+        None, Move, Point1, Point2, Point3, Point4,
+        PointRecLeft, PointRecRight, PointRecTop, PointRecBottom
+    }
+}

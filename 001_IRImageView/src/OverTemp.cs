@@ -1,0 +1,6 @@
+namespace IRImageView
+{
+    public class OverTemp
+    {
+    }
+}

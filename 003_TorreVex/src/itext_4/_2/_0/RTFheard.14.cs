@@ -1,0 +1,8 @@
+using System.Windows.Threading;
+
+namespace itext_4._2._0
+{
+    partial class RTFheard
+    {
+    }
+}
