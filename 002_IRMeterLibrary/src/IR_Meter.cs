@@ -4,13 +4,21 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using IRMeterLibrary.IRObject;
-using CsvFile;
 
 
 
 namespace IRMeterLibrary
 {
 	#region ㄧ般函式
+	/// <summary>
+	/// 温度单位，数值与IRImageView.TempType一致
+	/// </summary>
+	public enum TempUnit : int
+	{
+		Centigrade = 0,
+		Fahrenheit = 1,
+		Kelvin = 2
+	}
 	public class IR_Tools
 	{
 		public IR_Tools()

@@ -317,7 +317,7 @@ namespace IRMeterLibrary
 						levelSpanMinTemp = IR_head.Min_Temp / 10.0f - 100;
 						//红外数据区的起始位置
 						irStartIndex = typedata.pointer + 1792;
-						switch (IR_head.Temp_Range)
+						switch ((int)IR_head.Temp_Range)
 						{
 							case 0:
 								maxRange = 150;
