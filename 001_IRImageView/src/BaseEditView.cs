@@ -301,7 +301,7 @@ namespace IRImageView
             }
         }
 
-        public bool ShowRectMaxTemp
+        public virtual bool ShowRectMaxTemp
         {
             get
             {
@@ -315,7 +315,7 @@ namespace IRImageView
             }
         }
 
-        public bool ShowRectMinTemp
+        public virtual bool ShowRectMinTemp
         {
             get
             {

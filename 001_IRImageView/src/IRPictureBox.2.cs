@@ -37,6 +37,12 @@ namespace IRImageView
         PointToPoint
     }
 
+    [System.Flags]
+    public enum IRShowTempMaxMin
+    {
+        SHOW_MAX = 1, SHOW_MIN = 2, SHOW_MID = 4
+    }
+
     public enum TempType
     {
         C, F, K

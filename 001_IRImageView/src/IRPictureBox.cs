@@ -8,9 +8,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using IRtest.CommonModel;
-using IRmeterLibraryNew;
-using IRmeterLibraryNew.Data;
 using IRImageView.DrawIRObj;
 
 namespace IRImageView

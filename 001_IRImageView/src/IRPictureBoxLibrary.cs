@@ -69,11 +69,31 @@ namespace IRImageView
         void irdata_IrBimapUpdata(uint fileHandle, string filename, System.Drawing.Bitmap bmp)
         {
             iRImage = bmp; //显示的图片需要，所以需要单独传给主界面和irdata。
+            System.Drawing.Imaging.BitmapData rb = bmp.LockBits(new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height),
+                System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            DrawBitMapHandler(rb);
+            bmp.UnlockBits(rb);
+            DrawFinish(bmp, rb);
             if (imageShowType != 1)
             {
                 Image = bmp;
                 ImageShowType = imageShowType;
             }
+        }
+        /// <summary>
+        /// 位图着色后，子类可直接改写像素
+        /// </summary>
+        protected virtual void DrawBitMapHandler(System.Drawing.Imaging.BitmapData rb) { }
+        /// <summary>
+        /// 位图完成后，子类可在位图上绘制
+        /// </summary>
+        protected virtual void DrawFinish(System.Drawing.Bitmap bitmap, System.Drawing.Imaging.BitmapData rb) { }
+        /// <summary>
+        /// 清除绘制的内容
+        /// </summary>
+        public virtual void ClearDrawObj()
+        {
+            ClearAllObj();
         }
         #endregion
 

@@ -9,7 +9,7 @@ using System.Drawing.Text;
 
 namespace IRImageView
 {
-    public class IRTempPictureBox : IRPictureBox
+    public class IRTempPictureBox : IRPictureBoxLibrary
     {
         private bool showMaxTemp = false;
         private bool showMinTemp = false;
@@ -26,7 +26,7 @@ namespace IRImageView
         }
 
         protected override void DrawBitMapHandler(System.Drawing.Imaging.BitmapData rb) {
-            FastBitMap.DrawBitmap.SetTempBitmap(rb, this._irTemperature, this._colorRect);
+            FastBitMap.DrawBitmap.SetTempBitmap(rb, this.IRImageLibrary, this.IRImageLibrary.ColorArray);
         }
 
         public override void ClearDrawObj() {
@@ -40,7 +40,7 @@ namespace IRImageView
                 Graphics g = Graphics.FromImage(bitmap);
                 try {
                     if (showMaxTemp) {
-                        Point maxpt = this._irTemperature.MaxTempRectPoint;
+                        Point maxpt = this.IRImageLibrary.RectMaxTempPoint;
                         Point midpt = new Point(maxpt.X - 100, maxpt.Y - 80);
                         if ((midpt.X <= 0) || (midpt.Y <= 0)) {
                             midpt = new Point(maxpt.X + 20, maxpt.Y + 20);
@@ -48,26 +48,26 @@ namespace IRImageView
                         Rectangle rect = new Rectangle(midpt.X, midpt.Y, 200, 16);
                         GraphicsText gtext = new GraphicsText();
                         gtext.Graphics = g;
-                        gtext.DrawString("MaxTemp:" + this.ConvertTempToPixelValue(this._irTemperature.GetMaxTemp()).ToString(),
+                        gtext.DrawString("MaxTemp:" + this.tempToString(this.IRImageLibrary.RectMaxTemp),
                             new Font(Font.FontFamily, 12), new SolidBrush(Color.White), rect,
                             new StringFormat(), 0);
                     }
                     if (showMinTemp) {
-                        Point minpt = this._irTemperature.MinTempRectPoint;
+                        Point minpt = this.IRImageLibrary.RectMinTempPoint;
                         Point midpt = new Point(minpt.X + 20, minpt.Y + 20);
                         Rectangle rect = new Rectangle(midpt.X, midpt.Y, 200, 16);
                         GraphicsText gtext = new GraphicsText();
                         gtext.Graphics = g;
-                        gtext.DrawString("MinTemp:" + this.ConvertTempToPixelValue(this._irTemperature.GetMinTemp()).ToString(),
+                        gtext.DrawString("MinTemp:" + this.tempToString(this.IRImageLibrary.RectMinTemp),
                             new Font(Font.FontFamily, 12), new SolidBrush(Color.White), rect,
                             new StringFormat(), 0);
                     }
                     if (showMidTemp) {
-                        Point midpt = this._irTemperature.MidTempRectPoint;
+                        Point midpt = this.IRImageLibrary.RectMidTempPoint;
                         Rectangle rect = new Rectangle(midpt.X, midpt.Y, 200, 16);
                         GraphicsText gtext = new GraphicsText();
                         gtext.Graphics = g;
-                        gtext.DrawString("MidTemp:" + this.ConvertTempToPixelValue(this._irTemperature.GetMidTemp()).ToString(),
+                        gtext.DrawString("MidTemp:" + this.tempToString(this.IRImageLibrary.RectMidTemp),
                              new Font(Font.FontFamily, 12), new SolidBrush(Color.White), rect,
                             new StringFormat(), 0);
                     }
@@ -81,7 +81,7 @@ namespace IRImageView
             }
         }
 
-        public override bool ShowMaxTemp {
+        public override bool ShowRectMaxTemp {
             get {
                 return showMaxTemp;
             }
@@ -90,7 +90,7 @@ namespace IRImageView
             }
         }
 
-        public override bool ShowMinTemp {
+        public override bool ShowRectMinTemp {
             get {
                 return showMinTemp;
             }
@@ -99,7 +99,7 @@ namespace IRImageView
             }
         }
 
-        public override bool ShowMidTemp {
+        public bool ShowMidTemp {
             get {
                 return showMidTemp;
             }

@@ -6,11 +6,7 @@ using IRMeterLibrary;
 using System;
 
 namespace IRImageView.DrawIRObj {
-    public class IRDrawBaseObj {
-        protected IRObjType type;
-        protected List<PointF> allpoint;
-        protected PointRect _pointRect;
-        protected float recsize;
+    public partial class IRDrawBaseObj {
         protected float RecBorderSize = 3;
         protected IRObjShowType showobj = IRObjShowType.None;
         protected Color drawObjColor = Color.FromArgb(15,255,0,0);
@@ -48,14 +44,6 @@ namespace IRImageView.DrawIRObj {
         public IRObjShowType ShowObj {
             get { return showobj; }
             set { showobj = value; }
-        }
-
-        public virtual List<PointF> getAllPoint() {
-            return allpoint;
-        }
-
-        public virtual bool isContainsPoint(float x, float y) {
-            return false;
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace IRImageView.DrawIRObj
 {
-    public class IRDrawBaseObj
+    public partial class IRDrawBaseObj
     {
         protected IRObjType type;
         private string name;
