@@ -250,7 +250,7 @@ namespace TorreVex
                     page.PicPage.slider.Visibility = Visibility.Hidden;
                 }
                 page.IrPic.ShowDrawObj = false;
-                page.IrPic.ShowIrObjType = IRObjShowType.NoShow;
+                page.IrPic.ShowIrObjType = IRObjShowType.None;
                 page.irPic.ShowMouseTemp = true;
                 page.frame.Content = page.PicPage;
                 page.Index = 0;
@@ -281,7 +281,7 @@ namespace TorreVex
 
                 page.IrPic.ImageShowType = 0;
                 page.IrPic.ShowDrawObj = true;
-                page.IrPic.ShowIrObjType = IRObjShowType.Show;
+                page.IrPic.ShowIrObjType = IRObjShowType.All;
                 page.frame.Content = page.DataPage;
                 page.Index = 1;
                 page.tabSet.Visibility = Visibility.Visible;
@@ -464,16 +464,16 @@ namespace TorreVex
                 switch (Templates.TempUnit)
                 {
                     case "°C":
-                        tempType = TempType.Celsius;
+                        tempType = TempType.C;
                         break;
                     case "°F":
-                        tempType = TempType.Fahrenheit;
+                        tempType = TempType.F;
                         break;
                     case "K":
-                        tempType = TempType.Kelvin;
+                        tempType = TempType.K;
                         break;
                     default:
-                        tempType = TempType.Celsius;
+                        tempType = TempType.C;
                         break;
                 }
                 if (page.IrPic.IrTempType != tempType)
@@ -555,7 +555,20 @@ namespace TorreVex
 
         private void btnReportPreview_Click_1(object sender, RoutedEventArgs e)
         {
-
+            // 把当前页的报告写入临时PDF并打开
+            if (Tabcontrol.SelectedContent != null)
+            {
+                TabPage page = (TabPage)Tabcontrol.SelectedContent;
+                RmaImage im = new RmaImage((string)page.Value, "");
+                im.Description = page.ReportPage.txtMeasure.Text;
+                im.Comment = page.ReportPage.txtComment.Text;
+                Dictionary<string, RmaImage> s = new Dictionary<string, RmaImage>();
+                s.Add((string)page.Value, im);
+                Templates.Savepath = Path.Combine(Path.GetTempPath(), Path.GetFileNameWithoutExtension((string)page.Value) + "_preview.pdf");
+                setinfo(page);
+                new RTFheard().WpfCreatePDF(s);
+                System.Diagnostics.Process.Start(Templates.Savepath);
+            }
         }
 
         private void CreateDirtory(string path)
@@ -675,7 +688,7 @@ namespace TorreVex
                 //图片保存
                 System.Windows.Forms.SaveFileDialog save = new System.Windows.Forms.SaveFileDialog();
                 save.Title = "Save as";
-                save.Filter = "*.pdf|*.pdf|*.rtf|*.rtf";
+                save.Filter = "*.pdf|*.pdf|*.rtf|*.rtf|*.xlsx|*.xlsx";
                 if (save.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     Templates.Savepath = save.FileName;
@@ -954,13 +967,13 @@ namespace TorreVex
                                                     page.ReportPage.txtCus3.Text = hash["CusCity"].ToString();
                                                     page.ReportPage.txtCus4.Text = hash["MeasureName"].ToString();
                                                     page.ReportPage.txtCus5.Text = hash["MeasureAddress"].ToString();
-                                                    page.ReportPage.txtCus1.Text = hash["MeasureCity"].ToString();
-                                                    page.ReportPage.txtCus1.Text = hash["Title"].ToString();
-                                                    page.ReportPage.txtCus1.Text = hash["Manufacturer"].ToString();
-                                                    page.ReportPage.txtCus1.Text = hash["ReportDate"].ToString();
-                                                    page.ReportPage.txtCus1.Text = hash["Model"].ToString();
-                                                    page.ReportPage.txtCus1.Text = hash["SerialNum"].ToString();
-                                                    page.ReportPage.txtCus1.Text = hash["Manufacturer"].ToString();
+                                                    page.ReportPage.txtCus6.Text = hash["MeasureCity"].ToString();
+                                                    page.ReportPage.txtData1.Text = hash["Title"].ToString();
+                                                    page.ReportPage.txtData6.Text = hash["Manufacturer"].ToString();
+                                                    page.ReportPage.txtData3.Text = hash["ReportDate"].ToString();
+                                                    page.ReportPage.txtData4.Text = hash["Model"].ToString();
+                                                    page.ReportPage.txtData5.Text = hash["SerialNum"].ToString();
+                                                    page.ReportPage.txtData6.Text = hash["Manufacturer"].ToString();
 
                                                     //logo赋值
                                                     if (logo != null && logo != "" && Templates.Logo != null)

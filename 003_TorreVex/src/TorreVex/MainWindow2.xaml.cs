@@ -6,8 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Threading;
 using System.IO.Ports;
-using IRToolsLibrary;
-using ButtonManager;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using NPOI.HSSF.Record;

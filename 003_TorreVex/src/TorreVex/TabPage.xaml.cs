@@ -23,7 +23,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Navigation;
 using ZedGraph;
 using IRMeterLibrary;
-using IRMeterLibrary.TTF;
 using IRImageView;
 using System.Windows.Forms;
 using IRImageView.DrawIRObj;
@@ -345,7 +344,7 @@ namespace TorreVex
                     IrPic.IrTempType = TempType.F;
                     break;
                 case "K":
-                    IrPic.IrTempType = TempType.Kvin;
+                    IrPic.IrTempType = TempType.K;
                     break;
             }
             #region 图像显示控件右键菜单赋值
@@ -492,9 +491,9 @@ namespace TorreVex
                 // Changes made on the bar come back through colorView_onIrEqualTempUpdata.
                 PicPage.colorView11.onIrEqualTempUpdata += colorView_onIrEqualTempUpdata;
                 PicPage.colorView11.AddEqualTemp(new EqualTempObj());
-                PicPage.colorView11.UpataEqualTemp(0, false, minAnalysis1.Num, maxAnalysis1.Num, System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.temp_band); ;
+                PicPage.colorView11.UpataEqualTemp(0, false, minAnalysis1.Num, maxAnalysis1.Num, System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between); ;
                 PicPage.colorView11.AddEqualTemp(new EqualTempObj());
-                PicPage.colorView11.UpataEqualTemp(1, false, minAnalysis1.Num, maxAnalysis1.Num, System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.temp_band); ;
+                PicPage.colorView11.UpataEqualTemp(1, false, minAnalysis1.Num, maxAnalysis1.Num, System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between); ;
                 #endregion
             }
             else
@@ -701,20 +700,20 @@ namespace TorreVex
         /// </summary>
         private void EquAnalysisUpdata()
         {
-            EqualTempObj.EqualMode mode = IRMeterLibrary.EqualTempObj.EqualMode.temp_band;
+            EqualTempObj.EqualMode mode = IRMeterLibrary.EqualTempObj.EqualMode.Between;
             SolidColorBrush solColor = (SolidColorBrush)(cboColor_Analysis1.Background);
             Color selectColor = Color.FromArgb(solColor.Color.A, solColor.Color.R, solColor.Color.G, solColor.Color.B);
 
             switch (cbo_Analysis1.SelectedIndex)
             {
                 case 0:
-                    mode = IRMeterLibrary.EqualTempObj.EqualMode.temp_high;
+                    mode = IRMeterLibrary.EqualTempObj.EqualMode.Above;
                     break;
                 case 2:
-                    mode = IRMeterLibrary.EqualTempObj.EqualMode.temp_low;
+                    mode = IRMeterLibrary.EqualTempObj.EqualMode.Less;
                     break;
                 default:
-                    mode = IRMeterLibrary.EqualTempObj.EqualMode.temp_band;
+                    mode = IRMeterLibrary.EqualTempObj.EqualMode.Between;
                     break;
             }
             PicPage.colorView11.UpataEqualTemp(0, true, Templates.SetTemp(minAnalysis1.Num), Templates.SetTemp(maxAnalysis1.Num), selectColor, mode);
@@ -726,20 +725,20 @@ namespace TorreVex
         /// </summary>
         private void EquAnalysisUpdata2()
         {
-            EqualTempObj.EqualMode mode = IRMeterLibrary.EqualTempObj.EqualMode.temp_band;
+            EqualTempObj.EqualMode mode = IRMeterLibrary.EqualTempObj.EqualMode.Between;
             SolidColorBrush solColor = (SolidColorBrush)(cboColor_Analysis2.Background);
             Color selectColor = Color.FromArgb(solColor.Color.A, solColor.Color.R, solColor.Color.G, solColor.Color.B);
 
             switch (cbo_Analysis2.SelectedIndex)
             {
                 case 0:
-                    mode = IRMeterLibrary.EqualTempObj.EqualMode.temp_high;
+                    mode = IRMeterLibrary.EqualTempObj.EqualMode.Above;
                     break;
                 case 2:
-                    mode = IRMeterLibrary.EqualTempObj.EqualMode.temp_low;
+                    mode = IRMeterLibrary.EqualTempObj.EqualMode.Less;
                     break;
                 default:
-                    mode = IRMeterLibrary.EqualTempObj.EqualMode.temp_band;
+                    mode = IRMeterLibrary.EqualTempObj.EqualMode.Between;
                     break;
             }
             PicPage.colorView11.UpataEqualTemp(1, true, Templates.SetTemp(minAnalysis2.Num), Templates.SetTemp(maxAnalysis2.Num), selectColor, mode);
@@ -750,7 +749,7 @@ namespace TorreVex
         /// </summary>
         private void chk_Analysis1_Unchecked_1(object sender, RoutedEventArgs e)
         {
-            PicPage.colorView11.UpataEqualTemp(0, false, Templates.SetTemp(minAnalysis1.Num), Templates.SetTemp(maxAnalysis1.Num), System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.temp_band);
+            PicPage.colorView11.UpataEqualTemp(0, false, Templates.SetTemp(minAnalysis1.Num), Templates.SetTemp(maxAnalysis1.Num), System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between);
             minAnalysis1.IsEnabled = false;
             maxAnalysis1.IsEnabled = false;
         }
@@ -806,7 +805,7 @@ namespace TorreVex
         /// </summary>
         private void chk_Analysis2_Unchecked_1(object sender, RoutedEventArgs e)
         {
-            PicPage.colorView11.UpataEqualTemp(1, false, minAnalysis2.Num, maxAnalysis2.Num, System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.temp_band);
+            PicPage.colorView11.UpataEqualTemp(1, false, minAnalysis2.Num, maxAnalysis2.Num, System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between);
             minAnalysis2.IsEnabled = false;
             maxAnalysis2.IsEnabled = false;
         }

@@ -14,7 +14,6 @@ namespace TorreVex
     using IRMeterLibrary;
     using itext_4._2._0;
     using ZedGraph;
-    using MsgBox;
     using System.Windows.Input;
     using System.Windows.Threading;
 
@@ -26,7 +25,7 @@ namespace TorreVex
         /// </summary>
         public event TextNumChange textNumChange;
         public delegate void TextNumChange();
-        public static readonly DependencyProperty ColorTypeProperty = DependencyProperty.Register("ColorType", typeof(int), typeof(dataPage), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty ColorTypeProperty = DependencyProperty.Register("ColorType", typeof(int), typeof(dataPage), new UIPropertyMetadata(0));
 
         public dataPage()
         {
@@ -70,13 +69,13 @@ namespace TorreVex
                         string tempType = "";
                         switch (irPic.IrTempType)
                         {
-                            case TempType.temp:
+                            case TempType.C:
                                 tempType = "°C";
                                 break;
-                            case TempType.Fahrenheit:
+                            case TempType.F:
                                 tempType = "°F";
                                 break;
-                            case TempType.Kelvin:
+                            case TempType.K:
                                 tempType = "°K";
                                 break;
                         }
@@ -379,28 +378,28 @@ namespace TorreVex
                 switch (iri.Type)
                 {
                     //点差按钮
-                    case IRObjType.ptmObj:
+                    case IRObjType.PointToPoint:
                         this.zedPanel.Visibility = Visibility.Collapsed;
-                        if (pir.ShowIrObjType != IRObjShowType.none && pir.ShowIrObjType != IRObjShowType.difference)
+                        if (pir.ShowIrObjType != IRObjShowType.All && pir.ShowIrObjType != IRObjShowType.PointToPoint)
                         {
-                            pir.ShowIrObjType = IRObjShowType.difference;
+                            pir.ShowIrObjType = IRObjShowType.PointToPoint;
                         }
                         break;
                     //点测点物件
-                    case IRObjType.pointObj:
+                    case IRObjType.Point:
                         this.zedPanel.Visibility = Visibility.Collapsed;
-                        if (pir.ShowIrObjType != IRObjShowType.none && pir.ShowIrObjType != IRObjShowType.point)
+                        if (pir.ShowIrObjType != IRObjShowType.All && pir.ShowIrObjType != IRObjShowType.Point)
                         {
-                            pir.ShowIrObjType = IRObjShowType.point;
+                            pir.ShowIrObjType = IRObjShowType.Point;
                         }
                         break;
                     //线测点物件
-                    case IRObjType.lineObj://線測策略
+                    case IRObjType.Line://線測策略
                         //线Zedgraph图,与线段上点的温度
                         this.zedPanel.Visibility = Visibility.Visible;
-                        if (pir.ShowIrObjType != IRObjShowType.none && pir.ShowIrObjType != IRObjShowType.line)
+                        if (pir.ShowIrObjType != IRObjShowType.All && pir.ShowIrObjType != IRObjShowType.Line)
                         {
-                            pir.ShowIrObjType = IRObjShowType.line;
+                            pir.ShowIrObjType = IRObjShowType.Line;
                         }
                         IRLineObj iriLine = (IRLineObj)iri;
                         List<System.Drawing.PointF> Lines = iriLine.getAllPoint(); //用线条工具绘制的那些点的cell坐标-此处可是直接使用象素坐标
@@ -412,11 +411,11 @@ namespace TorreVex
                         dataPage.line(zedGraphControl, el, pir.ListLine[0].Index);
                         break;
                     //区域
-                    case IRObjType.rectObj://区域统计策略
+                    case IRObjType.Rect://区域统计策略
                         this.zedPanel.Visibility = Visibility.Visible;
-                        if (pir.ShowIrObjType != IRObjShowType.none && pir.ShowIrObjType != IRObjShowType.rect)
+                        if (pir.ShowIrObjType != IRObjShowType.All && pir.ShowIrObjType != IRObjShowType.Rect)
                         {
-                            pir.ShowIrObjType = IRObjShowType.rect;
+                            pir.ShowIrObjType = IRObjShowType.Rect;
                         }
                         //区域Zedgrpah图
                         int[,] twoColoarArray = pir.IRImageLibrary.ColorArray;//LIB Color1
@@ -443,11 +442,11 @@ namespace TorreVex
         {
             IRPictureBoxLibrary irp = (IRPictureBoxLibrary)wifIR.Child;
 
-            if (irp.ShowIrObjType != IRObjShowType.none && irp.ShowIrObjType != IRObjShowType.point)
+            if (irp.ShowIrObjType != IRObjShowType.All && irp.ShowIrObjType != IRObjShowType.Point)
             {
-                irp.ShowIrObjType = IRObjShowType.point;
+                irp.ShowIrObjType = IRObjShowType.Point;
             }
-            irp.DrawMode = IRObjType.pointObj;
+            irp.DrawMode = IRObjType.Point;
         }
         /// <summary>
         /// 点按钮,线按钮处理
@@ -455,11 +454,11 @@ namespace TorreVex
         private void btn_Line_Click_1(object sender, RoutedEventArgs e)
         {
             IRPictureBoxLibrary irp = (IRPictureBoxLibrary)wifIR.Child;
-            if (irp.ShowIrObjType != IRObjShowType.none && irp.ShowIrObjType != IRObjShowType.line)
+            if (irp.ShowIrObjType != IRObjShowType.All && irp.ShowIrObjType != IRObjShowType.Line)
             {
-                irp.ShowIrObjType = IRObjShowType.line;
+                irp.ShowIrObjType = IRObjShowType.Line;
             }
-            irp.DrawMode = IRObjType.lineObj;
+            irp.DrawMode = IRObjType.Line;
         }
         /// <summary>
         /// 点按钮,区域按钮处理
@@ -467,11 +466,11 @@ namespace TorreVex
         private void btn_Rect_Click_1(object sender, RoutedEventArgs e)
         {
             IRPictureBoxLibrary irp = (IRPictureBoxLibrary)wifIR.Child;
-            if (irp.ShowIrObjType != IRObjShowType.none && irp.ShowIrObjType != IRObjShowType.rect)
+            if (irp.ShowIrObjType != IRObjShowType.All && irp.ShowIrObjType != IRObjShowType.Rect)
             {
-                irp.ShowIrObjType = IRObjShowType.rect;
+                irp.ShowIrObjType = IRObjShowType.Rect;
             }
-            irp.DrawMode = IRObjType.rectObj;
+            irp.DrawMode = IRObjType.Rect;
         }
         private void btn_Clear_Click_1(object sender, RoutedEventArgs e)
         {
@@ -492,11 +491,11 @@ namespace TorreVex
         private void btn_Diff_Click_1(object sender, RoutedEventArgs e)
         {
             IRPictureBoxLibrary irp = (IRPictureBoxLibrary)wifIR.Child;
-            if (irp.ShowIrObjType != IRObjShowType.none && irp.ShowIrObjType != IRObjShowType.difference)
+            if (irp.ShowIrObjType != IRObjShowType.All && irp.ShowIrObjType != IRObjShowType.PointToPoint)
             {
-                irp.ShowIrObjType = IRObjShowType.difference;
+                irp.ShowIrObjType = IRObjShowType.PointToPoint;
             }
-            irp.DrawMode = IRObjType.ptmObj;
+            irp.DrawMode = IRObjType.PointToPoint;
         }
 
         /// <summary>
@@ -508,14 +507,14 @@ namespace TorreVex
             IRPictureBoxLibrary irp = (IRPictureBoxLibrary)wifIR.Child;
             List<IRObjShowType> ListType = new List<IRObjShowType>();
             if (irp.ListPoint.Count != 0)
-                ListType.Add(IRObjShowType.point);
+                ListType.Add(IRObjShowType.Point);
             if (irp.ListLine.Count != 0)
-                ListType.Add(IRObjShowType.line);
+                ListType.Add(IRObjShowType.Line);
             if (irp.ListPointToPoint.Count != 0)
-                ListType.Add(IRObjShowType.difference);
+                ListType.Add(IRObjShowType.PointToPoint);
             if (irp.ListRect.Count != 0)
-                ListType.Add(IRObjShowType.rect);
-            ListType.Add(IRObjShowType.none);
+                ListType.Add(IRObjShowType.Rect);
+            ListType.Add(IRObjShowType.All);
             int index = ListType.FindIndex(s => s == irp.ShowIrObjType);
             if (index != ListType.Count - 1)
             {
@@ -559,7 +558,7 @@ namespace TorreVex
         {
             IRPictureBoxLibrary irp = (IRPictureBoxLibrary)wifIR.Child;
             //取消正常绘图模式
-            irp.DrawMode = IRObjType.none;
+            irp.DrawMode = IRObjType.None;
         }
 
         /// <summary>
@@ -619,7 +618,7 @@ namespace TorreVex
             try
             {
                 ListViewData lastOnItem = (ListViewData)(sender as LsvTextNum).DataContext;
-                listView1.SelectedIndex = lastOnItem.Index - 1;
+                listView1.SelectedItem = lastOnItem;
             }
             catch { }
         }

@@ -5,10 +5,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
-using ImageManipulator;
 using System.Windows.Resources;
-using RAWcs;
-using MyPDFoperui;
 
 namespace TorreVex
 {
@@ -145,46 +142,5 @@ namespace TorreVex
 
         }
 
-    }
-
-    public class ProReportMsg
-    { 
-        public ProReportMsg()
-        {
-            ProjectName="" ;
-            MeasurementDate="" ;
-            ReportDate="" ;
-            Model="" ;
-            SerialNum="" ;
-            Manufacturer="" ;
-            CusName="" ;
-            CusAddress="" ;
-            CusCity="" ;
-            MeasureName="" ;
-            MeasureAddress="" ;
-            MeasureCity="" ;
-            CompanyName="" ;
-            CompanyAddress="" ;
-            CompanyCity="" ;
-            CompanyTel="" ;
-            CompanyEMial="" ;
-        }
-        public string  ProjectName;
-        public string  MeasurementDate;
-        public string  ReportDate;
-        public string  Model;
-        public string  SerialNum;
-        public string  Manufacturer;
-        public string  CusName;
-        public string  CusAddress;
-        public string  CusCity;
-        public string  MeasureName;
-        public string  MeasureAddress;
-        public string  MeasureCity;
-        public string  CompanyName;
-        public string  CompanyAddress;
-        public string  CompanyCity;
-        public string  CompanyTel;
-        public string  CompanyEMial;
     }
 }

@@ -28,19 +28,19 @@ namespace TorreVex
         /// leaves the text unchanged.
         /// </summary>
         public static readonly DependencyProperty NumProperty =
-                               DependencyProperty.Register("Num", typeof(float), typeof(TextNum), new UIPropertyMetadata(null));
+                               DependencyProperty.Register("Num", typeof(float), typeof(TextNum), new UIPropertyMetadata(0f));
 
         public static readonly DependencyProperty UnitProperty =
                  DependencyProperty.Register("Unit", typeof(string), typeof(TextNum), new UIPropertyMetadata(null));
 
         public static readonly DependencyProperty MaxNumProperty =
-                             DependencyProperty.Register("MaxNum", typeof(float), typeof(TextNum), new UIPropertyMetadata(null));
+                             DependencyProperty.Register("MaxNum", typeof(float), typeof(TextNum), new UIPropertyMetadata(0f));
 
         public static readonly DependencyProperty MinNumProperty =
-                     DependencyProperty.Register("MinNum", typeof(float), typeof(TextNum), new UIPropertyMetadata(null));
+                     DependencyProperty.Register("MinNum", typeof(float), typeof(TextNum), new UIPropertyMetadata(0f));
 
         public static readonly DependencyProperty SizeProperty =
-                           DependencyProperty.Register("Size", typeof(float), typeof(TextNum), new UIPropertyMetadata(null));
+                           DependencyProperty.Register("Size", typeof(float), typeof(TextNum), new UIPropertyMetadata(0f));
 
         /// <summary>
         /// Format string handed to float.ToString; when it is null, general formatting is used.

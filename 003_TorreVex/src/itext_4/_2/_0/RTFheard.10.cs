@@ -9,7 +9,7 @@ using NPOI.SS.UserModel;
 
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using IRMeterLibrary.IR160struct;
+using static IRMeterLibrary.IR160struct;
 
 namespace itext_4._2._0
 {
@@ -29,18 +29,18 @@ namespace itext_4._2._0
             {
                 #region 数据导出赋值
                 picboxlib.OpenImage(img.IRImagePath);
-                picboxlib.ImageShowType = IRImageView.ImageShowType.LastImage;
-                picboxlib.ShowIrObjType = IRImageView.IRObjShowType.ShowAll;
+                picboxlib.ImageShowType = 0;
+                picboxlib.ShowIrObjType = IRImageView.IRObjShowType.All;
                 switch (Templates.TempUnit)
                 {
                     case "°C":
-                        picboxlib.IrTempType = IRImageView.TempType.Celsius;
+                        picboxlib.IrTempType = IRImageView.TempType.C;
                         break;
                     case "°F":
-                        picboxlib.IrTempType = IRImageView.TempType.Fahrenheit;
+                        picboxlib.IrTempType = IRImageView.TempType.F;
                         break;
                     case "K":
-                        picboxlib.IrTempType = IRImageView.TempType.Kelvin;
+                        picboxlib.IrTempType = IRImageView.TempType.K;
                         break;
                     default:
                         break;
@@ -85,7 +85,7 @@ namespace itext_4._2._0
                     pdfTableImg.DefaultCell.Padding = 3;
 
                     Bitmap irimgBmp = picboxlib.GetIRDrawImage();
-                    iTextSharp.text.Image irImg = iTextSharp.text.Image.GetInstance(irimgBmp, ImageFormat.Jpeg);
+                    iTextSharp.text.Image irImg = iTextSharp.text.Image.GetInstance(Jpeg(irimgBmp));
                     irImg.ScaleToFit(250, 200);
                     PdfPCell irImgCell = new PdfPCell(irImg);
                     irImgCell.HorizontalAlignment = Element.ALIGN_CENTER;
@@ -98,7 +98,7 @@ namespace itext_4._2._0
                     {
                         var lines = line;
                         System.Drawing.Image tempGraph = Graph(picboxlib, lines);
-                        irImg = iTextSharp.text.Image.GetInstance(tempGraph, ImageFormat.Jpeg);
+                        irImg = iTextSharp.text.Image.GetInstance(Jpeg(tempGraph));
                         irImg.ScaleToFit(250, 200);
                         irImgCell = new PdfPCell(irImg);
                         irImgCell.HorizontalAlignment = Element.ALIGN_CENTER;
@@ -110,7 +110,7 @@ namespace itext_4._2._0
                     foreach (IRImageView.DrawIRObj.IRRectObj re in irrects)
                     {
                         System.Drawing.Image tempGraph = Graph(picboxlib, re, getColorArray);
-                        irImg = iTextSharp.text.Image.GetInstance(tempGraph, ImageFormat.Jpeg);
+                        irImg = iTextSharp.text.Image.GetInstance(Jpeg(tempGraph));
                         irImg.ScaleToFit(250, 200);
                         irImgCell = new PdfPCell(irImg);
                         irImgCell.HorizontalAlignment = Element.ALIGN_CENTER;

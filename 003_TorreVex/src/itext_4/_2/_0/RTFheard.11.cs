@@ -10,10 +10,8 @@ using System.Drawing.Imaging;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
-using iTextSharp.text.awt;
 using IRImageView;
 using IRImageView.DrawIRObj;
-using IRMeterLibrary.Operator;
 using IRMeterLibrary;
 
 namespace itext_4._2._0
@@ -36,17 +34,17 @@ namespace itext_4._2._0
             foreach (var databaseRecord in dic.Values)
             {
                 irPictureBoxLibrary.OpenImage(databaseRecord.IRImagePath);
-                irPictureBoxLibrary.ImageShowType = IRImageShowType.IrType;
+                irPictureBoxLibrary.ImageShowType = 0;
                 //遍历对象
-                irPictureBoxLibrary.ShowIrObjType = IRObjShowType.TempFormat;
+                irPictureBoxLibrary.ShowIrObjType = IRObjShowType.All;
 
                 switch (Templates.TempUnit)
                 {
-                    case "°C": irPictureBoxLibrary.IrTempType = TempType.tCelsius;
+                    case "°C": irPictureBoxLibrary.IrTempType = TempType.C;
                         break;
-                    case "°F": irPictureBoxLibrary.IrTempType = TempType.tFahrenheit;
+                    case "°F": irPictureBoxLibrary.IrTempType = TempType.F;
                         break;
-                    case "K": irPictureBoxLibrary.IrTempType = TempType.tKelvin;
+                    case "K": irPictureBoxLibrary.IrTempType = TempType.K;
                         break;
                 }
 
@@ -71,7 +69,7 @@ namespace itext_4._2._0
                     taTable.DefaultCell.HorizontalAlignment = Element.ALIGN_CENTER;
                     taTable.DefaultCell.VerticalAlignment = Element.ALIGN_TOP;
                     taTable.DefaultCell.Padding = 3;
-                    iTextSharp.text.Image coverImage = iTextSharp.text.Image.GetInstance(irPictureBoxLibrary.GetIRDrawImage(), ImageFormat.Jpeg);
+                    iTextSharp.text.Image coverImage = iTextSharp.text.Image.GetInstance(Jpeg(irPictureBoxLibrary.GetIRDrawImage()));
                     coverImage.ScaleToFit(250f, 200f);
                     PdfPCell coverImageCell = new PdfPCell(coverImage);
                     coverImageCell.HorizontalAlignment = Element.ALIGN_CENTER;
@@ -83,7 +81,7 @@ namespace itext_4._2._0
                     foreach (IRLineObj item in _listLine)
                     {
                         IRLineObj line = item;
-                        iTextSharp.text.Image temLine = iTextSharp.text.Image.GetInstance(Graph(irPictureBoxLibrary, line), ImageFormat.Jpeg);
+                        iTextSharp.text.Image temLine = iTextSharp.text.Image.GetInstance(Jpeg(Graph(irPictureBoxLibrary, line)));
                         temLine.ScaleToFit(250f, 200f);
                         PdfPCell temLineCell = new PdfPCell(temLine);
                         temLineCell.HorizontalAlignment = Element.ALIGN_CENTER;
@@ -95,7 +93,7 @@ namespace itext_4._2._0
                     //生成直方图
                     foreach (IRRectObj rect in listIrRect)
                     {
-                        iTextSharp.text.Image temLine = iTextSharp.text.Image.GetInstance(Graph(irPictureBoxLibrary, rect, _irColors), ImageFormat.Jpeg);
+                        iTextSharp.text.Image temLine = iTextSharp.text.Image.GetInstance(Jpeg(Graph(irPictureBoxLibrary, rect, _irColors)));
                         temLine.ScaleToFit(250f, 200f);
                         PdfPCell temLineCell = new PdfPCell(temLine);
                         temLineCell.HorizontalAlignment = Element.ALIGN_CENTER;

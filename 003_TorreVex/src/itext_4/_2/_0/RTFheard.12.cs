@@ -14,8 +14,6 @@ using ColorPicker;
 using System.Drawing.Imaging;
 using IRMeterLibrary;
 
-using IRMeter;
-using IRTemp.Model;
 namespace itext_4._2._0
 {
     partial class RTFheard
@@ -59,7 +57,7 @@ namespace itext_4._2._0
                 table1.AddCell(new Phrase(strSerial, Fontt(1)));
                 table1.AddCell(new Phrase(Templates.SerialNum, Fontt(1)));
                 pdfdoc.Add(table1);
-                Chunk c = new Chunk(new LineSeparator(2f, 100f, iTextSharp.text.Color.BLACK, Element.ALIGN_CENTER, -1f));
+                Chunk c = new Chunk(new LineSeparator(2f, 100f, iTextSharp.text.BaseColor.Black, Element.ALIGN_CENTER, -1f));
                 pdfdoc.Add(c);
                 Paragraph CusInfo1 = new Paragraph(strCusInfo, Fontt(5));
                 CusInfo1.SpacingAfter = 3;
@@ -119,8 +117,8 @@ namespace itext_4._2._0
                     
                     irpicCam.PenLineWidth = 2;
                     irpicCam.OpenImage(ReportPara[irKey].IrImgPath);
-                    irpicCam.ImageShowType = IRImageView.ImageShowType.Infrared;
-                    irpicCam.ShowIrObjType = IRObjShowType.ShowAll;
+                    irpicCam.ImageShowType = 0;
+                    irpicCam.ShowIrObjType = IRObjShowType.All;
 
                     IR160struct.IR_Header_t structIrHeader = irpicCam.IRImageLibrary.IRHeader;
                     IR160struct.File_Para_t structFilePara = irpicCam.IRImageLibrary.FilePara;
@@ -129,20 +127,20 @@ namespace itext_4._2._0
                     switch (Templates.TempUnit)
                     {
                         case "°C":
-                            irpicCam.IrTempType = IRImageView.TempType.Celsius;
+                            irpicCam.IrTempType = IRImageView.TempType.C;
                             break;
                         case "°F":
-                            irpicCam.IrTempType = IRImageView.TempType.Fahrenheit;
+                            irpicCam.IrTempType = IRImageView.TempType.F;
                             break;
                         case "K":
-                            irpicCam.IrTempType = IRImageView.TempType.Kelvin;
+                            irpicCam.IrTempType = IRImageView.TempType.K;
                             break;
                     }
                     string ss = Templates.GetTime(structFilePara.Save_Time);
                     DrawIRImageClass drawImage_class = new DrawIRImageClass();
                     drawImage_class.DrawIRImage(irpicCam, Templates.PdfTempUnit);
 
-                    iTextSharp.text.Image IRImage = iTextSharp.text.Image.GetInstance(drawImage_class.DrawIRImage(irpicCam, Templates.PdfTempUnit), System.Drawing.Imaging.ImageFormat.Jpeg);
+                    iTextSharp.text.Image IRImage = iTextSharp.text.Image.GetInstance(Jpeg(drawImage_class.DrawIRImage(irpicCam, Templates.PdfTempUnit)));
                     IRImage.ScaleToFit(200, 200);
 
                     PdfPCell imageCell;
@@ -156,7 +154,7 @@ namespace itext_4._2._0
                     else if (irpicCam.VisibleImage != null)
                     {
                        
-                        VImage = iTextSharp.text.Image.GetInstance(irpicCam.VisibleImage, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        VImage = iTextSharp.text.Image.GetInstance(Jpeg(irpicCam.VisibleImage));
                         VImage.ScaleToFit(200, 200);
                         imageCell = new PdfPCell(VImage);
                     }
@@ -340,7 +338,7 @@ namespace itext_4._2._0
                         ImageTxt.DefaultCell.HorizontalAlignment = Element.ALIGN_CENTER;
                         ImageTxt.DefaultCell.VerticalAlignment = Element.ALIGN_MIDDLE;
                         ImageTxt.DefaultCell.Padding = 3;
-                        iTextSharp.text.Image IRImageTxt = iTextSharp.text.Image.GetInstance(irpicCam.GetIRDrawImage(), ImageFormat.Jpeg);
+                        iTextSharp.text.Image IRImageTxt = iTextSharp.text.Image.GetInstance(Jpeg(irpicCam.GetIRDrawImage()));
                         IRImageTxt.ScaleToFit(250, 200);
                         PdfPCell imageCellTxt = new PdfPCell(IRImageTxt);
                         imageCellTxt.HorizontalAlignment = Element.ALIGN_CENTER;
@@ -350,7 +348,7 @@ namespace itext_4._2._0
                         foreach (IRLineObj irLine in listIRLines)
                         {
                             IRLineObj irLineObj = irLine;
-                            iTextSharp.text.Image LGraphTxt = iTextSharp.text.Image.GetInstance(Graph(irpicCam, irLineObj), ImageFormat.Jpeg);
+                            iTextSharp.text.Image LGraphTxt = iTextSharp.text.Image.GetInstance(Jpeg(Graph(irpicCam, irLineObj)));
                             LGraphTxt.ScaleToFit(250, 200);
                             PdfPCell imageCellL = new PdfPCell(LGraphTxt);
                             imageCellL.HorizontalAlignment = Element.ALIGN_CENTER;
@@ -360,7 +358,7 @@ namespace itext_4._2._0
                         }
                         foreach (IRRectObj irRect in listIRRects)
                         {
-                            iTextSharp.text.Image GraphTxt = iTextSharp.text.Image.GetInstance(Graph(irpicCam, irRect,TempColorP), ImageFormat.Jpeg);
+                            iTextSharp.text.Image GraphTxt = iTextSharp.text.Image.GetInstance(Jpeg(Graph(irpicCam, irRect,TempColorP)));
                             GraphTxt.ScaleToFit(250, 200);
                             PdfPCell imageCellR = new PdfPCell(GraphTxt);
                             imageCellR.HorizontalAlignment = Element.ALIGN_CENTER;

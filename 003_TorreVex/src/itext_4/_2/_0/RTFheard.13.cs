@@ -15,8 +15,6 @@ using iTextSharp.text.rtf.field;
 using iTextSharp.text.rtf.graphic;
 using iTextSharp.text.rtf.headerfooter;
 using iTextSharp.text.rtf.document;
-using THPrint;
-using TALNELIOClass;
 using TorreVex;
 using System.Text;
 using System.IO;
@@ -186,22 +184,22 @@ namespace itext_4._2._0
                     pb1.PenLineWidth = 2;
                     pb1.SizeMode = PictureBoxSizeMode.Zoom;
                     pb1.OpenImage(ReportPara[key].IrImgPath);
-                    pb1.ImageShowType = IRImageView.IRImageShowType.All;
-                    pb1.ShowIrObjType = IRImageView.IRObjShowType.Circle;
+                    pb1.ImageShowType = 0;
+                    pb1.ShowIrObjType = IRImageView.IRObjShowType.All;
                     IRMeterLibrary.IR160struct.IR_Header_t hd = pb1.IRImageLibrary.IRHeader;
                     IRMeterLibrary.IR160struct.File_Para_t file_Para = pb1.IRImageLibrary.FilePara;
                     switch (Templates.TempUnit)
                     {
-                        case "°C": pb1.IrTempType = IRImageView.TempType.Celsius; break;
-                        case "°F": pb1.IrTempType = IRImageView.TempType.Fahrenheit; break;
-                        case "K": pb1.IrTempType = TempType.Kelvin; break;
+                        case "°C": pb1.IrTempType = IRImageView.TempType.C; break;
+                        case "°F": pb1.IrTempType = IRImageView.TempType.F; break;
+                        case "K": pb1.IrTempType = TempType.K; break;
                         default:
                             break;
                     }
                     string time = Templates.GetTime(file_Para.Save_Time);
                     DrawIRImageClass drawirimageclass = new DrawIRImageClass();
                     drawirimageclass.DrawIRImage(pb1,Templates.PdfTempUnit);
-                    iTextSharp.text.Image jpg = iTextSharp.text.Image.GetInstance(drawirimageclass.DrawIRImage(pb1, Templates.PdfTempUnit), System.Drawing.Imaging.ImageFormat.Jpeg);
+                    iTextSharp.text.Image jpg = iTextSharp.text.Image.GetInstance(Jpeg(drawirimageclass.DrawIRImage(pb1, Templates.PdfTempUnit)));
                     jpg.ScaleToFit(200, 200);
 
                     Cell imageOneCell = new Cell(jpg);
@@ -215,7 +213,7 @@ namespace itext_4._2._0
                     }
                     else if(pb1.VisibleImage!=null)
                     {
-                        iTextSharp.text.Image jpg2 = iTextSharp.text.Image.GetInstance(pb1.VisibleImage, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        iTextSharp.text.Image jpg2 = iTextSharp.text.Image.GetInstance(Jpeg(pb1.VisibleImage));
                         jpg2.ScaleToFit(200, 200);
                         imageTwoCell = new Cell(jpg2);
                     }
@@ -411,7 +409,7 @@ namespace itext_4._2._0
                         image.DefaultCell.VerticalAlignment = 5;
 
                         iTextSharp.text.Image jpg1;
-                        jpg1 = iTextSharp.text.Image.GetInstance(pb1.GetIRDrawImage(), ImageFormat.Jpeg);
+                        jpg1 = iTextSharp.text.Image.GetInstance(Jpeg(pb1.GetIRDrawImage()));
                         jpg1.ScaleToFit(250, 200);
                         image.AddCell(new Cell(jpg1));
 
@@ -419,7 +417,7 @@ namespace itext_4._2._0
                         {
                             IRLineObj line = drawLine;
                             iTextSharp.text.Image graphJpg;
-                            graphJpg = iTextSharp.text.Image.GetInstance(this.Graph(pb1, line), ImageFormat.Jpeg);
+                            graphJpg = iTextSharp.text.Image.GetInstance(Jpeg(Graph(pb1, line)));
                             graphJpg.ScaleToFit(250, 200);
 
                             image.AddCell(new Cell(graphJpg));
@@ -428,7 +426,7 @@ namespace itext_4._2._0
                         foreach (IRRectObj drawRect in listDrawRect1)
                         {
                             iTextSharp.text.Image graphJpg;
-                            graphJpg = iTextSharp.text.Image.GetInstance(this.Graph(pb1, drawRect, array), ImageFormat.Jpeg);
+                            graphJpg = iTextSharp.text.Image.GetInstance(Jpeg(Graph(pb1, drawRect, array)));
                             graphJpg.ScaleToFit(250, 200);
 
                             image.AddCell(new Cell(graphJpg));

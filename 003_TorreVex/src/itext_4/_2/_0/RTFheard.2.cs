@@ -7,6 +7,7 @@ using iTextSharp.text;
 using iTextSharp.text.pdf;
 using iTextSharp.text.rtf;
 using iTextSharp.text.rtf.headerfooter;
+using iTextSharp.text.rtf.document;
 using iTextSharp.text.rtf.table;
 using iTextSharp.text.rtf.text;
 using iTextSharp.text.xml;

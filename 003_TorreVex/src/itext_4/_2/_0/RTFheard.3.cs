@@ -7,7 +7,7 @@ using iTextSharp.text;
 using System.Drawing;
 using IRMeterLibrary;
 using iTextSharp.text.rtf;
-using IRMeterLibrary.IR160struct;
+using static IRMeterLibrary.IR160struct;
 using IRImageView;
 using IRImageView.DrawIRObj;
 using System.IO;
@@ -30,7 +30,7 @@ namespace itext_4._2._0
                 baseFont = LoadBaseFont();
                 var rtfWriter = RtfWriter2.GetInstance(document, new FileStream(Templates.Savepath, FileMode.Create));
                 rtfWriter.GetDocumentSettings().SetDataCacheStyle(1);
-                RtfHeaderFooterGroup header = this.CreateRTFHeard();
+                RtfHeaderFooterGroup header = CreateRTFHeard();
 
                 document.Header = header;
                 document.Footer = this.Foot();
@@ -55,7 +55,7 @@ namespace itext_4._2._0
                     ImageControl ic = new ImageControl(irPictureBoxLibrary1, Templates.TempUnit);
                     Bitmap btemp = new Bitmap(ic.Width, ic.Height);
                     ic.DrawToBitmap(btemp, new System.Drawing.Rectangle(0, 0, ic.Width, ic.Height));
-                    Image img = Image.GetInstance(btemp, ImageFormat.Jpeg);
+                    Image img = Image.GetInstance(Jpeg(btemp));
                     img.ScaleToFit(200, 200);
                     btemp.Dispose();
                     Cell cell1 = new Cell(img);
@@ -68,7 +68,7 @@ namespace itext_4._2._0
                     }
                     else if (irPictureBoxLibrary1.VisibleImage != null)
                     {
-                        Image img2 = Image.GetInstance(irPictureBoxLibrary1.VisibleImage, ImageFormat.Jpeg);
+                        Image img2 = Image.GetInstance(Jpeg(irPictureBoxLibrary1.VisibleImage));
                         img2.ScaleToFit(200, 200);
                         cell2 = new Cell(img2);
                     }
@@ -210,9 +210,9 @@ namespace itext_4._2._0
                     document.Add(p4);
                     document.Add(new Paragraph(" "));//空行
                     document.Add(new Paragraph(strAdvanced, Fontt(3)));
-                    if (Templates.TempUnit == "°C") ((IRImageView.BaseEditView)irPictureBoxLibrary1).IrTempType = IRImageView.TempType.CENTIGRADE;
-                    if (Templates.TempUnit == "°F") ((IRImageView.BaseEditView)irPictureBoxLibrary1).IrTempType = IRImageView.TempType.FARENHEIT;
-                    if (Templates.TempUnit == "K") ((IRImageView.BaseEditView)irPictureBoxLibrary1).IrTempType = IRImageView.TempType.TEMPERATURE;
+                    if (Templates.TempUnit == "°C") ((IRImageView.BaseEditView)irPictureBoxLibrary1).IrTempType = IRImageView.TempType.C;
+                    if (Templates.TempUnit == "°F") ((IRImageView.BaseEditView)irPictureBoxLibrary1).IrTempType = IRImageView.TempType.F;
+                    if (Templates.TempUnit == "K") ((IRImageView.BaseEditView)irPictureBoxLibrary1).IrTempType = IRImageView.TempType.K;
 
                     int[,] pixelValue;
                     List<IRPointObj> listPoint;
@@ -256,7 +256,7 @@ namespace itext_4._2._0
                         tabel.DefaultCell.HorizontalAlignment = Element.ALIGN_CENTER;
                         tabel.DefaultCell.VerticalAlignment = Element.ALIGN_MIDDLE;
                         Bitmap btemp2 = irPictureBoxLibrary1.GetIRDrawImage();
-                        Image img11 = Image.GetInstance(btemp2, ImageFormat.Jpeg);
+                        Image img11 = Image.GetInstance(Jpeg(btemp2));
                         img11.ScaleToFit(250, 200);
                         tabel.AddCell(new Cell(img11));
                         btemp2.Dispose();
@@ -264,7 +264,7 @@ namespace itext_4._2._0
                         {
                             IRLineObj m = line;
                             System.Drawing.Image img1 = Graph(irPictureBoxLibrary1, m);
-                            Image imgChart = Image.GetInstance(img1, ImageFormat.Jpeg);
+                            Image imgChart = Image.GetInstance(Jpeg(img1));
                             imgChart.ScaleToFit(250, 200);
                             tabel.AddCell(new Cell(imgChart));
                             img1.Dispose();
@@ -272,7 +272,7 @@ namespace itext_4._2._0
                         foreach (IRRectObj rect in listRect)
                         {
                             System.Drawing.Image img1 = Graph(irPictureBoxLibrary1, rect, pixelValue);
-                            Image imgChart = Image.GetInstance(img1, ImageFormat.Jpeg);
+                            Image imgChart = Image.GetInstance(Jpeg(img1));
                             imgChart.ScaleToFit(250, 200);
                             tabel.AddCell(new Cell(imgChart));
                             img1.Dispose();

@@ -201,7 +201,7 @@ namespace itext_4._2._0
                     string time = Templates.GetTime(para.Save_Time);
                     DrawIRImageClass ddd = new DrawIRImageClass();
                     ddd.DrawIRImage(pic, Templates.PdfTempUnit);
-                    iTextSharp.text.Image iImageIR = iTextSharp.text.Image.GetInstance(ddd.DrawIRImage(pic, Templates.PdfTempUnit), System.Drawing.Imaging.ImageFormat.Jpeg); ;//默认是红外图，设置为可见光图时在下面进行设置
+                    iTextSharp.text.Image iImageIR = iTextSharp.text.Image.GetInstance(Jpeg(ddd.DrawIRImage(pic, Templates.PdfTempUnit))); ;//默认是红外图，设置为可见光图时在下面进行设置
                     iImageIR.ScaleToFit(200, 200);
                     iTextSharp.text.Cell c311 = new iTextSharp.text.Cell(iImageIR);
                     iTextSharp.text.Cell c312;
@@ -214,7 +214,7 @@ namespace itext_4._2._0
                     }
                     else if (pic.VisibleImage != null)
                     {
-                        iTextSharp.text.Image iImageVisible = iTextSharp.text.Image.GetInstance(pic.VisibleImage, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        iTextSharp.text.Image iImageVisible = iTextSharp.text.Image.GetInstance(Jpeg(pic.VisibleImage));
                         iImageVisible.ScaleToFit(200, 200);
                         c312 = new iTextSharp.text.Cell(iImageVisible);
                     }
@@ -373,7 +373,7 @@ namespace itext_4._2._0
             iTextSharp.text.Cell c23;
             if(Templates.Logo!=null)
             {
-                iTextSharp.text.Image iImageVisible = iTextSharp.text.Image.GetInstance(Templates.Logo, System.Drawing.Imaging.ImageFormat.Jpeg);
+                iTextSharp.text.Image iImageVisible = iTextSharp.text.Image.GetInstance(Jpeg(Templates.Logo));
                 iImageVisible.ScaleToFit(100, 20);
                 c23 = new iTextSharp.text.Cell(iImageVisible);
                 

@@ -4,8 +4,7 @@ using System.Linq;
 
 using IRImageView;
 using IRColorView;
-using IRMeterLibrary.IR160struct;
-using IRToolsLibrary;
+using static IRMeterLibrary.IR160struct;
 using System.Drawing;
 using System.Windows;
 using Microsoft.Win32;
@@ -37,7 +36,7 @@ namespace itext_4._2._0
                 String date = Templates.GetTime(filepara.Save_Time);
                 DrawIRImageClass drawimage = new DrawIRImageClass();
                 Bitmap image_bitmop = drawimage.DrawIRImage(irpictureBoxControl, Templates.PdfTempUnit);
-                iTextSharp.text.Image im_cunzhu = iTextSharp.text.Image.GetInstance(image_bitmop, System.Drawing.Imaging.ImageFormat.Jpeg);
+                iTextSharp.text.Image im_cunzhu = iTextSharp.text.Image.GetInstance(Jpeg(image_bitmop));
                 im_cunzhu.ScaleToFit(200, 200);
                 //释放位图
                 image_bitmop.Dispose();
@@ -54,7 +53,7 @@ namespace itext_4._2._0
                 }
                 else if (irpictureBoxControl.VisibleImage != null)
                 {
-                    iTextSharp.text.Image im_kejianguang = iTextSharp.text.Image.GetInstance(irpictureBoxControl.VisibleImage, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    iTextSharp.text.Image im_kejianguang = iTextSharp.text.Image.GetInstance(Jpeg(irpictureBoxControl.VisibleImage));
                     im_kejianguang.ScaleToFit(200, 200);
                     cv = new Cell(im_kejianguang);
                 }

@@ -5,7 +5,6 @@ using iTextSharp.text.pdf;
 using System;
 using System.Collections.Generic;
 using IRMeterLibrary;
-using Thermview.Report;
 
 namespace itext_4._2._0
 {
@@ -25,18 +24,18 @@ namespace itext_4._2._0
             {
                 p.OpenImage(i.IRImagePath);
                 p.ImageShowType = 0;
-                p.ShowIrObjType = IRObjShowType.Number;
+                p.ShowIrObjType = IRObjShowType.All;
 
                 switch (Templates.TempUnit)
                 {
                     case "°C":
-                        p.IrTempType = TempType.Celsius;
+                        p.IrTempType = TempType.C;
                         break;
                     case "°F":
-                        p.IrTempType = TempType.Fahrenheit;
+                        p.IrTempType = TempType.F;
                         break;
                     case "K":
-                        p.IrTempType = TempType.Kelvin;
+                        p.IrTempType = TempType.K;
                         break;
                     default:
                         break;
@@ -79,7 +78,7 @@ namespace itext_4._2._0
                     table.DefaultCell.HorizontalAlignment = 1;
                     table.DefaultCell.VerticalAlignment = 5;
                     System.Drawing.Bitmap bitmap = p.GetIRDrawImage();
-                    iTextSharp.text.Image myImage = iTextSharp.text.Image.GetInstance(bitmap, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    iTextSharp.text.Image myImage = iTextSharp.text.Image.GetInstance(Jpeg(bitmap));
                     myImage.ScaleToFit(250, 200);
                     table.AddCell(new Cell(myImage));
                     bitmap.Dispose();
@@ -87,7 +86,7 @@ namespace itext_4._2._0
                     {
                         IRImageView.DrawIRObj.IRLineObj line = m;
                         System.Drawing.Image imAxis = Graph(p, line);
-                        iTextSharp.text.Image iTextAxix = iTextSharp.text.Image.GetInstance(imAxis, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        iTextSharp.text.Image iTextAxix = iTextSharp.text.Image.GetInstance(Jpeg(imAxis));
                         iTextAxix.ScaleToFit(250, 200);
                         table.AddCell(new Cell(iTextAxix));
                         imAxis.Dispose();
@@ -95,7 +94,7 @@ namespace itext_4._2._0
                     foreach (IRImageView.DrawIRObj.IRRectObj m in rectlist)
                     {
                         System.Drawing.Image imAxis = Graph(p, m, ColorArray);
-                        iTextSharp.text.Image iTextAxix = iTextSharp.text.Image.GetInstance(imAxis, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        iTextSharp.text.Image iTextAxix = iTextSharp.text.Image.GetInstance(Jpeg(imAxis));
                         iTextAxix.ScaleToFit(250, 200);
                         table.AddCell(new Cell(iTextAxix));
                         imAxis.Dispose();

@@ -8,17 +8,13 @@ using System.Drawing.Drawing2D;
 using System.Drawing;
 using IRImageView.DrawIRObj;
 using NPOI.HPSF;
-using NPOI.HSSF.UserModel;
 using NPOI.POIFS.FileSystem;
 using NPOI.SS.Util;
 using System.Windows.Forms;
 using NPOI.DDF;
 using System.Drawing.Printing;
 using NPOI.HSSF.Util;
-using IRToolsLibrary;
 using IRImageView;
-using ZalronixExcel;
-using Library;
 using IRMeterLibrary;
 
 namespace itext_4._2._0
@@ -39,19 +35,19 @@ namespace itext_4._2._0
             {
                 IR160struct.IR_Header_t mIRHeader;
                 pc.OpenImage(ria.IRImagePath);
-                pc.ImageShowType = BaseEditView.BYShowType.显示红外图片;
-                pc.ShowIrObjType = IRObjShowType.TextFrame;
+                pc.ImageShowType = 0;
+                pc.ShowIrObjType = IRObjShowType.All;
 
                   switch (Templates.TempUnit)
                {
                    case "°C":
-                       pc.IrTempType = TempType.Celsius;
+                       pc.IrTempType = TempType.C;
                        break;
                     case "°F":
-                        pc.IrTempType = TempType.Fahrenheit;
+                        pc.IrTempType = TempType.F;
                         break;
                     case "K":
-                        pc.IrTempType = TempType.Kelvin;
+                        pc.IrTempType = TempType.K;
                        break;
                   }
                 mIRHeader = pc.IRImageLibrary.IRHeader;
@@ -91,19 +87,19 @@ namespace itext_4._2._0
                     Image.Padding = 5;
                     Image.DefaultCell.HorizontalAlignment = Element.ALIGN_CENTER;
                     Image.DefaultCell.VerticalAlignment = Element.ALIGN_MIDDLE;
-                    iTextSharp.text.Image mOriginalPic = iTextSharp.text.Image.GetInstance(pc.GetIRDrawImage(), System.Drawing.Imaging.ImageFormat.Jpeg);
+                    iTextSharp.text.Image mOriginalPic = iTextSharp.text.Image.GetInstance(Jpeg(pc.GetIRDrawImage()));
                     mOriginalPic.ScaleToFit(250f, 200f);
                     Image.AddCell(new Cell(mOriginalPic));
                     foreach (IRLineObj point in mListLine)
                     {
                         IRLineObj iRLine = point;
-                        iTextSharp.text.Image img2 = iTextSharp.text.Image.GetInstance(Graph(pc,iRLine), System.Drawing.Imaging.ImageFormat.Jpeg);
+                        iTextSharp.text.Image img2 = iTextSharp.text.Image.GetInstance(Jpeg(Graph(pc,iRLine)));
                         img2.ScaleToFit(250f, 200f);
                         Image.AddCell(new Cell(img2));
                     }
                     foreach (IRRectObj img in mListRect)
                     {
-                        iTextSharp.text.Image img3 = iTextSharp.text.Image.GetInstance(Graph(pc,img, miIRArr), System.Drawing.Imaging.ImageFormat.Jpeg);
+                        iTextSharp.text.Image img3 = iTextSharp.text.Image.GetInstance(Jpeg(Graph(pc,img, miIRArr)));
                         img3.ScaleToFit(250f, 200f);
                         Image.AddCell(new Cell(img3));
                     }

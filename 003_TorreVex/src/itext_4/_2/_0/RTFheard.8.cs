@@ -6,13 +6,11 @@ using iTextSharp.text.pdf;
 using System.IO;
 using IRMeterLibrary;
 using System.Windows.Forms;
-using IRMeterLibrary.IR160Series;
 using IRImageView;
 using ZedGraph;
 using System.Drawing;
 using System.Drawing.Imaging;
-using IRMeterLibrary.Series120;
-using IRMeterLibrary.IR160struct;
+using static IRMeterLibrary.IR160struct;
 
 namespace itext_4._2._0
 {
@@ -82,7 +80,7 @@ namespace itext_4._2._0
 
                     Bitmap bmp1 = new Bitmap(pdfCon.Width, pdfCon.Height);
                     pdfCon.DrawToBitmap(bmp1, new System.Drawing.Rectangle(0, 0, pdfCon.Width, pdfCon.Height));
-                    iTextSharp.text.Image _ImageThermal = iTextSharp.text.Image.GetInstance(bmp1, ImageFormat.Jpeg);    //PDF中显示红外图的控件
+                    iTextSharp.text.Image _ImageThermal = iTextSharp.text.Image.GetInstance(Jpeg(bmp1));    //PDF中显示红外图的控件
                     _ImageThermal.ScaleToFit(200, 200);
                     bmp1.Dispose();
                     PdfPCell imgcell;
@@ -95,7 +93,7 @@ namespace itext_4._2._0
                     }
                     else if (temp.VisibleImage != null)
                     {
-                        iTextSharp.text.Image _ImageVisible = iTextSharp.text.Image.GetInstance(temp.VisibleImage, ImageFormat.Jpeg);
+                        iTextSharp.text.Image _ImageVisible = iTextSharp.text.Image.GetInstance(Jpeg(temp.VisibleImage));
                         _ImageVisible.ScaleToFit(200, 200);
                         imgcell = new PdfPCell(_ImageVisible);
                     }
@@ -298,22 +296,22 @@ namespace itext_4._2._0
                     switch (Templates.TempUnit)
                     {
                         case "°C":
-                            temp.IrTempType = TempType.Celsius;
+                            temp.IrTempType = TempType.C;
                             break;
                         case "°F":
-                            temp.IrTempType = TempType.Fahrenheit;
+                            temp.IrTempType = TempType.F;
                             break;
                         case "K":
-                            temp.IrTempType = TempType.Kelvin;
+                            temp.IrTempType = TempType.K;
                             break;
                     }
 
                     int[,] ColorArray = temp.IRImageLibrary.ColorArray;
 
-                    List<DrawIRObj.IRPointObj> ListPoint = (temp as PossIRImagData).ListPoint;
-                    List<DrawIRObj.IRLineObj> ListLine = (temp as PossIRImagData).ListLine;
-                    List<DrawIRObj.IRRectObj> ListRect = (temp as PossIRImagData).ListRect;
-                    List<DrawIRObj.IRPointToPointObj> ListPointToPoint = (temp as PossIRImagData).ListPointToPoint;
+                    List<IRImageView.DrawIRObj.IRPointObj> ListPoint = (temp as PossIRImagData).ListPoint;
+                    List<IRImageView.DrawIRObj.IRLineObj> ListLine = (temp as PossIRImagData).ListLine;
+                    List<IRImageView.DrawIRObj.IRRectObj> ListRect = (temp as PossIRImagData).ListRect;
+                    List<IRImageView.DrawIRObj.IRPointToPointObj> ListPointToPoint = (temp as PossIRImagData).ListPointToPoint;
                     ListPoint.Sort((a, b) =>
                     {
                         int aa = Convert.ToInt32(a.Index);
@@ -349,7 +347,7 @@ namespace itext_4._2._0
                         tablegraph.DefaultCell.Padding = 3;
 
                         Bitmap my_pictureBox = temp.GetIRDrawImage();
-                        iTextSharp.text.Image graph = iTextSharp.text.Image.GetInstance(my_pictureBox, ImageFormat.Jpeg);
+                        iTextSharp.text.Image graph = iTextSharp.text.Image.GetInstance(Jpeg(my_pictureBox));
                         graph.ScaleToFit(250, 200);
                         my_pictureBox.Dispose();
 
@@ -361,9 +359,9 @@ namespace itext_4._2._0
 
                         foreach (var i in ListLine)
                         {
-                            DrawIRObj.IRLineObj l = i;
+                            IRImageView.DrawIRObj.IRLineObj l = i;
                             System.Drawing.Image bakimg = Graph(temp, l);
-                            iTextSharp.text.Image tablegraphimg = iTextSharp.text.Image.GetInstance(bakimg, ImageFormat.Jpeg);
+                            iTextSharp.text.Image tablegraphimg = iTextSharp.text.Image.GetInstance(Jpeg(bakimg));
                             tablegraphimg.ScaleToFit(250, 200);
 
 
@@ -378,7 +376,7 @@ namespace itext_4._2._0
                         foreach (var i in ListRect)
                         {
                             System.Drawing.Image bakimg = Graph(temp, i, ColorArray);
-                            iTextSharp.text.Image tablegraphimg = iTextSharp.text.Image.GetInstance(bakimg, ImageFormat.Jpeg);
+                            iTextSharp.text.Image tablegraphimg = iTextSharp.text.Image.GetInstance(Jpeg(bakimg));
                             tablegraphimg.ScaleToFit(250, 200);
                             PdfPCell tablegraphimgcell = new PdfPCell(tablegraphimg);
                             tablegraphimgcell.HorizontalAlignment = Element.ALIGN_CENTER;
@@ -469,7 +467,7 @@ namespace itext_4._2._0
 
                             foreach (var i in ListLine)
                             {
-                                DrawIRObj.IRLineObj l = i;
+                                IRImageView.DrawIRObj.IRLineObj l = i;
                                 lineTable.AddCell(new Phrase(string.Format("{0} {1}",strLine, l.Index), Fontt(1)));
 
                                 if (l.Tempobj.ShowMaxTemp || Templates.type == 2)

@@ -10,7 +10,7 @@ using iTextSharp.text.pdf;
 using iTextSharp.text.pdf.draw;
 using iTextSharp.text.html;
 using IRMeterLibrary;
-using IRMeterLibrary.IR160struct;
+using static IRMeterLibrary.IR160struct;
 using IRImageView;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -91,7 +91,7 @@ namespace itext_4._2._0
 
 
             document.Add(tb);
- Chunk linebreak = new Chunk(new LineSeparator(2.0F, 100, iTextSharp.text.Color.BLACK, Element.ALIGN_CENTER, -1));
+ Chunk linebreak = new Chunk(new LineSeparator(2.0F, 100, iTextSharp.text.BaseColor.Black, Element.ALIGN_CENTER, -1));
 
  document.Add(linebreak);
 
@@ -176,7 +176,7 @@ namespace itext_4._2._0
 
                 drawimageclass.DrawIRImage(ir, Templates.PdfTempUnit);
 
-                Image pic1 = Image.GetInstance(drawimageclass.DrawIRImage(ir, Templates.PdfTempUnit), System.Drawing.Imaging.ImageFormat.Jpeg);
+                Image pic1 = Image.GetInstance(Jpeg(drawimageclass.DrawIRImage(ir, Templates.PdfTempUnit)));
                 pic1.ScaleToFit(200, 200);
                 PdfPCell cell1;
                 if (rmaimage.VisibleImagePath != "")
@@ -187,7 +187,7 @@ namespace itext_4._2._0
                 }
                 else if (ir.VisibleImage != null)
                 {
-                    Image pic2 = Image.GetInstance(ir.VisibleImage, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    Image pic2 = Image.GetInstance(Jpeg(ir.VisibleImage));
                     pic2.ScaleToFit(200, 200);
                     cell1 = new PdfPCell(pic2);
                 }
@@ -395,7 +395,7 @@ namespace itext_4._2._0
        tb.AddCell(new Phrase(Templates.CompanyOperator, Fontt(1)));
 
        document.Add(tb);
-       Chunk  linebreak= new Chunk(new LineSeparator(2.0F, 100, iTextSharp.text.Color.BLACK, Element.ALIGN_CENTER, -1));
+       Chunk  linebreak= new Chunk(new LineSeparator(2.0F, 100, iTextSharp.text.BaseColor.Black, Element.ALIGN_CENTER, -1));
 
        document.Add(linebreak);
 

@@ -101,7 +101,7 @@ namespace itext_4._2._0
                 {
                     rma = rm;
                     picture3.OpenImage(rma.IRImagePath);
-                    picture3.ImageShowType = IRImageView.BaseEditView.EnumImageShowType.IrImage;
+                    picture3.ImageShowType = 0;
                     picture3.ShowIrObjType = IRImageView.IRObjShowType.All;
                     break;
                 }
@@ -258,9 +258,9 @@ namespace itext_4._2._0
                     rma = rm;
                     switch (Templates.TempUnit)
                     {
-                        case "°C": picture3.IrTempType = IRImageView.TempType.TemperatureType_C; break;
-                        case "°F": picture3.IrTempType = IRImageView.TempType.TemperatureType_F; break;
-                        case "K": picture3.IrTempType = IRImageView.TempType.TemperatureType_K; break;
+                        case "°C": picture3.IrTempType = IRImageView.TempType.C; break;
+                        case "°F": picture3.IrTempType = IRImageView.TempType.F; break;
+                        case "K": picture3.IrTempType = IRImageView.TempType.K; break;
                     }
                     List<IRImageView.DrawIRObj.IRPointObj> pointlist = picture3.ListPoint;
                     List<IRImageView.DrawIRObj.IRLineObj> linelist = picture3.ListLine;

@@ -29,6 +29,10 @@ namespace itext_4._2._0
         /// </summary>
         public static System.Drawing.Image Logo;
         /// <summary>
+        /// Report language folder under LangIni (the language set as MultiLanguage.lang)
+        /// </summary>
+        public static string LangStr { get { return MultiLanguage.lang; } }
+        /// <summary>
         /// The default font name
         /// </summary>
         public static string fontName;
