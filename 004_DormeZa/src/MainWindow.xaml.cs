@@ -24,19 +24,17 @@ using System.Windows.Media.Imaging;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Windows.Threading;
-using ExcelUtilitys.Excel;
 using NPOI.HSSF.UserModel;
 using NPOI.HSSF.Util;
 using NPOI.SS.UserModel;
-using WpfImage;
 using ZedGraph;
 using System.Text.RegularExpressions;
-using IRImage_Viewer.CommonLibrary;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using NPOI.XSSF.UserModel;
 using IRMeterLibrary;
 using DormeZa;
+using TorreVex;
 using System.Net.NetworkInformation;
 
 namespace DormeZa
@@ -680,7 +678,7 @@ namespace DormeZa
 						ok = true;
 						break;
 
-					case "MAXMIN":
+					case "MAX/MIN":
 						cmd = CMD.GetMeterCMD(0x91);
 						ok = true;
 						break;
@@ -700,7 +698,7 @@ namespace DormeZa
 						ok = true;
 						break;
 
-					case "MODE":
+					case "SELECT":
 						cmd = CMD.GetMeterCMD(0x97);
 						ok = true;
 						break;
@@ -1170,12 +1168,12 @@ namespace DormeZa
 		{
 			ImageControl imageControl = sender as ImageControl;
 			string exePath = System.Windows.Forms.Application.StartupPath;
-			exePath += "\\Thermview.exe";
+			exePath += "\\TorreVex.exe";
 			Process.Start(exePath, string.Format("\"{0}\"", imageControl.Path));
 			Process[] processes = Process.GetProcesses();
 			foreach (Process process in processes)
 			{
-				if (process.ProcessName == "Thermview")
+				if (process.ProcessName == "TorreVex")
 				{
 					IntPtr handle = process.MainWindowHandle;
 					if (handle != IntPtr.Zero)
@@ -1269,6 +1267,16 @@ namespace DormeZa
 
 						//BLE初始化
 						comMgr.WriteData(CMDBT.BTInit);
+						if (processRxProc == null || !processRxProc.IsAlive)
+						{
+							processRxProc = new Thread(ProcessRxProc) { Name = "ProcessRxProcThread" };
+							processRxProc.Start();
+						}
+						if (processRxMeter == null || !processRxMeter.IsAlive)
+						{
+							processRxMeter = new Thread(ProcessRxMeter) { Name = "ProcessRxMeter" };
+							processRxMeter.Start();
+						}
 					}
 				}
 				else
@@ -2028,6 +2036,17 @@ namespace DormeZa
 			}
 		}
 
+		/// <summary>
+		/// 再次启动程序时把本窗口调到前台
+		/// </summary>
+		public void BringToFront()
+		{
+			IntPtr handle = FindWindow(null, Title);
+			if (IsIconic(handle))
+				ShowWindowAsync(handle, SW_RESTORE);
+			SetForegroundWindow(handle);
+		}
+
 		#region 定义
 
 		public delegate void DisplayMsgDelegate(MsgType msgType, string msg);
@@ -2073,7 +2092,7 @@ namespace DormeZa
 							break;
 					}
 				}
-				if (meterLCD.DataCount == 3)
+				if (meterLCD.DataCount >= 2)
 				{
 					ModelHandler<ListData> modelRes = new ModelHandler<ListData>();
 					DataTable tmpDataTable = modelRes.FillDataTable(ObsCollect.ToList());

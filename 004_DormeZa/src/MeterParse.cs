@@ -1,4 +1,5 @@
 using DormeZa;
+using TorreVex;
 using System.Collections.Generic;
 using System;
 using System.Windows;
