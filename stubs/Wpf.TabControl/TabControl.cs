@@ -2,8 +2,10 @@
  * Stand-in for the third-party Wpf.TabControl assembly, which no registry serves: only what TorreVex calls.
  * A TabControl whose tabs carry a close button (TabItemClosing, cancellable, then TabItemClosed), and a
  * TabItem with a Value and IsCtrlSelected (Ctrl+click adds a tab to the selection for the multi-image report).
+ * A tab added to the control becomes the selected one, so its callers can act on SelectedContent at once.
  */
 using System;
+using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -37,6 +39,13 @@ namespace Wpf.Controls
             TabItemClosed?.Invoke(this, new TabItemEventArgs(item));
             return true;
         }
+
+        protected override void OnItemsChanged(NotifyCollectionChangedEventArgs e)
+        {
+            base.OnItemsChanged(e);
+            if (e.Action == NotifyCollectionChangedAction.Add)
+                SelectedItem = e.NewItems[0];
+        }
     }
 
     public class TabItem : System.Windows.Controls.TabItem
@@ -52,12 +61,15 @@ namespace Wpf.Controls
             set { isCtrlSelected = value; FontWeight = value ? FontWeights.Bold : FontWeights.Normal; }
         }
 
-        /// <summary>Puts a close button beside whatever header the tab is given.</summary>
+        /// <summary>Puts a close button beside whatever header the tab is given; only that panel becomes the tab's logical child.</summary>
         protected override void OnHeaderChanged(object oldHeader, object newHeader)
         {
-            base.OnHeaderChanged(oldHeader, newHeader);
             StackPanel panel = newHeader as StackPanel;
-            if (panel != null && panel.Tag == this) return;
+            if (panel != null && panel.Tag == this)
+            {
+                base.OnHeaderChanged(oldHeader, newHeader);
+                return;
+            }
             Button close = new Button { Content = "×", Margin = new Thickness(6, 0, 0, 0), Padding = new Thickness(3, 0, 3, 0) };
             close.Click += (s, e) => (ItemsControl.ItemsControlFromItemContainer(this) as TabControl)?.CloseTab(this);
             panel = new StackPanel { Orientation = Orientation.Horizontal, Tag = this };

@@ -16,9 +16,10 @@ namespace IRColorView
         private const double BarWidth = 24;
         private IRPictureBoxLibrary irLibrary;
         private BitmapSource image;
+        private bool ownUpdate;
 
         /// <summary>
-        /// 等温对象更新事件(转发Irimage_data.IrEqualTempUpdata)
+        /// 等温对象更新事件(转发Irimage_data.IrEqualTempUpdata, 本视图自己的AddEqualTemp/UpataEqualTemp引起的除外)
         /// </summary>
         public event Irimage_data.IrEqualTempUpdataEventHandler onIrEqualTempUpdata;
 
@@ -41,19 +42,27 @@ namespace IRColorView
 
         public void AddEqualTemp(EqualTempObj obj)
         {
-            irLibrary.IRImageLibrary.AddEqualTemp(obj);
+            ownUpdate = true;
+            try { irLibrary.IRImageLibrary.AddEqualTemp(obj); }
+            finally { ownUpdate = false; }
         }
 
         public void UpataEqualTemp(int index, bool enable, float temp1, float temp2, Color color, EqualTempObj.EqualMode mode)
         {
-            irLibrary.IRImageLibrary.UpataEqualTemp(index, enable, temp1, temp2,
-                System.Drawing.Color.FromArgb(color.A, color.R, color.G, color.B), mode);
+            ownUpdate = true;
+            try
+            {
+                irLibrary.IRImageLibrary.UpataEqualTemp(index, enable, temp1, temp2,
+                    System.Drawing.Color.FromArgb(color.A, color.R, color.G, color.B), mode);
+            }
+            finally { ownUpdate = false; }
             irLibrary.Invalidate();
         }
 
         private void IrEqualTempUpdata(uint fileHandle, string fileName, EqualTempObj eobj)
         {
-            onIrEqualTempUpdata?.Invoke(fileHandle, fileName, eobj);
+            if (!ownUpdate)
+                onIrEqualTempUpdata?.Invoke(fileHandle, fileName, eobj);
         }
 
         private void IrBimapUpdata(uint fileHandle, string fileName, System.Drawing.Bitmap bmp)

@@ -1,3 +1,6 @@
+using System.Windows;
+using System.Windows.Media;
+
 namespace TorreVex
 {
     /// <summary>
@@ -5,6 +8,8 @@ namespace TorreVex
     /// </summary>
     public class LsvTextNum : TextNum
     {
+        private dataPage page;
+
         public LsvTextNum()
         {
             MaxNum = 1f;
@@ -22,6 +27,22 @@ namespace TorreVex
                 ListViewData row = DataContext as ListViewData;
                 if (row != null)
                     row.Emis = Num.ToString();
+            };
+            // The XAML compiler connects no event in a template for a type of this assembly, so the
+            // cell joins the data page's handlers itself once it stands in the page.
+            Loaded += (s, e) =>
+            {
+                DependencyObject parent = this;
+                while (page == null && parent != null)
+                {
+                    parent = VisualTreeHelper.GetParent(parent);
+                    page = parent as dataPage;
+                    if (page != null)
+                    {
+                        numChange += page.TextNum1_numChange_1;
+                        PreviewMouseLeftButtonDown += page.TextNum1_PreviewMouseLeftButtonDown;
+                    }
+                }
             };
         }
     }

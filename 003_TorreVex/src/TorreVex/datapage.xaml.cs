@@ -576,7 +576,7 @@ namespace TorreVex
         }
 
 
-        private void TextNum1_numChange_1()
+        internal void TextNum1_numChange_1()
         {
             if (textNumChange != null)
             {
@@ -613,7 +613,7 @@ namespace TorreVex
             }
         }
 
-        private void TextNum1_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        internal void TextNum1_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             try
             {
