@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using IRMeterLibrary;
 using IRMeterLibrary.IRObject;
 using itext_4._2._0;
@@ -111,6 +112,30 @@ namespace IRMeter.Tests
             Assert.Contains("second", text);
             Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(text, @"Point 1\s+80°C").Count);
             Assert.True(ImagesIn(pdf) >= 6);
+        }
+
+        /// <summary>frmRMA's "PDF standard": the engine on a worker thread while the progress form runs the message loop.</summary>
+        [Fact]
+        public void StandardPdfDrawsBothImagesGraphsOnTheReportThread()
+        {
+            string a = ImageWithObjects("ga.jpg"), b = ImageWithObjects("gb.jpg");
+            string pdf = Setup(".pdf");
+            var images = new Dictionary<string, RmaImage> { { a, new RmaImage(a, "") }, { b, new RmaImage(b, "") } };
+            var comments = new Dictionary<string, string> { { a, "" }, { b, "" } };
+            var worker = new Thread(() => new RTFheard().CreatePDF2(images, comments)) { IsBackground = true };
+            var ui = new Thread(() =>
+            {
+                frmRMA.pro = new frmProgress();
+                frmRMA.pro.Shown += (s, e) => worker.Start();
+                System.Windows.Forms.Application.Run(frmRMA.pro);
+            }) { IsBackground = true };
+            ui.Start();
+
+            Assert.True(ui.Join(60000) && worker.Join(5000), "the report thread hangs");
+            string text = Run("pdftotext", $"-layout \"{pdf}\" -");
+            Assert.Contains(RTFheard.strDetails + " 2:", text);
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(text, @"Area 1\s+80°C").Count);
+            Assert.True(ImagesIn(pdf) >= 6, "each image with its line and area graphs");
         }
 
         [Fact]

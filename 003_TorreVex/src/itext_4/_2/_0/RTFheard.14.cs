@@ -95,7 +95,8 @@ namespace itext_4._2._0
             List<float> temps = new List<float>();
             foreach (PointF p in line.getAllPoint())
                 temps.Add(pic.IRImageLibrary.getPointTemp(Convert.ToInt32(p.X), Convert.ToInt32(p.Y)));
-            using (ZedGraphControl zed = new ZedGraphControl { Width = 800, Height = 500 })
+            // Drawn only into an image: a visible control would paint on the report thread, which has no message loop.
+            using (ZedGraphControl zed = new ZedGraphControl { Width = 800, Height = 500, Visible = false })
             {
                 myZedGraph.myGraph.LineGraph(zed, temps, line.Index);
                 return zed.GetImage();
@@ -110,7 +111,8 @@ namespace itext_4._2._0
             List<int> ads = new List<int>();
             foreach (PointF p in rect.getAllPoint())
                 ads.Add(pic.IRImageLibrary.PointToAD(Convert.ToInt32(p.X), Convert.ToInt32(p.Y)));
-            using (ZedGraphControl zed = new ZedGraphControl { Width = 800, Height = 500 })
+            // Drawn only into an image: a visible control would paint on the report thread, which has no message loop.
+            using (ZedGraphControl zed = new ZedGraphControl { Width = 800, Height = 500, Visible = false })
             {
                 myZedGraph.myGraph.RectGraph(zed, ads, rect.Tempobj.MaxTemp, rect.Tempobj.MinTemp, colors, rect.Index);
                 return zed.GetImage();
