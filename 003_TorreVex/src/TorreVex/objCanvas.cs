@@ -216,7 +216,11 @@ namespace TorreVex
             }
             else if (line != null)
             {
-                if (line.areaType == AreaType.Point1) { line.X1 = p.X; line.Y1 = p.Y; }
+                // 相机只测水平或竖直的线：拖动的一端留在另一端的行或列上，取离指针较近的
+                bool first = line.areaType == AreaType.Point1;
+                double ox = first ? line.X2 : line.X1, oy = first ? line.Y2 : line.Y1;
+                if (Math.Abs(p.X - ox) < Math.Abs(p.Y - oy)) p.X = ox; else p.Y = oy;
+                if (first) { line.X1 = p.X; line.Y1 = p.Y; }
                 else if (line.areaType == AreaType.Point2) { line.X2 = p.X; line.Y2 = p.Y; }
                 else { line.X1 += dx; line.Y1 += dy; line.X2 += dx; line.Y2 += dy; }
             }
@@ -235,6 +239,21 @@ namespace TorreVex
                     case AreaType.PointRecTop: top = p.Y; break;
                     case AreaType.PointRecBottom: bottom = p.Y; break;
                 }
+                // 越过对边时抓住的角或边换到另一侧，对面的角或边不动
+                if (right < left)
+                    rect.areaType = rect.areaType switch
+                    {
+                        AreaType.Point1 => AreaType.Point2, AreaType.Point2 => AreaType.Point1,
+                        AreaType.Point3 => AreaType.Point4, AreaType.Point4 => AreaType.Point3,
+                        AreaType.PointRecLeft => AreaType.PointRecRight, _ => AreaType.PointRecLeft
+                    };
+                if (bottom < top)
+                    rect.areaType = rect.areaType switch
+                    {
+                        AreaType.Point1 => AreaType.Point3, AreaType.Point3 => AreaType.Point1,
+                        AreaType.Point2 => AreaType.Point4, AreaType.Point4 => AreaType.Point2,
+                        AreaType.PointRecTop => AreaType.PointRecBottom, _ => AreaType.PointRecTop
+                    };
                 rect.X = Math.Min(left, right); rect.Y = Math.Min(top, bottom);
                 rect.Width = Math.Abs(right - left); rect.Height = Math.Abs(bottom - top);
             }
