@@ -431,7 +431,10 @@ namespace IRImageView
                         IrImageRect.Height = imageheight * zoomScale;
                         IrImageRect.X = (w - IrImageRect.Width) / 2;
                         IrImageRect.Y = (h - IrImageRect.Height) / 2;
+                        Image oldCut = Image;
                         Image = CutImage();
+                        if (oldCut != null && oldCut != visibleImage && oldCut != iRImage)
+                            oldCut.Dispose();
                         PossMerge(IrImageRect);
                         break;
                 }
@@ -447,6 +450,7 @@ namespace IRImageView
             if (IRtransparencyImage != null)
             {
                 IRtransparencyImage.Dispose();
+                IRtransparencyImage = null;
             }
             if (IrImageRect.Width > 0 && IrImageRect.Height > 0)
             {
@@ -543,7 +547,9 @@ namespace IRImageView
                     IRtransparency = 255;
                 if (IRtransparencyImage != null)
                 {
-                    IRtransparencyImage = SetBitmapAlpha(IRtransparencyImage, IRtransparency);
+                    Bitmap oldImage = IRtransparencyImage;
+                    IRtransparencyImage = SetBitmapAlpha(oldImage, IRtransparency);
+                    oldImage.Dispose();
                     Invalidate();
                 }
             }
@@ -645,6 +651,7 @@ namespace IRImageView
         {
             set
             {
+                drawFont.Dispose();
                 drawFont = new Font("Arial", value);
                 Invalidate();
             }

@@ -29,6 +29,7 @@ namespace IRImageView
             fm.Alignment = StringAlignment.Center;
             fm.LineAlignment = StringAlignment.Center;
             this.DrawString(s, font, brush, realPoint, fm, angle);
+            fm.Dispose();
         }
 
         public void DrawString(string s, Font font, Brush brush, PointF point, StringFormat format, float angle)
@@ -40,6 +41,8 @@ namespace IRImageView
             _graphics.Transform = newMatrix;
             _graphics.DrawString(s, font, brush, point, format);
             _graphics.Transform = oldMatrix;
+            oldMatrix.Dispose();
+            newMatrix.Dispose();
 
         }
         private SizeF ConvertSize(SizeF size, float angle)
@@ -56,6 +59,7 @@ namespace IRImageView
             points[3].X = size.Width / 2;
             points[3].Y = -size.Height / 2;
             matrix.TransformPoints(points);
+            matrix.Dispose();
             float xmin = float.MaxValue;
             float xmax = float.MinValue;
             float ymin = float.MaxValue;

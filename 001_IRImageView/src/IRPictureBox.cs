@@ -372,6 +372,7 @@ namespace IRImageView
                 path.AddEllipse(x1 - drawClickRec / 2, y1 - drawClickRec / 2, drawClickRec, drawClickRec);
                 path.AddEllipse(x2 - drawClickRec / 2, y2 - drawClickRec / 2, drawClickRec, drawClickRec);
                 canvas.DrawPath(paint, path);
+                path.Dispose();
             }
             else
             {
@@ -545,6 +546,7 @@ namespace IRImageView
                 drawName(canvas, paint, obj, new PointF(x1, y1));
             }          
             canvas.DrawPath(paint, path);
+            path.Dispose();
             if (obj.Tempobj.ShowMark)
             {
                 if (obj.Tempobj.ShowMaxTemp)
@@ -610,6 +612,7 @@ namespace IRImageView
                 path.AddEllipse(x1 - drawClickRec / 2, y1 - drawClickRec / 2, drawClickRec, drawClickRec);
                 path.AddEllipse(x2 - drawClickRec / 2, y2 - drawClickRec / 2, drawClickRec, drawClickRec);
                 canvas.DrawPath(paint, path);
+                path.Dispose();
             }
             else
             {
@@ -680,6 +683,8 @@ namespace IRImageView
             canvas.DrawString(str, drawFont, textBrush, textpoint, textformat);
 
             canvas.Transform = aw;//恢复原先的状态
+            aw.Dispose();
+            matrix.Dispose();
         }
             /// <summary>
             /// 绘制突出点

@@ -616,6 +616,7 @@ namespace IRImageView
                     updataObj = false;
                     if (ret != 0)
                     {
+                        updataObj = true;
                         return false;
                     }
 

@@ -38,6 +38,9 @@ namespace IRImageView
         protected override void DrawFinish(Bitmap bitmap, BitmapData rb2) {
             if (showMaxTemp || showMinTemp || showMidTemp) {
                 Graphics g = Graphics.FromImage(bitmap);
+                Font font = new Font(Font.FontFamily, 12);
+                SolidBrush brush = new SolidBrush(Color.White);
+                StringFormat format = new StringFormat();
                 try {
                     if (showMaxTemp) {
                         Point maxpt = this.IRImageLibrary.RectMaxTempPoint;
@@ -49,8 +52,7 @@ namespace IRImageView
                         GraphicsText gtext = new GraphicsText();
                         gtext.Graphics = g;
                         gtext.DrawString("MaxTemp:" + this.tempToString(this.IRImageLibrary.RectMaxTemp),
-                            new Font(Font.FontFamily, 12), new SolidBrush(Color.White), rect,
-                            new StringFormat(), 0);
+                            font, brush, rect, format, 0);
                     }
                     if (showMinTemp) {
                         Point minpt = this.IRImageLibrary.RectMinTempPoint;
@@ -59,8 +61,7 @@ namespace IRImageView
                         GraphicsText gtext = new GraphicsText();
                         gtext.Graphics = g;
                         gtext.DrawString("MinTemp:" + this.tempToString(this.IRImageLibrary.RectMinTemp),
-                            new Font(Font.FontFamily, 12), new SolidBrush(Color.White), rect,
-                            new StringFormat(), 0);
+                            font, brush, rect, format, 0);
                     }
                     if (showMidTemp) {
                         Point midpt = this.IRImageLibrary.RectMidTempPoint;
@@ -68,8 +69,7 @@ namespace IRImageView
                         GraphicsText gtext = new GraphicsText();
                         gtext.Graphics = g;
                         gtext.DrawString("MidTemp:" + this.tempToString(this.IRImageLibrary.RectMidTemp),
-                             new Font(Font.FontFamily, 12), new SolidBrush(Color.White), rect,
-                            new StringFormat(), 0);
+                             font, brush, rect, format, 0);
                     }
                 }
                 catch (System.Exception ex) {
@@ -77,6 +77,9 @@ namespace IRImageView
                 }
                 finally {
                     g.Dispose();
+                    font.Dispose();
+                    brush.Dispose();
+                    format.Dispose();
                 }
             }
         }

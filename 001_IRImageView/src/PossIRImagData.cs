@@ -899,7 +899,8 @@ namespace IRImageView
         /// <param name="ess"></param>
         public void setClickObjParameter(float ess)
         {
-            setObjParameter(clickObj, ess, clickObj.Tempobj.Dist, clickObj.Tempobj.Offset);
+            if (clickObj != null)
+                setObjParameter(clickObj, ess, clickObj.Tempobj.Dist, clickObj.Tempobj.Offset);
         }
 
         /// <summary>
@@ -977,6 +978,8 @@ namespace IRImageView
                         if (!e.Control && !e.Shift && !e.Alt)
                         {
                             RemoveDrawObj(clickObj);
+                            clickObj = null;
+                            selectobj = null;
                         }
                         break;
                 }

@@ -85,6 +85,8 @@ namespace IRMeter.Tests
                 point.setPoint(10, 7);
                 box.AddDrawObj(point);
                 Assert.Equal(0.95f, point.Tempobj.Eess, 3);
+                box.setClickObjParameter(0.5f); // nothing is chosen yet: nothing changes
+                Assert.Equal(0.95f, point.Tempobj.Eess, 3);
                 box.DrawMode = IRObjType.None;
                 box.Click(105, 75);
                 Assert.Same(point, box.ClickObj);
@@ -128,6 +130,24 @@ namespace IRMeter.Tests
                 Assert.Empty(again.ListRect);
                 Assert.Empty(again.ListPointToPoint);
             }
+        }
+
+        [Fact]
+        public void FailedSaveLeavesTheEditsForTheNextSave()
+        {
+            string dir = IRFileBuilder.TempPath("dir");
+            string path = System.IO.Path.Combine(dir, "edited.ir");
+            using (var box = OpenControl(NewFile()))
+            {
+                var point = new IRPointObj();
+                point.setPoint(10, 7);
+                box.AddDrawObj(point);
+                Assert.False(box.SaveImage(path));
+                System.IO.Directory.CreateDirectory(dir);
+                Assert.True(box.SaveImage(path));
+            }
+            using (var again = OpenControl(path))
+                Assert.Single(again.ListPoint);
         }
 
         [Fact]

@@ -17,7 +17,7 @@ namespace IRImageView.DrawIRObj {
         public IRLineObj() {
             type = IRObjType.Line;
             listpoint = new List<PointF>();
-            rectLine = new RectangleF(0, 0, recsize * 2, recsize * 2);
+            rectLine = new RectangleF(0, 0, recsize, recsize);
         }
         public void setLine(float startX, float startY, float endX, float endY) {
             this.startX = startX;

@@ -29,7 +29,7 @@ namespace IRImageView.DrawIRObj
         {
             type = IRObjType.PointToPoint;
             listpoint = new List<PointF>();
-            rectLine = new RectangleF(0, 0, recsize * 2, recsize * 2);
+            rectLine = new RectangleF(0, 0, recsize, recsize);
         }
 
         /// <summary>
