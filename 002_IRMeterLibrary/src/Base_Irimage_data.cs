@@ -25,7 +25,7 @@ namespace IRMeterLibrary
             fs.Close();
             fs.Dispose();            
             int leth = imagebytes.Length;
-            int data_num = imagebytes[leth - 1] | imagebytes[leth - 2] << 16 | imagebytes[leth - 3] << 8 | imagebytes[leth - 4];            
+            int data_num = imagebytes[leth - 1] << 24 | imagebytes[leth - 2] << 16 | imagebytes[leth - 3] << 8 | imagebytes[leth - 4];            
             nowdatanum = data_num;
             
             headdata = (IR160struct.File_Para_t)BytesToStruct(imagebytes, typeof(IR160struct.File_Para_t), nowdatanum);

@@ -201,6 +201,7 @@ namespace IRMeterLibrary
 					Dictionary<float, int> listtemp = new Dictionary<float, int>();
 					float temp;
 					string stmp;
+					maxTempcount = 0;
 					foreach (KeyValuePair<int, int> k in listADN)
 					{
 						temp = getSpotTemp(k.Key);
@@ -215,6 +216,7 @@ namespace IRMeterLibrary
 						if (!adTempList.ContainsKey(stmp))
 						{
 							adTempList.Add(stmp, kk.Value);
+							if (kk.Value > maxTempcount) maxTempcount = kk.Value;
 							
 						}
 						else
@@ -285,6 +287,7 @@ namespace IRMeterLibrary
 			userByres = null;
 			colortype = -1;
 			base.OpenImage(path);
+			if (fileHandle != 0) FPGAFuntionClass.FPGA_close(fileHandle);
 			fileHandle = FPGAFuntionClass.FPGA_open(path);
 			
 			userLevel = 0;
@@ -473,7 +476,7 @@ namespace IRMeterLibrary
 		#region 色阶级的处理方法
 		public void SetLevel_Span(float minTemp, float maxTemp)
 		{
-			if (minTemp != 0 && maxTemp != 0)
+			if (minTemp != 0 || maxTemp != 0)
 			{
 				levelSpanMaxTemp = maxTemp;
 				levelSpanMinTemp = minTemp;
@@ -812,7 +815,7 @@ namespace IRMeterLibrary
 				int avgad = (int)(sum * 1.0 / listpoint.Count);
 				if (fileHandle != 0)
 				{
-					float _maxTemp = GetSpotTemp_para(rectMax, emiss, IR_head.Dist, offset);
+					float _maxTemp = GetSpotTemp_para(rectMax, emiss, dist, offset);
 					float _minTemp = GetSpotTemp_para(rectMin, emiss, dist, offset);
 					float _avgTemp = GetSpotTemp_para(avgad, emiss, dist, offset);
 
@@ -1100,6 +1103,7 @@ namespace IRMeterLibrary
 			if (fileHandle != 0)
 			{
 				result = FPGAFuntionClass.FPGA_close(fileHandle);
+				fileHandle = 0;
 				if (irImage != null) irImage.Dispose();
 				if (visibleImage != null) visibleImage.Dispose();
 				irImage = null; visibleImage = null;
@@ -1115,7 +1119,7 @@ namespace IRMeterLibrary
 		{
 			MemoryStream ms = new MemoryStream();
 			bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
-			byte[] bt = ms.GetBuffer();
+			byte[] bt = ms.ToArray();
 			ms.Close();
 			return bt;
 		}

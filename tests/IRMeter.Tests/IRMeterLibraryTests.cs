@@ -37,6 +37,11 @@ namespace IRMeter.Tests
             Assert.Equal(new Size(32, 24), lib.IrImage.Size);
             Assert.Equal(-20, lib.MinRange);
             Assert.Equal(150, lib.MaxRange);
+
+            // a header past 16 MiB: all four bytes of the trailer count
+            var big = Open(new IRFileBuilder { User = new byte[16 << 20] });
+            Assert.Equal("TestMaker", big.FilePara.Producer);
+            Assert.Equal(new Size(32, 24), big.IrImage.Size);
         }
 
         [Fact]
@@ -68,6 +73,17 @@ namespace IRMeter.Tests
             Assert.Equal(new PointF(3, 1), r.MaxTempPoint);
             Assert.Equal(20f, r.MinTemp, 1);
             Assert.Equal(20.8f, r.AvgTemp, 1);
+        }
+
+        [Fact]
+        public void TemperatureCountsKeepTheirLargestCountPerFile()
+        {
+            var lib = Open(new IRFileBuilder { TempAt = (x, y) => 20 });
+            Assert.Equal(32 * 24, lib.AdTempList["20.0"]);
+            Assert.Equal(32 * 24, lib.MaxTempCount);
+            lib.OpenImage(new IRFileBuilder { TempAt = Gradient }.Write(IRFileBuilder.TempPath("next.ir")));
+            Assert.Equal(lib.AdTempList.Values.Max(), lib.MaxTempCount);
+            Assert.True(lib.MaxTempCount < 10, lib.MaxTempCount.ToString());
         }
 
         [Fact]
