@@ -18,9 +18,13 @@ namespace IRMeter.Tests
     /// <summary>The report engine as the app calls it: Templates filled by setinfo, then one RTFheard entry.</summary>
     public class ReportEngineTests
     {
-        private static string ImageWithObjects(string name)
+        private static string ImageWithObjects(string name, bool onlyPointToPoint = false)
         {
-            var user = new ReadUserIRObject
+            var user = onlyPointToPoint ? new ReadUserIRObject
+            {
+                IRBaseData = new IR_UserBasic_Struct(),
+                PointToPointListData = new List<IR_PointToPoint_Struct> { new IR_PointToPoint_Struct { ID = 1, StartPointX = 10, StartPointY = 7, Eess = 95, Dist = 1, Offset = 1000, showPointA = 1, showPointB = 1, showDelta = 1 } },
+            } : new ReadUserIRObject
             {
                 IRBaseData = new IR_UserBasic_Struct(),
                 PointListData = new List<IR_Point_Struct> { new IR_Point_Struct { ID = 1, PointX = 10, PointY = 7, Eess = 95, Dist = 1, Offset = 1000 } },
@@ -139,10 +143,24 @@ namespace IRMeter.Tests
         }
 
         [Fact]
+        public void ImageWithOnlyAPointToPointReachesThePdfReports()
+        {
+            string image = ImageWithObjects("p2p.jpg", true);
+            string pdf = Setup(".pdf");
+            new RTFheard().WpfCreatePDF(new Dictionary<string, RmaImage> { { image, new RmaImage(image, "") } });
+            Assert.Matches(RTFheard.strTempDiff + @" 1\s+80°C\s+20°C\s+60°C", Run("pdftotext", $"-layout \"{pdf}\" -"));
+
+            pdf = Setup(".pdf");
+            new RTFheard().ProReportPDF(new Dictionary<string, ProReportMsg> { { image, new ProReportMsg { IrImgPath = image, Description = "", Comment = "" } } });
+            Assert.Matches(RTFheard.strTempDiff + @" 1\s+80°C", Run("pdftotext", $"-layout \"{pdf}\" -"));
+        }
+
+        [Fact]
         public void OneImageRtfCarriesTheSubjectThatReportOpenReads()
         {
             string image = ImageWithObjects("rtf.jpg");
             string rtf = Setup(".rtf");
+            Templates.Logo = new System.Drawing.Bitmap(8, 6); // made in memory, as a resized logo is
             new RTFheard().WpfCreatRTF(new Dictionary<string, RmaImage> { { image, new RmaImage(image, "") { Description = "pump", Comment = "ok" } } });
 
             Assert.Contains("\\pict", File.ReadAllText(rtf));
@@ -152,6 +170,8 @@ namespace IRMeter.Tests
             Assert.Equal("Acme Thermal", hash["ComName"]);
             Assert.Equal("Northwind", hash["CusName"]);
             Assert.Equal("pump", hash["Description"]);
+            using (var logo = System.Drawing.Image.FromStream(new MemoryStream(Convert.FromBase64String((string)hash["Logo"]))))
+                Assert.Equal(8, logo.Width);
             string images = Encoding.UTF8.GetString(Convert.FromBase64String(parts[parts.Length - 1]));
             Assert.Equal("irPath=" + image, images.Split(',')[0]);
         }

@@ -32,6 +32,17 @@ namespace IRMeter.Tests
         }
 
         [Fact]
+        public void LineIsGrabbedWithinEightPixelsOfItsBody()
+        {
+            var upright = new Lineobj { X1 = 100, Y1 = 10, X2 = 100, Y2 = 200 };
+            Assert.True(upright.IsContainPoint(new System.Windows.Point(105, 100)));
+            Assert.Equal(AreaType.Move, upright.areaType);
+            Assert.False(upright.IsContainPoint(new System.Windows.Point(120, 100)));
+            var level = new Lineobj { X1 = 10, Y1 = 50, X2 = 200, Y2 = 50 };
+            Assert.True(level.IsContainPoint(new System.Windows.Point(100, 44)));
+        }
+
+        [Fact]
         public void UpdaterTellsANewerServerVersionFromTheSameOne()
         {
             int port = 18000 + new Random().Next(1000);

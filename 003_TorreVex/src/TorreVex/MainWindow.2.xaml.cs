@@ -359,16 +359,16 @@ namespace TorreVex
                 bool flag = false;
 
                 //onetime:照片已打开但未处理，查找
-                foreach (TabItem o in Tabcontrol.Items)
+                this.Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(() =>
                 {
-                    this.Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(() =>
+                    foreach (TabItem o in Tabcontrol.Items)
                     {
                         if (o.Value.ToString() == s)
                         {
                             flag = true;
                         }
-                    }));
-                }
+                    }
+                }));
 
                 //开启Ui线程
                 this.Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(() =>
@@ -743,7 +743,7 @@ namespace TorreVex
                     config.WriteConfig("ComTel", page1.ReportPage.txtCom4.Text);
                     config.WriteConfig("ComEmail", page1.ReportPage.txtCom5.Text);
                     string tmpPath = string.Empty;
-                    if (page1.ReportPage.ImgLogo.Source != null)
+                    if (page1.ReportPage.ImgLogo.Source is BitmapImage)
                     {
                         tmpPath = ((BitmapImage)page1.ReportPage.ImgLogo.Source).UriSource.AbsolutePath;
                     }
@@ -905,7 +905,7 @@ namespace TorreVex
                                         byte[] tmpBuffer = Convert.FromBase64String(logo);
                                         using (MemoryStream imgStream = new MemoryStream(tmpBuffer))
                                         {
-                                            Templates.Logo = System.Drawing.Image.FromStream(imgStream);
+                                            Templates.Logo = new Bitmap(System.Drawing.Image.FromStream(imgStream));
                                         }
                                     }
                                     //是报告打开,报告详细数据
@@ -1074,7 +1074,7 @@ namespace TorreVex
                                         byte[] tmpBuffer = Convert.FromBase64String(logo2);
                                         using (MemoryStream imgStream = new MemoryStream(tmpBuffer))
                                         {
-                                            Templates.Logo = System.Drawing.Image.FromStream(imgStream);
+                                            Templates.Logo = new Bitmap(System.Drawing.Image.FromStream(imgStream));
                                         }
                                     }
                                     //是报告打开,报告详细数据
@@ -1105,7 +1105,7 @@ namespace TorreVex
                                         byte[] tmpBuffer = Convert.FromBase64String(logo3);
                                         using (MemoryStream imgStream = new MemoryStream(tmpBuffer))
                                         {
-                                            Templates.Logo = System.Drawing.Image.FromStream(imgStream);
+                                            Templates.Logo = new Bitmap(System.Drawing.Image.FromStream(imgStream));
                                         }
                                     }
                                     //是报告打开,报告详细数据
@@ -1132,7 +1132,7 @@ namespace TorreVex
                     }
                 }
             }
-            catch (IOException ex)
+            catch (Exception ex)
             {
                 System.Windows.MessageBox.Show(ex.Message);
             }

@@ -122,6 +122,8 @@ namespace TorreVex
         public void SizeChange()
         {
             Point point = _coverElement.PointToScreen(new Point(0,0));
+            PresentationSource source = PresentationSource.FromVisual(_coverElement);
+            if (source != null) point = source.CompositionTarget.TransformFromDevice.Transform(point);
             this.Left = point.X;
             this.Top = point.Y;
             this.Width = _coverElement.ActualWidth;
@@ -325,6 +327,7 @@ namespace TorreVex
             rect.Y = Math.Min(Y1, Y2);
             rect.Width = Math.Abs(X1 - X2);
             rect.Height = Math.Abs(Y2 - Y1);
+            rect.Inflate(8, 8);
             if (rect.Contains(point))
             {
                 if (X2 - X1 == 0d)

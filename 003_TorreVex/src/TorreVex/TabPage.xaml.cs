@@ -491,9 +491,9 @@ namespace TorreVex
                 // Changes made on the bar come back through colorView_onIrEqualTempUpdata.
                 PicPage.colorView11.onIrEqualTempUpdata += colorView_onIrEqualTempUpdata;
                 PicPage.colorView11.AddEqualTemp(new EqualTempObj());
-                PicPage.colorView11.UpataEqualTemp(0, false, minAnalysis1.Num, maxAnalysis1.Num, System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between); ;
+                PicPage.colorView11.UpataEqualTemp(0, false, Templates.SetTemp(minAnalysis1.Num), Templates.SetTemp(maxAnalysis1.Num), System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between); ;
                 PicPage.colorView11.AddEqualTemp(new EqualTempObj());
-                PicPage.colorView11.UpataEqualTemp(1, false, minAnalysis1.Num, maxAnalysis1.Num, System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between); ;
+                PicPage.colorView11.UpataEqualTemp(1, false, Templates.SetTemp(minAnalysis2.Num), Templates.SetTemp(maxAnalysis2.Num), System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between); ;
                 #endregion
             }
             else
@@ -805,7 +805,7 @@ namespace TorreVex
         /// </summary>
         private void chk_Analysis2_Unchecked_1(object sender, RoutedEventArgs e)
         {
-            PicPage.colorView11.UpataEqualTemp(1, false, minAnalysis2.Num, maxAnalysis2.Num, System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between);
+            PicPage.colorView11.UpataEqualTemp(1, false, Templates.SetTemp(minAnalysis2.Num), Templates.SetTemp(maxAnalysis2.Num), System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between);
             minAnalysis2.IsEnabled = false;
             maxAnalysis2.IsEnabled = false;
         }
@@ -1076,7 +1076,7 @@ namespace TorreVex
             {
                 Bitmap b = new System.Drawing.Bitmap(irPic.Width, irPic.Height);
                 irPic.DrawToBitmap(b, new System.Drawing.Rectangle(0, 0, irPic.Width, irPic.Height));
-                b.Save(sfd.FileName);
+                b.Save(sfd.FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
             }
         }
         #endregion

@@ -76,7 +76,7 @@ namespace TorreVex
                                 tempType = "°F";
                                 break;
                             case TempType.K:
-                                tempType = "°K";
+                                tempType = "K";
                                 break;
                         }
                         value = "Temp:" + string.Format("{0:F1}", curve.Points[iPt].Y) + tempType;//显示泡泡
@@ -245,7 +245,7 @@ namespace TorreVex
             float qujiantemp = (maxtemp - mintemp) / 5f;//每个区间的温度
             int maxobjTemp = DataList.Max();//最大值
             int minobjTemp = DataList.Min();//最小值
-            int qujianobjTemp = (maxobjTemp - minobjTemp) / 5;//每个区间的像素
+            float qujianobjTemp = (maxobjTemp - minobjTemp) / 5f;//每个区间的像素
             int zj1 = 0;//第1的个数
             int zj2 = 0;//第2的个数
             int zj3 = 0;//第3的个数

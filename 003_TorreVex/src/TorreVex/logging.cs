@@ -49,6 +49,7 @@ namespace TorreVex
 
                 catch (Exception e)
                 {
+                    logMutex.ReleaseMutex();
                     throw new System.Exception(e.Message);
                 }
             }
@@ -72,6 +73,7 @@ namespace TorreVex
                 }
                 catch (Exception e)
                 {
+                    logMutex.ReleaseMutex();
                     throw new System.Exception(e.Message);
                 }
             }
@@ -85,6 +87,7 @@ namespace TorreVex
             { 
             sw.Flush();
             sw.Close();
+            sw = null;
             }
             logMutex.ReleaseMutex();
         }

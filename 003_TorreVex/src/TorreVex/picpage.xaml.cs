@@ -87,7 +87,7 @@ namespace TorreVex
         {
             System.Windows.Forms.SaveFileDialog saveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
 
-            saveFileDialog1.Filter = "*.jpg|*.jpg";
+            saveFileDialog1.Filter = "*.png|*.png";
             if (saveFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
 
@@ -201,7 +201,7 @@ namespace TorreVex
 
             //生成颜色标签渐变色
              GradientStopCollection gsc =  new   GradientStopCollection();
-             for (int i = 0; i < 254; i++)
+             for (int i = 0; i < 255; i++)
                  gsc.Add(   new   GradientStop(colorList[i], i * 0.00392));//1/255=0.00392
              gsc.Add(   new   GradientStop (colorList[255], 1));
              Brush myBrush = new   LinearGradientBrush(gsc, 90);

@@ -336,7 +336,7 @@ namespace TorreVex
             curTb.PreviewMouseDown += new MouseButtonEventHandler(textNum_PreviewMouseDown);
 
             double i = 0;
-            if (Unit != null)
+            if (!string.IsNullOrEmpty(Unit))
             {
                 // The space before the unit stays in the text; double.TryParse accepts trailing
                 // white space by default, so "12.5 mm" parses as 12.5.

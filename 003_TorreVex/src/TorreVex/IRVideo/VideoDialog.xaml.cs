@@ -252,10 +252,10 @@ namespace TorreVex.IRVideo
                 byte[] userData = coverWindow.canvas.UserData();
 
                 System.Windows.Forms.SaveFileDialog sfd = new System.Windows.Forms.SaveFileDialog();
-                sfd.Filter = "jpg|jpg";
+                sfd.Filter = "*.jpg|*.jpg";
                 sfd.FileName = System.DateTime.Now.ToString("MMdd-HHmmss");
                 if (sfd.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
-                    Methods.SaveBitmap(sfd.FileName + ".jpg", byImage, byImage.Length, userData, userData.Length);
+                    Methods.SaveBitmap(sfd.FileName, byImage, byImage.Length, userData, userData.Length);
                 }
             }
         }

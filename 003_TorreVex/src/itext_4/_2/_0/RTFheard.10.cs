@@ -76,7 +76,7 @@ namespace itext_4._2._0
                     return ai.CompareTo(bi);
                 });
                 #endregion
-                if (irpoints.Count != 0 || irrects.Count != 0 || irlines.Count != 0)
+                if (irpoints.Count != 0 || irrects.Count != 0 || irlines.Count != 0 || irpointTopoints.Count != 0)
                 {
                     PdfPTable pdfTableImg = new PdfPTable(1);
                     pdfTableImg.WidthPercentage = 100f;

@@ -62,7 +62,7 @@ namespace itext_4._2._0
                 listIrRect.Sort(delegate(IRRectObj a, IRRectObj b) { return Convert.ToInt32(a.Index).CompareTo(Convert.ToInt32(b.Index)); });
                 listIrPointToPoint.Sort(delegate(IRPointToPointObj a, IRPointToPointObj b) { return Convert.ToInt32(a.Index).CompareTo(Convert.ToInt32(b.Index)); });
 
-                if (listIrPoint.Count != 0 || listIrRect.Count != 0 || _listLine.Count != 0)
+                if (listIrPoint.Count != 0 || listIrRect.Count != 0 || _listLine.Count != 0 || listIrPointToPoint.Count != 0)
                 {
                     PdfPTable taTable = new PdfPTable(1);
                     taTable.WidthPercentage = 100;

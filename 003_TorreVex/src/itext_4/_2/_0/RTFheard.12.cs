@@ -331,7 +331,7 @@ namespace itext_4._2._0
                         int IndexB = Convert.ToInt32(b.Index);
                         return IndexA.CompareTo(IndexB);
                     });
-                    if (listIRPoints.Count != 0 || listIRRects.Count != 0 || listIRLines.Count != 0)
+                    if (listIRPoints.Count != 0 || listIRRects.Count != 0 || listIRLines.Count != 0 || listIRP2Ps.Count != 0)
                     {
                         PdfPTable ImageTxt = new PdfPTable(1);
                         ImageTxt.WidthPercentage = 100;

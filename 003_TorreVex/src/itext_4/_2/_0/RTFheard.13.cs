@@ -94,11 +94,11 @@ namespace itext_4._2._0
 
                 // add info2
                 Cell cell_cusName = new Cell(new Phrase(strCusName, Fontt(1)));
-                Cell cusName = new Cell(new Phrase(Templates.CusName));
+                Cell cusName = new Cell(new Phrase(Templates.CusName, Fontt(1)));
                 Cell cell_cusAdd = new Cell(new Phrase(strCusAddress, Fontt(1)));
                 Cell cusAdd = new Cell(new Phrase(Templates.CusAddress, Fontt(1)));
                 Cell cell_cusCity = new Cell(new Phrase(strCusCity, Fontt(1)));
-                Cell cusCity = new Cell(new Phrase(Templates.CusCity));
+                Cell cusCity = new Cell(new Phrase(Templates.CusCity, Fontt(1)));
 
                 Cell cell_msName = new Cell(new Phrase(strMeasureName, Fontt(1)));
                 Cell msName = new Cell(new Phrase(Templates.MeasureName, Fontt(1)));

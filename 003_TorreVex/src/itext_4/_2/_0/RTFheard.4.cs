@@ -118,11 +118,11 @@ namespace itext_4._2._0
 
             document.Add(new iTextSharp.text.Phrase(strCusInfo/*"客户信息"*/, Fontt(5)));
             iTextSharp.text.Cell c131 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(strCusName/*"客户名称"*/, Fontt(1)));
-            iTextSharp.text.Cell c132 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(Templates.CusName));
+            iTextSharp.text.Cell c132 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(Templates.CusName, Fontt(1)));
             iTextSharp.text.Cell c133 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(strCusAddress/*"检查地址"*/, Fontt(1)));
             iTextSharp.text.Cell c134 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(Templates.CusAddress, Fontt(1)));
             iTextSharp.text.Cell c135 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(strCusCity/*"城市"*/, Fontt(1)));
-            iTextSharp.text.Cell c136 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(Templates.CusCity));
+            iTextSharp.text.Cell c136 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(Templates.CusCity, Fontt(1)));
             iTextSharp.text.Cell c137 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(strMeasureName/*"被检查单位"*/, Fontt(1)));
             iTextSharp.text.Cell c138 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(Templates.MeasureName, Fontt(1)));
             iTextSharp.text.Cell c139 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(strMeasureAddress/*"检查单位地址"*/, Fontt(1)));

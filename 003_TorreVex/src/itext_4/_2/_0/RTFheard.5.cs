@@ -331,11 +331,11 @@ namespace itext_4._2._0
             document.Add(info);
 
             Cell custom = new Cell(new Phrase(strCusName, Fontt(1)));
-            Cell custom1 = new Cell(new Phrase(Templates.CusName));
+            Cell custom1 = new Cell(new Phrase(Templates.CusName, Fontt(1)));
             Cell custom2 = new Cell(new Phrase(strCusAddress, Fontt(1)));
             Cell custom3 = new Cell(new Phrase(Templates.CusAddress, Fontt(1)));
             Cell custom4 = new Cell(new Phrase(strCusCity, Fontt(1)));
-            Cell custom5 = new Cell(new Phrase(Templates.CusCity));
+            Cell custom5 = new Cell(new Phrase(Templates.CusCity, Fontt(1)));
             Cell custom6 = new Cell(new Phrase(strCusTel, Fontt(1)));
             Cell custom7 = new Cell(new Phrase(Templates.CusTel, Fontt(1)));
             Cell custom8 = new Cell(new Phrase(strCusFax, Fontt(1)));

@@ -338,7 +338,7 @@ namespace itext_4._2._0
                         int bb = Convert.ToInt32(b.Index);
                         return aa.CompareTo(bb);
                     });
-                    if (ListPoint.Count != 0 || ListRect.Count != 0 || ListLine.Count != 0)
+                    if (ListPoint.Count != 0 || ListRect.Count != 0 || ListLine.Count != 0 || ListPointToPoint.Count != 0)
                     {
                         PdfPTable tablegraph = new PdfPTable(1);
                         tablegraph.WidthPercentage = 100;

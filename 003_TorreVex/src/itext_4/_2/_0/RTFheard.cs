@@ -340,7 +340,7 @@ namespace itext_4._2._0
                         {
                             IRow rowData10 = sheet.CreateRow(h);
                             rowData10.HeightInPoints = 28.5f;
-                            rowData10.CreateCell(0).SetCellValue(strArea + tempPoint.Index);
+                            rowData10.CreateCell(0).SetCellValue(strTempDiff + tempPoint.Index);
                             rowData10.GetCell(0).CellStyle = titleStyle3;
                             string value = (Templates.GetTemp(tempPoint.Tempobj.MaxTemp).ToString("0.#") + Templates.TempUnit + "/" + Templates.GetTemp(tempPoint.Tempobj.MinTemp).ToString("0.#") + Templates.TempUnit);
                             rowData10.CreateCell(1).SetCellValue(value);

@@ -129,6 +129,7 @@ namespace itext_4._2._0
             // AuditData
             Templates.MeasureName = "";
             Templates.MeasureAddress = "";
+            Templates.MeasureCity = "";
             Templates.MeasurementDate = "";
             Templates.ReportDate = "";
         }
@@ -348,6 +349,10 @@ namespace itext_4._2._0
                 else if (format.Equals(ImageFormat.Icon))
                 {
                     image.Save(ms, ImageFormat.Icon);
+                }
+                else
+                {
+                    image.Save(ms, ImageFormat.Png);
                 }
                 byte[] buffer = new byte[ms.Length];
                 //Image.Save()Then save the stream position needs to be reset to 0 
