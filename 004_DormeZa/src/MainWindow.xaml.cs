@@ -507,7 +507,7 @@ namespace DormeZa
 										data = Int32.MaxValue;
 										break;
 								}
-								double tmpindex = zedControl1.GraphPane.CurveList[0].Points.Count;
+								double tmpindex = ObsCollect.Count - 1;
 								bool tmpadd = true;
 								//如果Overrange + 结果不在下图显示 而报异常的时候 用于修正下溢时候的图标错误
 								if (data >= Int32.MaxValue)

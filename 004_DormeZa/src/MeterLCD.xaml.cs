@@ -373,19 +373,19 @@ namespace DormeZa
                         switch (CEMUnit.GetSymbol(subData1.ShowFlag))
                         {
                             case "Diode":
-                                lblSupSybol.Content = DiodeImg;
+                                lblSupSybol.Content = new Image { Source = DiodeImg.Source };
                                 break;
                             case "Break":
-                                lblSupSybol.Content = BreakImg;
+                                lblSupSybol.Content = new Image { Source = BreakImg.Source };
                                 break;
                             case "G":
-                                lblSupSybol.Content = FlexibleImg;
+                                lblSupSybol.Content = new Image { Source = FlexibleImg.Source };
                                 break;
                             case "H":
-                                lblSupSybol.Content = HighImg;
+                                lblSupSybol.Content = new Image { Source = HighImg.Source };
                                 break;
                             case "L":
-                                lblSupSybol.Content = ClampImg;
+                                lblSupSybol.Content = new Image { Source = ClampImg.Source };
                                 break;
                             default:
                                 lblSupSybol.Content = CEMUnit.GetSymbol(subData1.ShowFlag);
@@ -397,19 +397,19 @@ namespace DormeZa
                         switch (CEMUnit.GetSymbol(subData2.ShowFlag))
                         {
                             case "Diode":
-                                lblSupSybol2.Content = DiodeImg;
+                                lblSupSybol2.Content = new Image { Source = DiodeImg.Source };
                                 break;
                             case "Break":
-                                lblSupSybol2.Content = BreakImg;
+                                lblSupSybol2.Content = new Image { Source = BreakImg.Source };
                                 break;
                             case "G":
-                                lblSupSybol2.Content = FlexibleImg;
+                                lblSupSybol2.Content = new Image { Source = FlexibleImg.Source };
                                 break;
                             case "H":
-                                lblSupSybol2.Content = HighImg;
+                                lblSupSybol2.Content = new Image { Source = HighImg.Source };
                                 break;
                             case "L":
-                                lblSupSybol2.Content = ClampImg;
+                                lblSupSybol2.Content = new Image { Source = ClampImg.Source };
                                 break;
                             default:
                                 lblSupSybol2.Content = CEMUnit.GetSymbol(subData2.ShowFlag);

@@ -368,7 +368,7 @@ namespace DormeZa{
                                 }
                                 else
                                 {
-                                    irImageProgress("close");
+                                    irImageProgress?.Invoke("close");
                                     MessageBox.Show("IR BaseInfo Error!Please Please try again.");
                                 }
                             }
@@ -487,7 +487,7 @@ namespace DormeZa{
                                 }
                                 else
                                 {
-                                    irImageProgress("close");
+                                    irImageProgress?.Invoke("close");
                                     MessageBox.Show("IR BaseInfo Error!Please try again.");
                                 }
                             }
