@@ -613,10 +613,9 @@ namespace IRImageView
 
                     int ret = irdata.SaveAs(path, (System.Drawing.Bitmap)GetIRDrawImage(), userData, imageShowType);
 
-                    updataObj = false;
+                    updataObj = ret != 0;
                     if (ret != 0)
                     {
-                        updataObj = true;
                         return false;
                     }
 

@@ -287,7 +287,7 @@ namespace IRMeterLibrary
 			userByres = null;
 			colortype = -1;
 			base.OpenImage(path);
-			if (fileHandle != 0) FPGAFuntionClass.FPGA_close(fileHandle);
+			CloseImage();
 			fileHandle = FPGAFuntionClass.FPGA_open(path);
 			
 			userLevel = 0;
