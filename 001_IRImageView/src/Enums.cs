@@ -1,13 +1,3 @@
-using System.Windows.Forms;
-using IRMeterLibrary;
-using System.Drawing;
-using System.Drawing.Imaging;
-using System.Drawing.Drawing2D;
-using IRImageView.DrawIRObj;
-using System.Timers;
-using System.Drawing.Text;
-using Timer = System.Timers.Timer;
-
 namespace IRImageView
 {
     internal enum MouseType
