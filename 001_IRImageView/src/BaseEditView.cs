@@ -21,8 +21,8 @@ namespace IRImageView
         }
         #region 点击事件
 
-        public delegate void IrOverDrawObjCallbackEventHandler(object sendr, IRDrawBaseObj obj);
-        public delegate void IrTempUnitEventHandler(object sendr, TempType type);
+        public delegate void IrOverDrawObjCallbackEventHandler(object sender, IRDrawBaseObj obj);
+        public delegate void IrTempUnitEventHandler(object sender, TempType type);
 
         private IrOverDrawObjCallbackEventHandler drawOverObjHandler;
         public event IrOverDrawObjCallbackEventHandler ondrawOverObj

@@ -166,11 +166,11 @@ namespace IRImageView
                 // 如果是点类画图对象，就遍历所有点类画图对象进行绘制
                 if (showIrObjType == IRObjShowType.All || showIrObjType == IRObjShowType.Point)
                 {
-                    foreach (IRPointObj item in irPoitList)
+                    foreach (IRPointObj item in irPointList)
                     {
                         if (item.Tempobj.ShowAvgTemp)
                         {
-                            darwIRPoint(canvas, paint, item, imagerect);
+                            drawIRPoint(canvas, paint, item, imagerect);
                         }
                     }
                 }
@@ -272,8 +272,8 @@ namespace IRImageView
             float newPointX = scaleWidth * x;//第一步算出绘图板X坐标
             float newPointY = scaleHeight * y;//第一步Y算出绘图板坐标
             float drawpointx = newPointX + imagerect.Left;
-            float dawpointy = newPointY + imagerect.Top;//第二部算出图像的绘图坐标X，Y（Point图像左上角开始）
-            PointF getpoint = new PointF(drawpointx, dawpointy);
+            float drawpointy = newPointY + imagerect.Top;//第二部算出图像的绘图坐标X，Y（Point图像左上角开始）
+            PointF getpoint = new PointF(drawpointx, drawpointy);
             return getpoint;
         }
         /// <summary>
@@ -283,7 +283,7 @@ namespace IRImageView
         /// <param name="paint"></param>
         /// <param name="obj"></param>
         /// <param name="imagerect"></param>
-        private void darwIRPoint(Graphics canvas, Pen paint, IRPointObj obj, RectangleF imagerect)
+        private void drawIRPoint(Graphics canvas, Pen paint, IRPointObj obj, RectangleF imagerect)
         {
             // 如果当前点数据绘制对象被选中或者当前点数据绘制对象的ID与点击时创建的绘制对象的ID相同，则用用指定颜色绘制，否则使用缺省颜色绘制
             if ((selectobj != null && obj.Key == selectobj.Key) ||
@@ -492,13 +492,13 @@ namespace IRImageView
             float scaleHeight = imagerect.Height / irImageHight;
 
             float ltPointX = scaleWidth * startX;//第一步算出绘图板X坐标
-            float ltpintY = scaleHeight * startY;//第一步Y算出绘图板坐标
-            float rbPintX = scaleWidth * endX;
+            float ltPointY = scaleHeight * startY;//第一步Y算出绘图板坐标
+            float rbPointX = scaleWidth * endX;
             float rbPointY = scaleHeight * endY;
 
             float x1 = ltPointX + imagerect.Left;
-            float y1 = ltpintY + imagerect.Top;
-            float x2 = rbPintX + imagerect.Left;
+            float y1 = ltPointY + imagerect.Top;
+            float x2 = rbPointX + imagerect.Left;
             float y2 = rbPointY + imagerect.Top;
 
             float drawSize = drawPointSize;
@@ -734,23 +734,23 @@ namespace IRImageView
 
 
             float drawpointx = pointx + drawPointLineLength;
-            float drawdpointy = pointy;
+            float drawpointy = pointy;
             float tempWidth = tempsize.Width;
             float tempHigth = tempsize.Height;
             if ((drawpointx + tempsize.Width) > (imagerect.Right - 5))
             {
                 drawpointx = pointx - tempsize.Width - 5;
             }
-            if ((drawdpointy + tempsize.Height) > (imagerect.Bottom - 5))  //框根据字体重新调
+            if ((drawpointy + tempsize.Height) > (imagerect.Bottom - 5))  //框根据字体重新调
             {
-                drawdpointy = pointy - tempsize.Height - 5;
+                drawpointy = pointy - tempsize.Height - 5;
             }
             temrect.X = (int)drawpointx;
-            temrect.Y = (int)Math.Abs(drawdpointy - 0.5);
+            temrect.Y = (int)Math.Abs(drawpointy - 0.5);
             temrect.Width = (int)tempWidth;
             temrect.Height = (int)(tempHigth + 0.5);
             textBrush.Color = paint.Color;
-            canvas.DrawString(temp, drawFont, textBrush, drawpointx, drawdpointy);
+            canvas.DrawString(temp, drawFont, textBrush, drawpointx, drawpointy);
             return temrect;
         }
 

@@ -441,17 +441,17 @@ namespace IRImageView
                         userIRBase = this.userData.IRBaseData;
 
                     //点对象处理
-                    if (irPoitList != null && irPoitList.Count > 0)
+                    if (irPointList != null && irPointList.Count > 0)
                     {
                         if (userData.PointListData == null)
                         {
                             userData.PointListData = new List<IRMeterLibrary.IRObject.IR_Point_Struct>();
                         }
                         userData.PointListData.Clear();
-                        for (int i = 0; i < irPoitList.Count; i++)
+                        for (int i = 0; i < irPointList.Count; i++)
                         {
                             IRMeterLibrary.IRObject.IR_Point_Struct tempPoint = new IRMeterLibrary.IRObject.IR_Point_Struct();
-                            DrawIRObj.IRPointObj tempPointobj = irPoitList[i];
+                            DrawIRObj.IRPointObj tempPointobj = irPointList[i];
                             tempPoint.Lock = (byte)(tempPointobj.Islock ? 1 : 0);
                             tempPoint.ShowPoint = (byte)(tempPointobj.Tempobj.ShowAvgTemp ? 1 : 0);
                             tempPoint.PointX = tempPointobj.PointX;
@@ -611,7 +611,7 @@ namespace IRImageView
                     userData.IRBaseData = userIRBase;
                     #endregion
 
-                    int ret = irdata.SaveAs(path, (System.Drawing.Bitmap)GetIRDrawImage(), userData, imageShowType);
+                    int ret = irdata.SaveAs(path, GetIRDrawImage(), userData, imageShowType);
 
                     updataObj = ret != 0;
                     if (ret != 0)

@@ -14,7 +14,7 @@ namespace IRImageView
         private bool showMaxTemp = false;
         private bool showMinTemp = false;
         private bool showMidTemp = false;
-        internal PointF mouthLeftDownPoint = new PointF(-1, -1);
+        internal PointF mouseLeftDownPoint = new PointF(-1, -1);
 
         public IRTempPictureBox() :base() {
         }

@@ -12,18 +12,18 @@ namespace IRImageView
     /// </summary>
     public class PossIRImagData : BaseEditView
     {
-        protected List<IRPointObj> irPoitList;   // 坐标点测温对象集合
+        protected List<IRPointObj> irPointList;   // 坐标点测温对象集合
         protected List<IRLineObj> irLineList;    // 直线测温对象集合
         protected List<IRRectObj> irRectList;    // 矩形测温对象集合
         protected List<IRPointToPointObj> irPointToPointList; //点到点测温对象集合
 
         protected IRDrawBaseObj selectobj;       // 选中的测温对象
         protected int keyid = 0;                  // 测温对象生成的序号,依次递增
-        private float mouthDownX =0;             // 鼠标按下时的坐标X
-        private float mouthDownY =0;		          // 鼠标按下时的坐标Y
-        private float TothDownX =0;              // 鼠标按下时的坐标X
-        private float TothDownY=0;  	          // 鼠标按下时的坐标Y
-        private float mouthMoveLength=0;         // 鼠标移动的距离
+        private float mouseDownX =0;             // 鼠标按下时的坐标X
+        private float mouseDownY =0;		          // 鼠标按下时的坐标Y
+        private float clientDownX =0;              // 鼠标按下时的坐标X
+        private float clientDownY=0;  	          // 鼠标按下时的坐标Y
+        private float mouseMoveLength=0;         // 鼠标移动的距离
         protected IRDrawBaseObj clickObj=null;   // 鼠标按下时点选的对象
 
         private bool haveFocus = false;          // 控件是否获得焦点
@@ -43,7 +43,7 @@ namespace IRImageView
         {
             paint = new Pen(drawIRobjColor);
 
-            irPoitList = new List<IRPointObj>();
+            irPointList = new List<IRPointObj>();
             irLineList = new List<IRLineObj>();
             irRectList = new List<IRRectObj>();
             irPointToPointList = new List<IRPointToPointObj>();
@@ -65,9 +65,9 @@ namespace IRImageView
             switch (obj.Type)
             {
                 case IRObjType.Point:
-                    if ((maxDrawObjLength <= 0) || (irPoitList.Count < maxDrawObjLength))
+                    if ((maxDrawObjLength <= 0) || (irPointList.Count < maxDrawObjLength))
                     {
-                        irPoitList.Add((IRPointObj)obj);
+                        irPointList.Add((IRPointObj)obj);
                         if (obj.Index == 0)
                         {
                             obj.setName(getPointNameIndex());
@@ -115,27 +115,27 @@ namespace IRImageView
         /// <returns></returns>
         private int getPointNameIndex()
         {
-            int intint = 1;   //名称重1开始
+            int nameIndex = 1;   //名称重1开始
 
             //获取所有坐标点的名称编号
             List<int> integerlist = new List<int>();
 
-            foreach (IRPointObj intobj in irPoitList)
+            foreach (IRPointObj nameobj in irPointList)
             {
-                integerlist.Add(intobj.Index);
+                integerlist.Add(nameobj.Index);
             }
 
             //从小到大查找编号是否已经存在,取出第一个没有使用的编号
-            foreach (int intitg in integerlist)
+            foreach (int usedIndex in integerlist)
             {
-                if (!integerlist.Contains(intint))
+                if (!integerlist.Contains(nameIndex))
                 {// 如果这个编号没有使用
                     break;
                 }
                 // 这个编号已经被使用,稍递增
-                intint = intint + 1;
+                nameIndex = nameIndex + 1;
             }
-            return intint;
+            return nameIndex;
         }
 
         /// <summary>
@@ -144,22 +144,22 @@ namespace IRImageView
         /// <returns></returns>
         private int getLineNameIndex()
         {
-            int intint = 1;
+            int nameIndex = 1;
             List<int> integerlist = new List<int>();
-            foreach (IRLineObj intobj in irLineList)
+            foreach (IRLineObj nameobj in irLineList)
             {
-                integerlist.Add(intobj.Index);
+                integerlist.Add(nameobj.Index);
             }
 
-            foreach (int intitg in integerlist)
+            foreach (int usedIndex in integerlist)
             {
-                if (!integerlist.Contains(intint))
+                if (!integerlist.Contains(nameIndex))
                 {
                     break;
                 }
-                intint = intint + 1;
+                nameIndex = nameIndex + 1;
             }
-            return intint;
+            return nameIndex;
         }
 
         /// <summary>
@@ -168,22 +168,22 @@ namespace IRImageView
         /// <returns></returns>
         private int getRecteNameIndex()
         {
-            int intint = 1;
+            int nameIndex = 1;
             List<int> integerlist = new List<int>();
-            foreach (IRRectObj intobj in irRectList)
+            foreach (IRRectObj nameobj in irRectList)
             {
-                integerlist.Add(intobj.Index);
+                integerlist.Add(nameobj.Index);
             }
 
-            foreach (int intitg in integerlist)
+            foreach (int usedIndex in integerlist)
             {
-                if (!integerlist.Contains(intint))
+                if (!integerlist.Contains(nameIndex))
                 {
                     break;
                 }
-                intint = intint + 1;
+                nameIndex = nameIndex + 1;
             }
-            return intint;
+            return nameIndex;
         }
 
         /// <summary>
@@ -192,22 +192,22 @@ namespace IRImageView
         /// <returns></returns>
         private int getPointToPointNameIndex()
         {
-            int intint = 1;
+            int nameIndex = 1;
             List<int> integerlist = new List<int>();
-            foreach (IRPointToPointObj intobj in irPointToPointList)
+            foreach (IRPointToPointObj nameobj in irPointToPointList)
             {
-                integerlist.Add(intobj.Index);
+                integerlist.Add(nameobj.Index);
             }
 
-            foreach (int intitg in integerlist)
+            foreach (int usedIndex in integerlist)
             {
-                if (!integerlist.Contains(intint))
+                if (!integerlist.Contains(nameIndex))
                 {
                     break;
                 }
-                intint = intint + 1;
+                nameIndex = nameIndex + 1;
             }
-            return intint;
+            return nameIndex;
         }
 
         /// <summary>
@@ -222,7 +222,7 @@ namespace IRImageView
                 switch (obj.Type)
                 {
                     case IRObjType.Point:
-                        irPoitList.Remove(obj as IRPointObj);
+                        irPointList.Remove(obj as IRPointObj);
                         break;
                     case IRObjType.Line:
                         irLineList.Remove(obj as IRLineObj);
@@ -247,11 +247,11 @@ namespace IRImageView
             switch (type)
             {
                 case IRObjType.Point:
-                    if (irPoitList.Count > 0)
+                    if (irPointList.Count > 0)
                     {
                         updataObj = true;
                     }
-                    irPoitList.Clear();
+                    irPointList.Clear();
                     break;
                 case IRObjType.Line:
                     if (irLineList.Count > 0)
@@ -283,11 +283,11 @@ namespace IRImageView
         /// </summary>
         public void ClearAllObj()
         {
-            if (irPoitList.Count > 0 || irLineList.Count > 0 || irRectList.Count > 0 || irPointToPointList.Count > 0)
+            if (irPointList.Count > 0 || irLineList.Count > 0 || irRectList.Count > 0 || irPointToPointList.Count > 0)
             {
                 updataObj = true;
             }
-            irPoitList.Clear();
+            irPointList.Clear();
             irLineList.Clear();
             irRectList.Clear();
             irPointToPointList.Clear();
@@ -306,8 +306,8 @@ namespace IRImageView
                 {
                     case IRObjType.Point:
                         IRPointObj point = (IRPointObj)selectobj;
-                        float mx = x - mouthDownX + point.MouthDownx;
-                        float my = y - mouthDownY + point.MouthDowny;
+                        float mx = x - mouseDownX + point.MouseDownx;
+                        float my = y - mouseDownY + point.MouseDowny;
                         if (mx < 0)
                         {
                             mx = 0;
@@ -328,16 +328,16 @@ namespace IRImageView
                         break;
                     case IRObjType.Line:
                         IRLineObj line = (IRLineObj)selectobj;
-                        PointRect XuanZhuanPonit =selectobj.PointRect;
-                        switch (XuanZhuanPonit)
+                        PointRect lineHandle =selectobj.PointRect;
+                        switch (lineHandle)
                         {
                             case PointRect.Move:
-                                float offsetX = x - mouthDownX;
-                                float offsetY = y - mouthDownY;
-                                float LineLeft = line.MouthDownStartX + offsetX;
-                                float LineTop = line.MouthDownStartY + offsetY;
-                                float LineRight = line.MouthDownEndX + offsetX;
-                                float LineBottom = line.MouthDownEndY + offsetY;
+                                float offsetX = x - mouseDownX;
+                                float offsetY = y - mouseDownY;
+                                float LineLeft = line.MouseDownStartX + offsetX;
+                                float LineTop = line.MouseDownStartY + offsetY;
+                                float LineRight = line.MouseDownEndX + offsetX;
+                                float LineBottom = line.MouseDownEndY + offsetY;
                                 if (LineLeft >= 0 && LineRight <= iRImageWith && LineRight >= 0 && LineLeft <= iRImageWith)
                                 {
                                     line.StartX = LineLeft;
@@ -366,12 +366,12 @@ namespace IRImageView
                         switch (rectpoint)
                         {
                             case PointRect.Move:
-                                float RecoffsetX = x - mouthDownX;
-                                float RecoffsetY = y - mouthDownY;
-                                float Recleft = rect.MouthDwonleft + RecoffsetX;
-                                float Rectop = rect.MouthDwontop + RecoffsetY;
-                                float Recright = rect.MouthDwonright + RecoffsetX;
-                                float Recbottom = rect.MouthDwonbottom + RecoffsetY;
+                                float RecoffsetX = x - mouseDownX;
+                                float RecoffsetY = y - mouseDownY;
+                                float Recleft = rect.MouseDownleft + RecoffsetX;
+                                float Rectop = rect.MouseDowntop + RecoffsetY;
+                                float Recright = rect.MouseDownright + RecoffsetX;
+                                float Recbottom = rect.MouseDownbottom + RecoffsetY;
                                 if (Recleft >= 0 && Recright <= iRImageWith&&Recright>=0&&Recleft<=iRImageWith)
                                 {
                                     rect.Left = Recleft;
@@ -416,16 +416,16 @@ namespace IRImageView
 
                     case IRObjType.PointToPoint:
                         IRPointToPointObj point2point = (IRPointToPointObj)selectobj;
-                        PointRect piontpoint=selectobj.PointRect;
-                        switch (piontpoint)
+                        PointRect pointToPointHandle=selectobj.PointRect;
+                        switch (pointToPointHandle)
                         {
                             case PointRect.Move:
-                                float ppoffsetX = x - mouthDownX;
-                                float ppoffsetY = y - mouthDownY;
-                                float ppLineLeft = point2point.MouthDownStartX + ppoffsetX;
-                                float ppLineTop = point2point.MouthDownStartY + ppoffsetY;
-                                float ppLineRight = point2point.MouthDownEndX + ppoffsetX;
-                                float ppLineBottom = point2point.MouthDownEndY + ppoffsetY;
+                                float ppoffsetX = x - mouseDownX;
+                                float ppoffsetY = y - mouseDownY;
+                                float ppLineLeft = point2point.MouseDownStartX + ppoffsetX;
+                                float ppLineTop = point2point.MouseDownStartY + ppoffsetY;
+                                float ppLineRight = point2point.MouseDownEndX + ppoffsetX;
+                                float ppLineBottom = point2point.MouseDownEndY + ppoffsetY;
                                 System.Console.WriteLine("==>" + ppLineLeft + "," + ppLineRight);
                                 if (ppLineLeft >= 0 && ppLineRight <= iRImageWith && ppLineRight >= 0 && ppLineLeft <= iRImageWith)
                                 {
@@ -463,24 +463,22 @@ namespace IRImageView
         /// <returns>如果有则返回相应的测温对象信息</returns>
         private IRDrawBaseObj containsObj(float x, float y)
         {
-            IRDrawBaseObj returnobj = null;
             IRDrawBaseObj returnobjlock = null;
 
             //IRPointObj
             if ((showIrObjType == IRObjShowType.All) || (showIrObjType == IRObjShowType.Point))
             {
-                foreach (IRPointObj pioitobj in irPoitList)
+                foreach (IRPointObj pointobj in irPointList)
                 {
-                    if (pioitobj.Tempobj.ShowAvgTemp && pioitobj.isContainsPoint(x, y))
+                    if (pointobj.Tempobj.ShowAvgTemp && pointobj.isContainsPoint(x, y))
                     {
-                        if (!pioitobj.Islock)
+                        if (!pointobj.Islock)
                         {
-                            returnobj = pioitobj;
-                            return returnobj;
+                            return pointobj;
                         }
                         else
                         {
-                            returnobjlock = pioitobj;
+                            returnobjlock = pointobj;
                         }
                     }
                 }
@@ -495,8 +493,7 @@ namespace IRImageView
                     {
                         if (!ilineobj.Islock)
                         {
-                            returnobj = ilineobj;
-                            return returnobj;
+                            return ilineobj;
                         }
                         else if (returnobjlock == null)
                         {
@@ -515,8 +512,7 @@ namespace IRImageView
                     {
                         if (!irectobj.Islock)
                         {
-                            returnobj = irectobj;
-                            return returnobj;
+                            return irectobj;
                         }
                         else if (returnobjlock == null)
                         {
@@ -546,8 +542,7 @@ namespace IRImageView
                     {
                         if (!pointToPointObj.Islock)
                         {
-                            returnobj = pointToPointObj;
-                            return returnobj;
+                            return pointToPointObj;
                         }
                         else if (returnobjlock == null)
                         {
@@ -752,9 +747,9 @@ namespace IRImageView
                     case MouseType.Down:
                         if (x >= 0 && x < iRImageWith && y >= 0 && y < irImageHight)
                         {
-                            mouthMoveLength = 0;
-                            TothDownX = e.X;
-                            TothDownY = e.Y;
+                            mouseMoveLength = 0;
+                            clientDownX = e.X;
+                            clientDownY = e.Y;
                             switch (mDrawmode)
                             {
                                 case IRObjType.None:
@@ -767,15 +762,15 @@ namespace IRImageView
                                     }
                                     clickObj = selectobj;
                                     onClickObj(selectobj);
-                                    mouthDownX = x;
-                                    mouthDownY = y;
+                                    mouseDownX = x;
+                                    mouseDownY = y;
                                     break;
                                 case IRObjType.Point:
                                     IRPointObj point = new IRPointObj();
                                     point.setPoint(x, y);
                                     selectobj = point;
-                                    mouthDownX = 0;
-                                    mouthDownY = 0;
+                                    mouseDownX = 0;
+                                    mouseDownY = 0;
                                     clickObj = point;
                                     updataObj = true;
                                     AddDrawObj(point);
@@ -785,8 +780,8 @@ namespace IRImageView
                                     IRLineObj line = new IRLineObj();
                                     line.setLine(x, y, x + 10, y + 10);
                                     selectobj = line;
-                                    mouthDownX = 0;
-                                    mouthDownY = 0;
+                                    mouseDownX = 0;
+                                    mouseDownY = 0;
                                     clickObj = line;
                                     updataObj = true;
                                     AddDrawObj(line);
@@ -796,8 +791,8 @@ namespace IRImageView
                                     IRRectObj rectobj = new IRRectObj();
                                     rectobj.setRect(x, y, x + 10, y + 10);
                                     selectobj = rectobj;
-                                    mouthDownX = 0;
-                                    mouthDownY = 0;
+                                    mouseDownX = 0;
+                                    mouseDownY = 0;
                                     clickObj = rectobj;
                                     updataObj = true;
                                     AddDrawObj(rectobj);
@@ -807,8 +802,8 @@ namespace IRImageView
                                     IRPointToPointObj pointToPointObj = new IRPointToPointObj();
                                     pointToPointObj.setLine(x, y, x + 10, y + 10);
                                     selectobj = pointToPointObj;
-                                    mouthDownX = 0;
-                                    mouthDownY = 0;
+                                    mouseDownX = 0;
+                                    mouseDownY = 0;
                                     clickObj = pointToPointObj;
                                     updataObj = true;
                                     AddDrawObj(pointToPointObj);
@@ -841,15 +836,15 @@ namespace IRImageView
                         }
                         if (selectobj != null)
                         {
-                            float xval = Math.Abs(e.X - TothDownX);
-                            float yval = Math.Abs(e.Y - TothDownY);
-                            if ((xval > yval) && xval > mouthMoveLength)
+                            float xval = Math.Abs(e.X - clientDownX);
+                            float yval = Math.Abs(e.Y - clientDownY);
+                            if ((xval > yval) && xval > mouseMoveLength)
                             {
-                                mouthMoveLength = xval;
+                                mouseMoveLength = xval;
                             }
-                            else if (yval > mouthMoveLength)
+                            else if (yval > mouseMoveLength)
                             {
-                                mouthMoveLength = yval;
+                                mouseMoveLength = yval;
                             }
                         }
                         possSelectObj(x, y);
@@ -924,7 +919,7 @@ namespace IRImageView
         /// </summary>
         public List<IRPointObj> ListPoint
         {
-            get { return irPoitList; }
+            get { return irPointList; }
         }
 
         /// <summary>

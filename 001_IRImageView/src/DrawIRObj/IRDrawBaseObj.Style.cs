@@ -37,7 +37,7 @@ namespace IRImageView.DrawIRObj {
             set { recsize = value; }
         }
 
-        public PointRect MouthDown {
+        public PointRect MouseDown {
             set { _pointRect = value; }
             get { return _pointRect; }
         }

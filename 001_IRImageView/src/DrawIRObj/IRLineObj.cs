@@ -7,10 +7,10 @@ namespace IRImageView.DrawIRObj {
         private float startY;
         private float endX;
         private float endY;
-        private float mouthDownStartX;
-        private float mouthDownStartY;
-        private float mouthDownEndX;
-        private float mouthDownEndY;
+        private float mouseDownStartX;
+        private float mouseDownStartY;
+        private float mouseDownEndX;
+        private float mouseDownEndY;
         private List<PointF> listpoint;
         private RectangleF rectLine;
 
@@ -42,24 +42,24 @@ namespace IRImageView.DrawIRObj {
             get { return endY; }
             set { endY = value; }
         }
-        public float MouthDownStartX {
-            get { return mouthDownStartX; }
-            set { mouthDownStartX = value; }
+        public float MouseDownStartX {
+            get { return mouseDownStartX; }
+            set { mouseDownStartX = value; }
         }
 
-        public float MouthDownStartY {
-            get { return mouthDownStartY; }
-            set { mouthDownStartY = value; }
+        public float MouseDownStartY {
+            get { return mouseDownStartY; }
+            set { mouseDownStartY = value; }
         }
 
-        public float MouthDownEndX {
-            get { return mouthDownEndX; }
-            set { mouthDownEndX = value; }
+        public float MouseDownEndX {
+            get { return mouseDownEndX; }
+            set { mouseDownEndX = value; }
         }
 
-        public float MouthDownEndY {
-            get { return mouthDownEndY; }
-            set { mouthDownEndY = value; }
+        public float MouseDownEndY {
+            get { return mouseDownEndY; }
+            set { mouseDownEndY = value; }
         }
         public override List<PointF> getAllPoint() {
             if (allpoint == null) {
@@ -122,10 +122,10 @@ namespace IRImageView.DrawIRObj {
         }
         public override bool isContainsPoint(float x, float y) {
             bool ishave = false;
-            mouthDownStartX = startX;
-            mouthDownStartY = startY;
-            mouthDownEndX = endX;
-            mouthDownEndY = endY;
+            mouseDownStartX = startX;
+            mouseDownStartY = startY;
+            mouseDownEndX = endX;
+            mouseDownEndY = endY;
             float dw = recsize / 2;
 
             rectLine.X = startX - dw;

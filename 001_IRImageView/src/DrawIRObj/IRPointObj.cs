@@ -8,8 +8,8 @@ namespace IRImageView.DrawIRObj
     {
         private float pointX;
         private float pointY;
-        private float mouthDownx;
-        private float mouthDowny;
+        private float mouseDownx;
+        private float mouseDowny;
         private GraphicsPath objpath;
         public IRPointObj()
         {
@@ -28,16 +28,16 @@ namespace IRImageView.DrawIRObj
             set { pointY = value; }
         }
 
-        public float MouthDownx
+        public float MouseDownx
         {
-            get { return mouthDownx; }
-            set { mouthDownx = value; }
+            get { return mouseDownx; }
+            set { mouseDownx = value; }
         }
 
-        public float MouthDowny
+        public float MouseDowny
         {
-            get { return mouthDowny; }
-            set { mouthDowny = value; }
+            get { return mouseDowny; }
+            set { mouseDowny = value; }
         }
 
         public void setPoint(float pointX, float pointY)
@@ -60,8 +60,8 @@ namespace IRImageView.DrawIRObj
         public override bool isContainsPoint(float x, float y)
         {
             bool ishave = false;
-            mouthDownx = pointX;
-            mouthDowny = pointY;
+            mouseDownx = pointX;
+            mouseDowny = pointY;
             if (objpath == null)
             {
                 objpath = new GraphicsPath();

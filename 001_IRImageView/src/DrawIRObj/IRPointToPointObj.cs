@@ -11,10 +11,10 @@ namespace IRImageView.DrawIRObj
         private float endX;
         private float endY;
 
-        private float mouthDownStartX;
-        private float mouthDownStartY;
-        private float mouthDownEndX;
-        private float mouthDownEndY;
+        private float mouseDownStartX;
+        private float mouseDownStartY;
+        private float mouseDownEndX;
+        private float mouseDownEndY;
 
         /// <summary>
         /// 所有坐标点缓存集合
@@ -87,37 +87,37 @@ namespace IRImageView.DrawIRObj
         /// <summary>
         /// 鼠标按下时起始坐标X
         /// </summary>
-        public float MouthDownStartX
+        public float MouseDownStartX
         {
-            get { return mouthDownStartX; }
-            set { mouthDownStartX = value; }
+            get { return mouseDownStartX; }
+            set { mouseDownStartX = value; }
         }
 
         /// <summary>
         ///  鼠标按下时起始坐标Y
         /// </summary>
-        public float MouthDownStartY
+        public float MouseDownStartY
         {
-            get { return mouthDownStartY; }
-            set { mouthDownStartY = value; }
+            get { return mouseDownStartY; }
+            set { mouseDownStartY = value; }
         }
 
         /// <summary>
         /// 鼠标按下时终点坐标X
         /// </summary>
-        public float MouthDownEndX
+        public float MouseDownEndX
         {
-            get { return mouthDownEndX; }
-            set { mouthDownEndX = value; }
+            get { return mouseDownEndX; }
+            set { mouseDownEndX = value; }
         }
 
         /// <summary>
         /// 鼠标按下时终点坐标Y
         /// </summary>
-        public float MouthDownEndY
+        public float MouseDownEndY
         {
-            get { return mouthDownEndY; }
-            set { mouthDownEndY = value; }
+            get { return mouseDownEndY; }
+            set { mouseDownEndY = value; }
         }
 
         /// <summary>
@@ -207,11 +207,11 @@ namespace IRImageView.DrawIRObj
         /// <returns></returns>
         public override bool isContainsPoint(float x, float y)
         {
-            bool returnb = false;
-            mouthDownStartX = startX;
-            mouthDownStartY = startY;
-            mouthDownEndX = endX;
-            mouthDownEndY = endY;
+            bool contains = false;
+            mouseDownStartX = startX;
+            mouseDownStartY = startY;
+            mouseDownEndX = endX;
+            mouseDownEndY = endY;
 
             float pointsize = recsize / 2;
             rectLine.X = startX - pointsize;
@@ -219,7 +219,7 @@ namespace IRImageView.DrawIRObj
             if (rectLine.Contains(x, y))
             {   //中点在起始坐标
                 _pointRect = PointRect.Point1;
-                returnb = true;
+                contains = true;
             }
             else
             {
@@ -228,7 +228,7 @@ namespace IRImageView.DrawIRObj
                 if (rectLine.Contains(x, y))
                 {   //中点在终点坐标
                     _pointRect = PointRect.Point2;
-                    returnb = true;
+                    contains = true;
                 }
                 else
                 {
@@ -245,17 +245,17 @@ namespace IRImageView.DrawIRObj
                         if (rectLine.Contains(x, y))
                         {
                             _pointRect = PointRect.Move;
-                            returnb = true;
+                            contains = true;
                             break;
                         }
                     }
-                    if (!returnb)
+                    if (!contains)
                     {
                         _pointRect = PointRect.None;
                     }
                 }
             }
-            return returnb;
+            return contains;
         }
     }
 }

@@ -10,10 +10,10 @@ namespace IRImageView.DrawIRObj
         private float top;
         private float right;
         private float bottom;
-        private float mouthDwonleft;
-        private float mouthDwontop;
-        private float mouthDwonright;
-        private float mouthDwonbottom;
+        private float mouseDownleft;
+        private float mouseDowntop;
+        private float mouseDownright;
+        private float mouseDownbottom;
         private List<PointF> listpoint;
         private RectangleF rectLine;
 
@@ -57,28 +57,28 @@ namespace IRImageView.DrawIRObj
             set { bottom = value; }
         }
 
-        public float MouthDwonleft
+        public float MouseDownleft
         {
-            get { return mouthDwonleft; }
-            set { mouthDwonleft = value; }
+            get { return mouseDownleft; }
+            set { mouseDownleft = value; }
         }
 
-        public float MouthDwontop
+        public float MouseDowntop
         {
-            get { return mouthDwontop; }
-            set { mouthDwontop = value; }
+            get { return mouseDowntop; }
+            set { mouseDowntop = value; }
         }
 
-        public float MouthDwonright
+        public float MouseDownright
         {
-            get { return mouthDwonright; }
-            set { mouthDwonright = value; }
+            get { return mouseDownright; }
+            set { mouseDownright = value; }
         }
 
-        public float MouthDwonbottom
+        public float MouseDownbottom
         {
-            get { return mouthDwonbottom; }
-            set { mouthDwonbottom = value; }
+            get { return mouseDownbottom; }
+            set { mouseDownbottom = value; }
         }
 
         public override List<PointF> getAllPoint()
@@ -130,19 +130,19 @@ namespace IRImageView.DrawIRObj
 
         public override bool isContainsPoint(float x, float y)
         {
-            mouthDwonleft = left;
-            mouthDwontop = top;
-            mouthDwonright = right;
-            mouthDwonbottom = bottom;
+            mouseDownleft = left;
+            mouseDowntop = top;
+            mouseDownright = right;
+            mouseDownbottom = bottom;
             if (top > bottom)
             {
-                top = mouthDwonbottom;
-                bottom = mouthDwontop;
+                top = mouseDownbottom;
+                bottom = mouseDowntop;
             }
             if (left > right)
             {
-                left = mouthDwonright;
-                right = mouthDwonleft;
+                left = mouseDownright;
+                right = mouseDownleft;
             }
 
             bool ishave = false;
