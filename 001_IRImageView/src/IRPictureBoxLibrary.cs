@@ -23,7 +23,7 @@ namespace IRImageView
         {
             irdata = new IRMeterLibrary.IrImageLibrary();
 
-            irdata.IrBimapUpdata += new IRMeterLibrary.Irimage_data.IrImageUpdataEventHandler(irdata_IrBimapUpdata);
+            irdata.IrBitmapUpdata += new IRMeterLibrary.Irimage_data.IrImageUpdataEventHandler(irdata_IrBitmapUpdata);
             SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
             base.Disposed += new EventHandler(IRPictureBoxLibrary_Disposed);
         }
@@ -66,7 +66,7 @@ namespace IRImageView
         #endregion
 
         #region irdata更新事件处理函数
-        void irdata_IrBimapUpdata(uint fileHandle, string filename, System.Drawing.Bitmap bmp)
+        void irdata_IrBitmapUpdata(uint fileHandle, string filename, System.Drawing.Bitmap bmp)
         {
             iRImage = bmp; //显示的图片需要，所以需要单独传给主界面和irdata。
             System.Drawing.Imaging.BitmapData rb = bmp.LockBits(new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height),
@@ -294,8 +294,8 @@ namespace IRImageView
                         rectMaxMinObj.ShowMinTemp = userData.IRBaseData.ShowMin == 0 ? true : false;
                         irdata.ColorType = userData.IRBaseData.UserColor;
                         openUserImageType = userData.IRBaseData.UserImageType;
-                        IRUserOffsetx = userData.IRBaseData.IrUserOfficeX;
-                        IRUserOffsety = userData.IRBaseData.IrUserOfficeY;
+                        IRUserOffsetx = userData.IRBaseData.IrUserOffsetX;
+                        IRUserOffsety = userData.IRBaseData.IrUserOffsetY;
                         showIrObjType = (IRObjShowType)(userData.IRBaseData.ShowDataType + 1);
                         ImageShowType = openUserImageType;
                         openColorType = userData.IRBaseData.UserColor;
@@ -601,8 +601,8 @@ namespace IRImageView
                     userIRBase.UserSpan = irdata.UserSpan;
                     userIRBase.ShowMax = (byte)(rectMaxMinObj.ShowMaxTemp ? 0 : 1);
                     userIRBase.ShowMin = (byte)(rectMaxMinObj.ShowMinTemp ? 0 : 1);
-                    userIRBase.IrUserOfficeX = IRUserOffsetx;
-                    userIRBase.IrUserOfficeY = IRUserOffsety;
+                    userIRBase.IrUserOffsetX = IRUserOffsetx;
+                    userIRBase.IrUserOffsetY = IRUserOffsety;
                     userIRBase.ShowDataType = (short)((int)showIrObjType - 1);
                     if (userIRBase.VersionCode == 0)
                     {

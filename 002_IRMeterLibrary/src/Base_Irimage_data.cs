@@ -24,8 +24,8 @@ namespace IRMeterLibrary
             fs.Read(imagebytes, 0, imagebytes.Length);
             fs.Close();
             fs.Dispose();            
-            int leth = imagebytes.Length;
-            int data_num = imagebytes[leth - 1] << 24 | imagebytes[leth - 2] << 16 | imagebytes[leth - 3] << 8 | imagebytes[leth - 4];            
+            int fileLength = imagebytes.Length;
+            int data_num = imagebytes[fileLength - 1] << 24 | imagebytes[fileLength - 2] << 16 | imagebytes[fileLength - 3] << 8 | imagebytes[fileLength - 4];            
             nowdatanum = data_num;
             
             headdata = (IR160struct.File_Para_t)BytesToStruct(imagebytes, typeof(IR160struct.File_Para_t), nowdatanum);
@@ -49,15 +49,15 @@ namespace IRMeterLibrary
             get { return filetype; }
             set { filetype = value; }
         }
-        protected object BytesToStruct(byte[] bytes, Type strcutType,int startnum)
+        protected object BytesToStruct(byte[] bytes, Type structType,int startnum)
         {
-            int size = Marshal.SizeOf(strcutType);
+            int size = Marshal.SizeOf(structType);
             CheckRange(bytes, startnum, size);
             IntPtr buffer = Marshal.AllocHGlobal(size);
             try
             {
                 Marshal.Copy(bytes, startnum, buffer, size);
-                return Marshal.PtrToStructure(buffer, strcutType);
+                return Marshal.PtrToStructure(buffer, structType);
             }
             finally
             {
@@ -92,8 +92,7 @@ namespace IRMeterLibrary
                 tempbyte[i] = imagbyte[startnum + i ];
             }
             MemoryStream ms = new MemoryStream(tempbyte);
-            Bitmap reseverybitmap = new Bitmap(ms);
-            return reseverybitmap;
+            return new Bitmap(ms);
         }
         protected byte[] CustomData(byte[] imagbyte, int startnum, int length)
         {

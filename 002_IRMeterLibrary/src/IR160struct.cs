@@ -153,7 +153,7 @@ namespace IRMeterLibrary
             /// its two-byte alignment.
             /// </summary>
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 159)]
-            private char[] resvered; // 预留
+            private char[] reserved; // 预留
         };
 
         /// <summary>
@@ -175,8 +175,8 @@ namespace IRMeterLibrary
             public float Dist;
             // 偏移温度
             public float Offset;
-            public float reversed_1;
-            public float reversed_2;
+            public float reserved_1;
+            public float reserved_2;
         };
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace IRMeterLibrary
             public int type;
             public int pointer;
             public int length;
-            public int resverd;
+            public int reserved;
         };
 
         /// <summary>

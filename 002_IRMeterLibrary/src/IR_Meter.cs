@@ -197,8 +197,8 @@ namespace IRMeterLibrary.IRObject
 		public Int16 VersionCode;
 		public byte ShowMax;
 		public byte ShowMin;
-		public float IrUserOfficeX;
-		public float IrUserOfficeY;
+		public float IrUserOffsetX;
+		public float IrUserOffsetY;
 		public Int16 ShowDataType;
 		public Int16 Reserved;
 	}

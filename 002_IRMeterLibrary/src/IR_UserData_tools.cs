@@ -40,12 +40,12 @@ namespace IRMeterLibrary
             // StructToBytes will emit for userbasic.
             int baseSize = IR_UserData_tools.StructSize(userbasic.GetType());
             // 添加 IR_UserBasic_Struct 的长度 这个是不变的
-            byte[] baiscSize = BitConverter.GetBytes(baseSize);
-            bytes.AddRange(baiscSize);
+            byte[] basicSize = BitConverter.GetBytes(baseSize);
+            bytes.AddRange(basicSize);
 
             // Counts non-empty sections; this becomes userbasic.Count, which the reader uses as
             // the number of headers to read.
-            int Eindex = 0;
+            int segmentCount = 0;
             // 构建 IR_User_Struct 数据段头
             IR_User_Struct head_point = new IR_User_Struct();
             IR_User_Struct head_line = new IR_User_Struct();
@@ -62,7 +62,7 @@ namespace IRMeterLibrary
             // 构建 point 数据 IR_User_Struct头
             if (pointObjList != null && pointObjList.Count > 0)
             {
-                Eindex++;//添加数据段的数量
+                segmentCount++;//添加数据段的数量
                 head_point.Type = 0;
                 // The count is stored as a byte, so a list longer than 255 wraps (300 becomes 44)
                 // while all of its items are still written below.
@@ -75,7 +75,7 @@ namespace IRMeterLibrary
             // 构建 line 数据 IR_User_Struct头
             if (lineObjList != null && lineObjList.Count > 0)
             {
-                Eindex++;//添加数据段的数量
+                segmentCount++;//添加数据段的数量
                 head_line.Type = 1;
                 head_line.Count = (byte)lineObjList.Count;
                 head_line.Size = StructSize(lineObjList[0].GetType());
@@ -85,7 +85,7 @@ namespace IRMeterLibrary
             // 构建 rect 数据 IR_User_Struct头
             if (rectObjList != null && rectObjList.Count > 0)
             {
-                Eindex++;//添加数据段的数量
+                segmentCount++;//添加数据段的数量
                 head_rect.Type = 2;
                 head_rect.Count = (byte)rectObjList.Count;
                 head_rect.Size = StructSize(rectObjList[0].GetType());
@@ -94,7 +94,7 @@ namespace IRMeterLibrary
             // 构建 pToP 数据 IR_User_Struct头
             if (PtoPObjList != null && PtoPObjList.Count > 0)
             {
-                Eindex++;//添加数据段的数量
+                segmentCount++;//添加数据段的数量
                 head_pToP.Type = 3;
                 head_pToP.Count = (byte)PtoPObjList.Count;
                 head_pToP.Size = IR_UserData_tools.StructSize(PtoPObjList[0].GetType());
@@ -103,7 +103,7 @@ namespace IRMeterLibrary
 
             // pointer is set to baseSize, which is relative to the end of the four-byte prefix;
             // the reader adds 4 to it to reach the first header.
-            userbasic.Count = Eindex;//添加数据段的数量
+            userbasic.Count = segmentCount;//添加数据段的数量
             userbasic.pointer = baseSize;//添加数据的头指针位置
 
             bytes.AddRange(IR_UserData_tools.StructToBytes(userbasic));//添加 IR_UserBasic_Struct
@@ -190,17 +190,17 @@ namespace IRMeterLibrary
             ReadUserIRObject obj = null;
             if (bytes != null && bytes.Length > 4)
             {
-                int stratindex = 4;//第 0-3 位数据是 IR_UserBasic_Struct 结构体长度
+                int startIndex = 4;//第 0-3 位数据是 IR_UserBasic_Struct 结构体长度
                 // 读取IR_UserBasic_Struct拷贝的字节长度
                 int baseSize = BitConverter.ToInt32(bytes, 0);
-                if (!IsInRange(bytes, stratindex, baseSize))
+                if (!IsInRange(bytes, startIndex, baseSize))
                 {
                     return null;
                 }
 
                 // 读取IR_UserBasic_Struct结构体
                 IR_UserBasic_Struct basic = new IR_UserBasic_Struct();
-                basic = (IR_UserBasic_Struct)BytesToStruct(bytes, basic.GetType(), stratindex, baseSize);
+                basic = (IR_UserBasic_Struct)BytesToStruct(bytes, basic.GetType(), startIndex, baseSize);
 
                 List<IR_Line_Struct> tempLineObjList = new List<IR_Line_Struct>();
                 List<IR_Point_Struct> tempPointObjList = new List<IR_Point_Struct>();
@@ -215,7 +215,7 @@ namespace IRMeterLibrary
                     // Header i sits at basic.pointer, plus the four-byte prefix, plus i header
                     // sizes. The sum is taken in long so large stored values cannot wrap into a
                     // seemingly valid offset.
-                    long headOffset = (long)basic.pointer + stratindex + (long)i * headSize;
+                    long headOffset = (long)basic.pointer + startIndex + (long)i * headSize;
                     if (!IsInRange(bytes, headOffset, headSize))
                     {
                         return null;
@@ -293,23 +293,23 @@ namespace IRMeterLibrary
         /// byte[] 转 struct
         /// </summary>
         /// <param name="bytes"></param>
-        /// <param name="strcutType"></param>
+        /// <param name="structType"></param>
         /// <param name="index"></param>
         /// <param name="length"></param>
         /// <returns></returns>
-        private static object BytesToStruct(byte[] bytes, Type strcutType, int index, int length)
+        private static object BytesToStruct(byte[] bytes, Type structType, int index, int length)
         {
             // Copies at most the current struct size into a zeroed buffer of that size. A shorter
             // stored record leaves the trailing fields zero, and a longer one has its extra bytes
             // dropped. For example, a 20-byte struct read from a 16-byte record gets zeros in its
             // last four bytes. The caller must ensure index plus length lies within the array,
             // since Array.Copy throws otherwise.
-            int size = StructSize(strcutType);
+            int size = StructSize(structType);
 
             byte[] bufferTemp = new byte[size];
             Array.Copy(bytes, index, bufferTemp, 0, Math.Min(length, size));
 
-            return BytesToStruct(bufferTemp, strcutType, 0);
+            return BytesToStruct(bufferTemp, structType, 0);
 
         }
 
@@ -322,32 +322,32 @@ namespace IRMeterLibrary
         /// <summary>
         /// 获取结构体长度
         /// </summary>
-        /// <param name="strcutType"></param>
+        /// <param name="structType"></param>
         /// <returns></returns>
-        private static int StructSize(Type strcutType)
+        private static int StructSize(Type structType)
         {
             // Marshal.SizeOf gives the unmanaged size, including inline arrays and padding, which
             // is exactly what StructToBytes produces and BytesToStruct consumes.
-            return Marshal.SizeOf(strcutType);
+            return Marshal.SizeOf(structType);
         }
 
         /// <summary>
         /// byte[] 转 struct
         /// </summary>
         /// <param name="bytes"></param>
-        /// <param name="strcutType"></param>
+        /// <param name="structType"></param>
         /// <returns></returns>
-        private static object BytesToStruct(byte[] bytes, Type strcutType, int startnum)
+        private static object BytesToStruct(byte[] bytes, Type structType, int startnum)
         {
             // Reads exactly the struct size starting at startnum, so the source must hold that
             // many bytes or Marshal.Copy throws. The finally block frees the unmanaged buffer even
             // when the copy or the conversion throws.
-            int size = Marshal.SizeOf(strcutType);
+            int size = Marshal.SizeOf(structType);
             IntPtr buffer = Marshal.AllocHGlobal(size);
             try
             {
                 Marshal.Copy(bytes, startnum, buffer, size);
-                return Marshal.PtrToStructure(buffer, strcutType);
+                return Marshal.PtrToStructure(buffer, structType);
             }
             finally
             {

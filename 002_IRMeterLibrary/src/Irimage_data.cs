@@ -38,7 +38,7 @@ namespace IRMeterLibrary
 		/// <summary>
 		/// 用户自定义数据流
 		/// </summary>
-		private byte[] userByres;
+		private byte[] userBytes;
 		/// <summary>
 		/// 红外数据区起始位置
 		/// </summary>
@@ -70,7 +70,7 @@ namespace IRMeterLibrary
 		/// <summary>
 		/// 当前色板数据
 		/// </summary>
-		private int[,] selectcolortpye;
+		private int[,] selectcolortype;
 		/// <summary>
 		/// 框选图层最大最小值对象
 		/// </summary>
@@ -150,7 +150,7 @@ namespace IRMeterLibrary
 		public delegate void IrOpenEventHandler(uint fileHandle, string fileName);
 		#endregion
 		#region 事件部分
-		public event IrImageUpdataEventHandler IrBimapUpdata;
+		public event IrImageUpdataEventHandler IrBitmapUpdata;
 		public event IrColorUpdataEventHandler IrColorUpdata;
 		public event IrEqualTempUpdataEventHandler IrEqualTempUpdata;
 		public event IrOpenEventHandler IrOpenEvent;
@@ -209,19 +209,19 @@ namespace IRMeterLibrary
 						else
 							listtemp[temp] = listtemp[temp] + k.Value;
 					}
-					foreach (KeyValuePair<float, int> kk in listtemp)
+					foreach (KeyValuePair<float, int> tempCount in listtemp)
 					{
-						temp = kk.Key;
+						temp = tempCount.Key;
 						stmp = temp.ToString("F1");
 						if (!adTempList.ContainsKey(stmp))
 						{
-							adTempList.Add(stmp, kk.Value);
-							if (kk.Value > maxTempcount) maxTempcount = kk.Value;
+							adTempList.Add(stmp, tempCount.Value);
+							if (tempCount.Value > maxTempcount) maxTempcount = tempCount.Value;
 							
 						}
 						else
 						{
-							adTempList[stmp] = adTempList[stmp] + kk.Value;
+							adTempList[stmp] = adTempList[stmp] + tempCount.Value;
 							if (adTempList[stmp] > maxTempcount) maxTempcount = adTempList[stmp];
 						}
 					}
@@ -240,7 +240,7 @@ namespace IRMeterLibrary
 		/// <summary>
 		/// FPGA用户自定义数据流
 		/// </summary>
-		public byte[] UserBytes { get { return userByres; } }
+		public byte[] UserBytes { get { return userBytes; } }
 		/// <summary>
 		/// 图像文件句柄
 		/// </summary>
@@ -284,7 +284,7 @@ namespace IRMeterLibrary
 			audioFile = null;
 			visibleImage = null;
 			userstr = "";
-			userByres = null;
+			userBytes = null;
 			colortype = -1;
 			base.OpenImage(path);
 			CloseImage();
@@ -346,7 +346,7 @@ namespace IRMeterLibrary
 						}
 						break;
 					case 6: //用户自定义信息
-						userByres = CustomData(imagebytes, typedata.pointer, typedata.length);
+						userBytes = CustomData(imagebytes, typedata.pointer, typedata.length);
 						break;
 				}
 			}
@@ -411,10 +411,10 @@ namespace IRMeterLibrary
 			{
 				obj.Index = equalList.Count;
 				equalList.Add(obj);
-				UpataEqualTemp();
+				UpdataEqualTemp();
 			}
 		}
-		public void UpataEqualTemp(int index, bool enable, float temp1, float temp2, Color color, EqualTempObj.EqualMode mode)
+		public void UpdataEqualTemp(int index, bool enable, float temp1, float temp2, Color color, EqualTempObj.EqualMode mode)
 		{
 			EqualTempObj obj = GetEqualTempObj(index);
 			if (obj != null)
@@ -425,10 +425,10 @@ namespace IRMeterLibrary
 				obj.Temp1 = temp1;
 				obj.Temp2 = temp2;
 
-				UpataEqualTemp();
+				UpdataEqualTemp();
 			}
 		}
-		public void UpataEqualTemp()
+		public void UpdataEqualTemp()
 		{
 			foreach (EqualTempObj obj in equalList)
 			{
@@ -462,11 +462,11 @@ namespace IRMeterLibrary
 				if (colortype != value || irImage==null)
 				{
 					colortype = value;
-					selectcolortpye = Colordata.getColorData(colortype);
+					selectcolortype = Colordata.getColorData(colortype);
 					RefreshBitmap();
 					if (IrColorUpdata != null)
 					{
-						IrColorUpdata(fileHandle, filename, value, selectcolortpye);
+						IrColorUpdata(fileHandle, filename, value, selectcolortype);
 					}
 				}
 			}
@@ -660,14 +660,13 @@ namespace IRMeterLibrary
 			{
 				if (irImage == null)
 					irImage = new Bitmap(headdata.IR_Width, headdata.IR_Height);
-				if (selectcolortpye == null) ColorType = 0;
+				if (selectcolortype == null) ColorType = 0;
 				int red = 0, green = 0, blue = 0,
 					ad;
 
 				int nextdataposition = irStartIndex;
-				int readinex = 0;
-				bool isNewADList = false;
-				isNewADList = true;
+				int readindex = 0;
+				bool isNewADList = true;
 				colorStatisticsMaxNumber = 0;
 				Array.Clear(colorStatistics, 0, colorStatistics.Length);
 				//在colorStatistics列表当中添加与AD相关的颜色数
@@ -677,9 +676,9 @@ namespace IRMeterLibrary
 				{
 					for (int x = 0; x < headdata.IR_Width; x++)
 					{
-						if (adList.Count > readinex)
+						if (adList.Count > readindex)
 						{
-							ad = adList[readinex];
+							ad = adList[readindex];
 						}
 						else
 						{
@@ -712,18 +711,17 @@ namespace IRMeterLibrary
 
 						nextdataposition += 2;
 
-						int calcolorAD = 0;
-						calcolorAD = (int)((ad - level) * 256.0 / span+0.5);
+						int calcolorAD = (int)((ad - level) * 256.0 / span+0.5);
 
 						if (calcolorAD > 255) calcolorAD = 255;
 						if (calcolorAD < 0) calcolorAD = 0;
-						red = selectcolortpye[calcolorAD, 0];
-						green = selectcolortpye[calcolorAD, 1];
-						blue = selectcolortpye[calcolorAD, 2];
+						red = selectcolortype[calcolorAD, 0];
+						green = selectcolortype[calcolorAD, 1];
+						blue = selectcolortype[calcolorAD, 2];
 						
 						if (isNewADList)
 						{
-							cloorStatistics(calcolorAD);
+							countColorIndex(calcolorAD);
 						}
 						Color c = Color.FromArgb(red, green, blue);
 						if (equalList != null && equalList.Count > 0)
@@ -754,12 +752,12 @@ namespace IRMeterLibrary
 						}
 						irImage.SetPixel(x, y, c);
 
-						readinex++;
+						readindex++;
 					}
 
 				}
-				if (IrBimapUpdata != null)
-					IrBimapUpdata(fileHandle, filename, irImage);
+				if (IrBitmapUpdata != null)
+					IrBitmapUpdata(fileHandle, filename, irImage);
 			}
 		}
 		#endregion
@@ -857,7 +855,7 @@ namespace IRMeterLibrary
 		/// </summary>
 		public int[,] ColorArray
 		{
-			get { return selectcolortpye; }
+			get { return selectcolortype; }
 		}
 		/// <summary>
 		/// 色阶级统计的数组
@@ -867,7 +865,7 @@ namespace IRMeterLibrary
 		/// 色阶级的最大个数
 		/// </summary>
 		private int colorStatisticsMaxNumber = -1;
-		private void cloorStatistics(int num)
+		private void countColorIndex(int num)
 		{
 			int val = colorStatistics[num] + 1;
 			colorStatistics[num] = val;
@@ -1070,11 +1068,8 @@ namespace IRMeterLibrary
 				byte[] picbytes = Bitmap2Bytes(bmp);
 				if (picbytes.Length > 0)
 				{
-					bool isyuan = false;
-					String _fileName2 = _fileName;
 					if (File.Exists(_fileName))
 					{
-						isyuan = true;
 						FileAttributes attributes = File.GetAttributes(_fileName);
 						if ((attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
 						{
@@ -1083,10 +1078,10 @@ namespace IRMeterLibrary
 					}
 					if (userBytes != null)
 					{
-						returnvalue = FPGAFuntionClass.saveas(fileHandle, _fileName2, picbytes, picbytes.Length, userBytes, userBytes.Length);
+						returnvalue = FPGAFuntionClass.saveas(fileHandle, _fileName, picbytes, picbytes.Length, userBytes, userBytes.Length);
 					}
 					else
-						returnvalue = FPGAFuntionClass.saveas(fileHandle, _fileName2, picbytes, picbytes.Length, new Byte[0], 0);
+						returnvalue = FPGAFuntionClass.saveas(fileHandle, _fileName, picbytes, picbytes.Length, new Byte[0], 0);
 
 				}
 				bmp.Dispose();

@@ -151,7 +151,7 @@ namespace IRMeter.Tests
             Assert.Equal(magenta, lib.IrImage.GetPixel(12, 0).ToArgb());
             Assert.NotEqual(magenta, lib.IrImage.GetPixel(0, 0).ToArgb());
             Assert.NotEqual(magenta, lib.IrImage.GetPixel(30, 0).ToArgb());
-            lib.UpataEqualTemp(0, true, 25, 30, Color.Magenta, EqualTempObj.EqualMode.Above);
+            lib.UpdataEqualTemp(0, true, 25, 30, Color.Magenta, EqualTempObj.EqualMode.Above);
             Assert.Equal(magenta, lib.IrImage.GetPixel(30, 0).ToArgb());
             Assert.NotEqual(magenta, lib.IrImage.GetPixel(0, 0).ToArgb());
         }

@@ -23,7 +23,7 @@ namespace IRColorView
         private bool dragTop;
 
         /// <summary>
-        /// 等温对象更新事件(转发Irimage_data.IrEqualTempUpdata, 本视图自己的AddEqualTemp/UpataEqualTemp引起的除外)
+        /// 等温对象更新事件(转发Irimage_data.IrEqualTempUpdata, 本视图自己的AddEqualTemp/UpdataEqualTemp引起的除外)
         /// </summary>
         public event Irimage_data.IrEqualTempUpdataEventHandler onIrEqualTempUpdata;
 
@@ -34,11 +34,11 @@ namespace IRColorView
         {
             if (irLibrary != null)
             {
-                irLibrary.IRImageLibrary.IrBimapUpdata -= IrBimapUpdata;
+                irLibrary.IRImageLibrary.IrBitmapUpdata -= IrBitmapUpdata;
                 irLibrary.IRImageLibrary.IrEqualTempUpdata -= IrEqualTempUpdata;
             }
             irLibrary = library;
-            irLibrary.IRImageLibrary.IrBimapUpdata += IrBimapUpdata;
+            irLibrary.IRImageLibrary.IrBitmapUpdata += IrBitmapUpdata;
             irLibrary.IRImageLibrary.IrEqualTempUpdata += IrEqualTempUpdata;
             image = null;
             InvalidateVisual();
@@ -51,12 +51,12 @@ namespace IRColorView
             finally { ownUpdate = false; }
         }
 
-        public void UpataEqualTemp(int index, bool enable, float temp1, float temp2, Color color, EqualTempObj.EqualMode mode)
+        public void UpdataEqualTemp(int index, bool enable, float temp1, float temp2, Color color, EqualTempObj.EqualMode mode)
         {
             ownUpdate = true;
             try
             {
-                irLibrary.IRImageLibrary.UpataEqualTemp(index, enable, temp1, temp2,
+                irLibrary.IRImageLibrary.UpdataEqualTemp(index, enable, temp1, temp2,
                     System.Drawing.Color.FromArgb(color.A, color.R, color.G, color.B), mode);
             }
             finally { ownUpdate = false; }
@@ -69,7 +69,7 @@ namespace IRColorView
                 onIrEqualTempUpdata?.Invoke(fileHandle, fileName, eobj);
         }
 
-        private void IrBimapUpdata(uint fileHandle, string fileName, System.Drawing.Bitmap bmp)
+        private void IrBitmapUpdata(uint fileHandle, string fileName, System.Drawing.Bitmap bmp)
         {
             IntPtr hBitmap = bmp.GetHbitmap();
             try
@@ -165,7 +165,7 @@ namespace IRColorView
             float temp = (float)(data.LevelSpanMaxTemp - y * (data.LevelSpanMaxTemp - data.LevelSpanMinTemp));
             if (dragTop) temp2 = Math.Max(temp, temp1);
             else temp1 = Math.Min(temp, temp2);
-            data.UpataEqualTemp(dragIndex, obj.Enable, temp1, temp2, obj.Color, obj.Mode);
+            data.UpdataEqualTemp(dragIndex, obj.Enable, temp1, temp2, obj.Color, obj.Mode);
             irLibrary.Invalidate();
         }
 

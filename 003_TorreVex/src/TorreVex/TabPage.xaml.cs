@@ -491,9 +491,9 @@ namespace TorreVex
                 // Changes made on the bar come back through colorView_onIrEqualTempUpdata.
                 PicPage.colorView11.onIrEqualTempUpdata += colorView_onIrEqualTempUpdata;
                 PicPage.colorView11.AddEqualTemp(new EqualTempObj());
-                PicPage.colorView11.UpataEqualTemp(0, false, Templates.SetTemp(minAnalysis1.Num), Templates.SetTemp(maxAnalysis1.Num), System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between); ;
+                PicPage.colorView11.UpdataEqualTemp(0, false, Templates.SetTemp(minAnalysis1.Num), Templates.SetTemp(maxAnalysis1.Num), System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between); ;
                 PicPage.colorView11.AddEqualTemp(new EqualTempObj());
-                PicPage.colorView11.UpataEqualTemp(1, false, Templates.SetTemp(minAnalysis2.Num), Templates.SetTemp(maxAnalysis2.Num), System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between); ;
+                PicPage.colorView11.UpdataEqualTemp(1, false, Templates.SetTemp(minAnalysis2.Num), Templates.SetTemp(maxAnalysis2.Num), System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between); ;
                 #endregion
             }
             else
@@ -716,7 +716,7 @@ namespace TorreVex
                     mode = IRMeterLibrary.EqualTempObj.EqualMode.Between;
                     break;
             }
-            PicPage.colorView11.UpataEqualTemp(0, true, Templates.SetTemp(minAnalysis1.Num), Templates.SetTemp(maxAnalysis1.Num), selectColor, mode);
+            PicPage.colorView11.UpdataEqualTemp(0, true, Templates.SetTemp(minAnalysis1.Num), Templates.SetTemp(maxAnalysis1.Num), selectColor, mode);
         }
         #endregion
         /// <summary>
@@ -741,7 +741,7 @@ namespace TorreVex
                     mode = IRMeterLibrary.EqualTempObj.EqualMode.Between;
                     break;
             }
-            PicPage.colorView11.UpataEqualTemp(1, true, Templates.SetTemp(minAnalysis2.Num), Templates.SetTemp(maxAnalysis2.Num), selectColor, mode);
+            PicPage.colorView11.UpdataEqualTemp(1, true, Templates.SetTemp(minAnalysis2.Num), Templates.SetTemp(maxAnalysis2.Num), selectColor, mode);
         }
         /// <summary>
         /// Hides isotherm 0 by disabling it with a transparent colour, keeps its bounds, and locks
@@ -749,7 +749,7 @@ namespace TorreVex
         /// </summary>
         private void chk_Analysis1_Unchecked_1(object sender, RoutedEventArgs e)
         {
-            PicPage.colorView11.UpataEqualTemp(0, false, Templates.SetTemp(minAnalysis1.Num), Templates.SetTemp(maxAnalysis1.Num), System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between);
+            PicPage.colorView11.UpdataEqualTemp(0, false, Templates.SetTemp(minAnalysis1.Num), Templates.SetTemp(maxAnalysis1.Num), System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between);
             minAnalysis1.IsEnabled = false;
             maxAnalysis1.IsEnabled = false;
         }
@@ -805,7 +805,7 @@ namespace TorreVex
         /// </summary>
         private void chk_Analysis2_Unchecked_1(object sender, RoutedEventArgs e)
         {
-            PicPage.colorView11.UpataEqualTemp(1, false, Templates.SetTemp(minAnalysis2.Num), Templates.SetTemp(maxAnalysis2.Num), System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between);
+            PicPage.colorView11.UpdataEqualTemp(1, false, Templates.SetTemp(minAnalysis2.Num), Templates.SetTemp(maxAnalysis2.Num), System.Windows.Media.Colors.Transparent, IRMeterLibrary.EqualTempObj.EqualMode.Between);
             minAnalysis2.IsEnabled = false;
             maxAnalysis2.IsEnabled = false;
         }

@@ -132,8 +132,8 @@ namespace TorreVex
         public short versionCode;
         public byte ShowMax;
         public byte ShowMin;
-        public float IrUserOfficeX;
-        public float IrUserOfficeY;
+        public float IrUserOffsetX;
+        public float IrUserOffsetY;
     }
 
     /// <summary>
