@@ -67,7 +67,7 @@ namespace IRMeter.Tests
 
         private static int ImagesIn(string pdf) => Run("pdfimages", $"-list \"{pdf}\"").Split('\n').Count(l => l.Contains(" image "));
 
-        /// <summary>Reads the subject blob back as report open (MainWindow.2.xaml.cs btnReportOpen_Click_1) does.</summary>
+        /// <summary>Reads the subject blob back as report open (MainWindow.xaml.cs btnReportOpen_Click_1) does.</summary>
         private static (Hashtable hash, string[] parts) Subject(string rtf)
         {
             string str = Encoding.UTF8.GetString(File.ReadAllBytes(rtf));
