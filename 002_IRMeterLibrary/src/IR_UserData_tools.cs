@@ -230,7 +230,7 @@ namespace IRMeterLibrary
                         // This long-based check passes only when the sum lies within the array
                         // length, so the int arithmetic in the decode loops below cannot overflow.
                         // A stored Size of zero passes and yields zeroed items.
-                        if (!IsInRange(bytes, (long)head.pointer + (long)j * head.Size, head.Size))
+                        if (!IsInRange(bytes, head.pointer + (long)j * head.Size, head.Size))
                         {
                             return null;
                         }

@@ -559,12 +559,12 @@ namespace TorreVex
             if (Tabcontrol.SelectedContent != null)
             {
                 TabPage page = (TabPage)Tabcontrol.SelectedContent;
-                RmaImage im = new RmaImage((string)page.Value, "");
+                RmaImage im = new RmaImage(page.Value, "");
                 im.Description = page.ReportPage.txtMeasure.Text;
                 im.Comment = page.ReportPage.txtComment.Text;
                 Dictionary<string, RmaImage> s = new Dictionary<string, RmaImage>();
-                s.Add((string)page.Value, im);
-                Templates.Savepath = Path.Combine(Path.GetTempPath(), Path.GetFileNameWithoutExtension((string)page.Value) + "_preview.pdf");
+                s.Add(page.Value, im);
+                Templates.Savepath = Path.Combine(Path.GetTempPath(), Path.GetFileNameWithoutExtension(page.Value) + "_preview.pdf");
                 setinfo(page);
                 new RTFheard().WpfCreatePDF(s);
                 System.Diagnostics.Process.Start(Templates.Savepath);
@@ -676,10 +676,10 @@ namespace TorreVex
                     {
                         object obj = tabItem.Content;
                         TabPage page = (TabPage)obj;
-                        RmaImage im = new RmaImage((string)page.Value, "");
+                        RmaImage im = new RmaImage(page.Value, "");
                         im.Description = page.ReportPage.txtMeasure.Text;
                         im.Comment = page.ReportPage.txtComment.Text;
-                        s.Add((string)page.Value, im);
+                        s.Add(page.Value, im);
                     }
                 }
                 object obj1 = Tabcontrol.SelectedContent;

@@ -230,7 +230,7 @@ namespace TorreVex
                 // the last stop is then pinned at exactly 1.
                 current_GradientColorToSelected.Add(new GradientStop(coloradd[i], i * 0.00392));
             }
-            current_GradientColorToSelected.Add(new GradientStop(coloradd[255], (double)1));
+            current_GradientColorToSelected.Add(new GradientStop(coloradd[255], 1));
             // An angle of 90 degrees runs the gradient from top to bottom, so coloradd[0] is drawn
             // at the top of the legend.
             Brush current_LinearGradientBrush_col = new LinearGradientBrush(current_GradientColorToSelected, 90);
@@ -1038,7 +1038,7 @@ namespace TorreVex
             if (BaseObj != null)
                 foreach (ListViewData item in ((ObservableCollection<ListViewData>)DataPage.listView1.ItemsSource))
                 {
-                    ListViewData tItem = (ListViewData)item;
+                    ListViewData tItem = item;
                     if (tItem.Index == BaseObj.Key)
                     {
                         DataPage.listView1.SelectedItem = item;

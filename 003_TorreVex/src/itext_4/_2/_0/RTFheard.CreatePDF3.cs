@@ -152,7 +152,7 @@ namespace itext_4._2._0
                         Env1 = new Phrase("-", Fontt(1));
                     else
                         Env1 = new Phrase(string.Format("{0}{1}",
-                            Templates.GetTemp((int)IRheaderTemp.Env).ToString("0.#"),
+                            Templates.GetTemp(IRheaderTemp.Env).ToString("0.#"),
                             Templates.PdfTempUnit),
                             Fontt(1));
 
@@ -161,7 +161,7 @@ namespace itext_4._2._0
                     Phrase Refl = new Phrase(strRelf, Fontt(3));
                     Phrase Ref_temp;
                     Ref_temp = new Phrase(string.Format("{0}{1}",
-                        Templates.GetTemp((int)IRheaderTemp.Ref_Temp).ToString("0.#"),
+                        Templates.GetTemp(IRheaderTemp.Ref_Temp).ToString("0.#"),
                         Templates.PdfTempUnit),
                         Fontt(1));
 
@@ -308,10 +308,10 @@ namespace itext_4._2._0
 
                     int[,] ColorArray = temp.IRImageLibrary.ColorArray;
 
-                    List<IRImageView.DrawIRObj.IRPointObj> ListPoint = (temp as PossIRImagData).ListPoint;
-                    List<IRImageView.DrawIRObj.IRLineObj> ListLine = (temp as PossIRImagData).ListLine;
-                    List<IRImageView.DrawIRObj.IRRectObj> ListRect = (temp as PossIRImagData).ListRect;
-                    List<IRImageView.DrawIRObj.IRPointToPointObj> ListPointToPoint = (temp as PossIRImagData).ListPointToPoint;
+                    List<IRImageView.DrawIRObj.IRPointObj> ListPoint = temp.ListPoint;
+                    List<IRImageView.DrawIRObj.IRLineObj> ListLine = temp.ListLine;
+                    List<IRImageView.DrawIRObj.IRRectObj> ListRect = temp.ListRect;
+                    List<IRImageView.DrawIRObj.IRPointToPointObj> ListPointToPoint = temp.ListPointToPoint;
                     ListPoint.Sort((a, b) =>
                     {
                         int aa = Convert.ToInt32(a.Index);
@@ -422,7 +422,7 @@ namespace itext_4._2._0
 
                                 pointTable.AddCell(new Phrase(i.Tempobj.Eess.ToString("0.##"), Fontt(1)));
                                 pointTable.AddCell(new Phrase(string.Format("{0}{1}",
-                                    Templates.GetTemp((int)IRheaderTemp.Ref_Temp).ToString("0.#"),
+                                    Templates.GetTemp(IRheaderTemp.Ref_Temp).ToString("0.#"),
                                     Templates.PdfTempUnit),
                                     Fontt(1)));
 
@@ -430,7 +430,7 @@ namespace itext_4._2._0
                                     pointTable.AddCell(new Phrase("-", Fontt(1)));
                                 else
                                     pointTable.AddCell(new Phrase(string.Format("{0}{1}",
-                                        Templates.GetTemp((int)IRheaderTemp.Env).ToString("0.#"),
+                                        Templates.GetTemp(IRheaderTemp.Env).ToString("0.#"),
                                         Templates.PdfTempUnit),
                                         Fontt(1)));
                                 if (IRheaderTemp.Humid == 0)
@@ -494,7 +494,7 @@ namespace itext_4._2._0
 
                                 lineTable.AddCell(new Phrase(l.Tempobj.Eess.ToString("0.##"), Fontt(1)));
                                 lineTable.AddCell(new Phrase(string.Format("{0}{1}",
-                                    Templates.GetTemp((int)IRheaderTemp.Ref_Temp).ToString("0.#"),
+                                    Templates.GetTemp(IRheaderTemp.Ref_Temp).ToString("0.#"),
                                     Templates.PdfTempUnit),
                                     Fontt(1)));
 
@@ -502,7 +502,7 @@ namespace itext_4._2._0
                                     lineTable.AddCell(new Phrase("-", Fontt(1)));
                                 else
                                     lineTable.AddCell(new Phrase(string.Format("{0}{1}",
-                                        Templates.GetTemp((int)IRheaderTemp.Env).ToString("0.#"),
+                                        Templates.GetTemp(IRheaderTemp.Env).ToString("0.#"),
                                         Templates.PdfTempUnit),
                                         Fontt(1)));
 
@@ -570,14 +570,14 @@ namespace itext_4._2._0
                                 RectTable.AddCell(new Phrase(i.Tempobj.Eess.ToString("0.##"), Fontt(1)));
 
                                 RectTable.AddCell(new Phrase(string.Format("{0}{1}",
-                                    Templates.GetTemp((int)IRheaderTemp.Ref_Temp).ToString("0.#"),
+                                    Templates.GetTemp(IRheaderTemp.Ref_Temp).ToString("0.#"),
                                     Templates.PdfTempUnit),
                                     Fontt(1)));
                                 if (IRheaderTemp.Env == 0)
                                     RectTable.AddCell(new Phrase("-", Fontt(1)));
                                 else
                                     RectTable.AddCell(new Phrase(string.Format("{0}{1}",
-                                        Templates.GetTemp((int)IRheaderTemp.Env).ToString("0.#"),
+                                        Templates.GetTemp(IRheaderTemp.Env).ToString("0.#"),
                                         Templates.PdfTempUnit),
                                         Fontt(1)));
                                 if (IRheaderTemp.Humid == 0)
@@ -644,14 +644,14 @@ namespace itext_4._2._0
                                 PointToPointTable.AddCell(new Phrase(i.Tempobj.Eess.ToString("0.##"), Fontt(1)));
 
                                 PointToPointTable.AddCell(new Phrase(string.Format("{0}{1}",
-                                    Templates.GetTemp((int)IRheaderTemp.Ref_Temp).ToString("0.#"),
+                                    Templates.GetTemp(IRheaderTemp.Ref_Temp).ToString("0.#"),
                                     Templates.PdfTempUnit),
                                     Fontt(1)));
                                 if (IRheaderTemp.Env == 0)
                                     PointToPointTable.AddCell(new Phrase("-", Fontt(1)));
                                 else
                                     PointToPointTable.AddCell(new Phrase(string.Format("{0}{1}",
-                                        Templates.GetTemp((int)IRheaderTemp.Env).ToString("0.#"),
+                                        Templates.GetTemp(IRheaderTemp.Env).ToString("0.#"),
                                         Templates.PdfTempUnit),
                                         Fontt(1)));
                                 if (IRheaderTemp.Humid == 0)

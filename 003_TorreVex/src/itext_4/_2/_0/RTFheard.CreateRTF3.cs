@@ -103,12 +103,12 @@ namespace itext_4._2._0
                     }
                     else
                     {
-                        cell1_1 = new Cell(new Phrase(Templates.GetTemp((int)irHeader.Env).ToString("0.#") + Templates.TempUnit, Fontt(1)));
+                        cell1_1 = new Cell(new Phrase(Templates.GetTemp(irHeader.Env).ToString("0.#") + Templates.TempUnit, Fontt(1)));
                     }
                     Cell cell_2 = new Cell(new Phrase(strSaveDate, Fontt(3)));
                     Cell cell1_2 = new Cell(new Phrase(string.Format("{0}", saveTime.Split(' ')[0]), Fontt(1)));
                     Cell cell_4_1 = new Cell(new Phrase(strRelf, Fontt(3)));
-                    Cell cell1_3 = new Cell(new Phrase(Templates.GetTemp((int)irHeader.Ref_Temp).ToString("0.#") + Templates.TempUnit, Fontt(1)));
+                    Cell cell1_3 = new Cell(new Phrase(Templates.GetTemp(irHeader.Ref_Temp).ToString("0.#") + Templates.TempUnit, Fontt(1)));
                     Cell cell_5 = new Cell(new Phrase(strSaveHour, Fontt(3)));
                     Cell cell1_4 = new Cell(new Phrase(string.Format("{0}", saveTime.Split(' ')[1]), Fontt(1)));
                     Cell cell_6 = new Cell(new Phrase(strHum, Fontt(3)));
@@ -126,9 +126,9 @@ namespace itext_4._2._0
                     Cell cell_9 = new Cell(new Phrase(strDistance, Fontt(3)));
                     Cell cell_9_1 = new Cell(new Phrase(Templates.GetLength(irHeader.Dist).ToString("0.#") + Templates.LengthUnit, Fontt(1)));
                     Cell cell_max_temp = new Cell(new Phrase(strMaxTemp, Fontt(3)));
-                    Cell cell_max_temp1 = new Cell(new Phrase(Templates.GetTemp(((IRMeterLibrary.Irimage_data)irPictureBoxLibrary1.IRImageLibrary).RectMaxTemp).ToString("0.#") + Templates.TempUnit, Fontt(1)));
+                    Cell cell_max_temp1 = new Cell(new Phrase(Templates.GetTemp(irPictureBoxLibrary1.IRImageLibrary.RectMaxTemp).ToString("0.#") + Templates.TempUnit, Fontt(1)));
                     Cell cell_min_temp = new Cell(new Phrase(strMinTemp, Fontt(3)));
-                    Cell cell_min_temp1 = new Cell(new Phrase(Templates.GetTemp(((IRMeterLibrary.Irimage_data)irPictureBoxLibrary1.IRImageLibrary).RectMinTemp).ToString("0.#") + Templates.TempUnit, Fontt(1)));
+                    Cell cell_min_temp1 = new Cell(new Phrase(Templates.GetTemp(irPictureBoxLibrary1.IRImageLibrary.RectMinTemp).ToString("0.#") + Templates.TempUnit, Fontt(1)));
                     Cell cell_null = new Cell(new Phrase(""));
                     Table tableInfo = new Table(4);
                     tableInfo.Width = 100f;
@@ -152,7 +152,7 @@ namespace itext_4._2._0
                         tableInfo.AddCell(cell_4_1);
                         tableInfo.AddCell(cell1_3);
                         tableInfo.AddCell(cell_max_temp);
-                        if (((IRImageView.BaseEditView)irPictureBoxLibrary1).ShowRectMaxTemp)
+                        if (irPictureBoxLibrary1.ShowRectMaxTemp)
                             tableInfo.AddCell(cell_max_temp1);
                         else
                             tableInfo.AddCell(cell_null);
@@ -160,7 +160,7 @@ namespace itext_4._2._0
                         tableInfo.AddCell(cell_6);
                         tableInfo.AddCell(cell1_5);
                         tableInfo.AddCell(cell_min_temp);
-                        if (((IRImageView.BaseEditView)irPictureBoxLibrary1).ShowRectMinTemp)
+                        if (irPictureBoxLibrary1.ShowRectMinTemp)
                             tableInfo.AddCell(cell_min_temp1);
                         else
                             tableInfo.AddCell(cell_null);
@@ -210,9 +210,9 @@ namespace itext_4._2._0
                     document.Add(p4);
                     document.Add(new Paragraph(" "));//空行
                     document.Add(new Paragraph(strAdvanced, Fontt(3)));
-                    if (Templates.TempUnit == "°C") ((IRImageView.BaseEditView)irPictureBoxLibrary1).IrTempType = IRImageView.TempType.C;
-                    if (Templates.TempUnit == "°F") ((IRImageView.BaseEditView)irPictureBoxLibrary1).IrTempType = IRImageView.TempType.F;
-                    if (Templates.TempUnit == "K") ((IRImageView.BaseEditView)irPictureBoxLibrary1).IrTempType = IRImageView.TempType.K;
+                    if (Templates.TempUnit == "°C") irPictureBoxLibrary1.IrTempType = IRImageView.TempType.C;
+                    if (Templates.TempUnit == "°F") irPictureBoxLibrary1.IrTempType = IRImageView.TempType.F;
+                    if (Templates.TempUnit == "K") irPictureBoxLibrary1.IrTempType = IRImageView.TempType.K;
 
                     int[,] pixelValue;
                     List<IRPointObj> listPoint;
@@ -308,14 +308,14 @@ namespace itext_4._2._0
                                     tableAdvancedPoint.AddCell(new Phrase(""));
                                 }
                                 tableAdvancedPoint.AddCell(new Phrase(point.Tempobj.Eess.ToString("0.##"), Fontt(1)));
-                                tableAdvancedPoint.AddCell(new Phrase(Templates.GetTemp((int)irHeader.Ref_Temp).ToString("0.#") + Templates.TempUnit, Fontt(1)));
+                                tableAdvancedPoint.AddCell(new Phrase(Templates.GetTemp(irHeader.Ref_Temp).ToString("0.#") + Templates.TempUnit, Fontt(1)));
                                 if (irHeader.Env == 0)
                                 {
                                     tableAdvancedPoint.AddCell(new Phrase("-", Fontt(1)));
                                 }
                                 else
                                 {
-                                    tableAdvancedPoint.AddCell(new Phrase(Templates.GetTemp((int)irHeader.Env).ToString("0.#") + Templates.TempUnit, Fontt(1)));
+                                    tableAdvancedPoint.AddCell(new Phrase(Templates.GetTemp(irHeader.Env).ToString("0.#") + Templates.TempUnit, Fontt(1)));
                                 }
                                 if (irHeader.Humid == 0)
                                 {
@@ -370,14 +370,14 @@ namespace itext_4._2._0
                                 }
                                 tableAdvancedLine.AddCell(new Phrase(Templates.GetTemp(m.Tempobj.AvgTemp).ToString("0.#") + Templates.TempUnit, Fontt(1)));
                                 tableAdvancedLine.AddCell(new Phrase(m.Tempobj.Eess.ToString("0.##"), Fontt(1)));
-                                tableAdvancedLine.AddCell(new Phrase(Templates.GetTemp((int)irHeader.Ref_Temp).ToString("0.#") + Templates.TempUnit, Fontt(1)));
+                                tableAdvancedLine.AddCell(new Phrase(Templates.GetTemp(irHeader.Ref_Temp).ToString("0.#") + Templates.TempUnit, Fontt(1)));
                                 if (irHeader.Env == 0)
                                 {
                                     tableAdvancedLine.AddCell(new Phrase("-", Fontt(1)));
                                 }
                                 else
                                 {
-                                    tableAdvancedLine.AddCell(new Phrase(Templates.GetTemp((int)irHeader.Env).ToString("0.#") + Templates.TempUnit, Fontt(1)));
+                                    tableAdvancedLine.AddCell(new Phrase(Templates.GetTemp(irHeader.Env).ToString("0.#") + Templates.TempUnit, Fontt(1)));
                                 }
                                 if (irHeader.Humid == 0)
                                 {
@@ -429,14 +429,14 @@ namespace itext_4._2._0
                                 }
                                 tableAdvancedRect.AddCell(new Phrase(Templates.GetTemp(rect.Tempobj.AvgTemp).ToString("0.#") + Templates.TempUnit, Fontt(1)));
                                 tableAdvancedRect.AddCell(new Phrase(rect.Tempobj.Eess.ToString("0.##"), Fontt(1)));
-                                tableAdvancedRect.AddCell(new Phrase(Templates.GetTemp((int)irHeader.Ref_Temp).ToString("0.#") + Templates.TempUnit, Fontt(1)));
+                                tableAdvancedRect.AddCell(new Phrase(Templates.GetTemp(irHeader.Ref_Temp).ToString("0.#") + Templates.TempUnit, Fontt(1)));
                                 if (irHeader.Env == 0)
                                 {
                                     tableAdvancedRect.AddCell(new Phrase("-", Fontt(1)));
                                 }
                                 else
                                 {
-                                    tableAdvancedRect.AddCell(new Phrase(Templates.GetTemp((int)irHeader.Env).ToString("0.#") + Templates.TempUnit, Fontt(1)));
+                                    tableAdvancedRect.AddCell(new Phrase(Templates.GetTemp(irHeader.Env).ToString("0.#") + Templates.TempUnit, Fontt(1)));
                                 }
                                 if (irHeader.Humid == 0)
                                 {
@@ -488,14 +488,14 @@ namespace itext_4._2._0
                                 }
                                 tableAdvancedLine.AddCell(new Phrase(Templates.GetTemp(point.Tempobj.AvgTemp).ToString("0.#") + Templates.TempUnit, Fontt(1)));
                                 tableAdvancedLine.AddCell(new Phrase(point.Tempobj.Eess.ToString("0.##"), Fontt(1)));
-                                tableAdvancedLine.AddCell(new Phrase(Templates.GetTemp((int)irHeader.Ref_Temp).ToString("0.#") + Templates.TempUnit, Fontt(1)));
+                                tableAdvancedLine.AddCell(new Phrase(Templates.GetTemp(irHeader.Ref_Temp).ToString("0.#") + Templates.TempUnit, Fontt(1)));
                                 if (irHeader.Env == 0)
                                 {
                                     tableAdvancedLine.AddCell(new Phrase("-", Fontt(1)));
                                 }
                                 else
                                 {
-                                    tableAdvancedLine.AddCell(new Phrase(Templates.GetTemp((int)irHeader.Env).ToString("0.#") + Templates.TempUnit, Fontt(1)));
+                                    tableAdvancedLine.AddCell(new Phrase(Templates.GetTemp(irHeader.Env).ToString("0.#") + Templates.TempUnit, Fontt(1)));
                                 }
                                 if (irHeader.Humid == 0)
                                 {

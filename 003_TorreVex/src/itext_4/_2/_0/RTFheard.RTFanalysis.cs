@@ -73,7 +73,7 @@ namespace itext_4._2._0
                 if (pointlist.Count != 0 || linelist.Count != 0 || rectlist.Count != 0 || ptplist.Count != 0)
                 {
                     Table table = new Table(1);
-                    ((Rectangle)table).Width = 100;
+                    table.Width = 100;
                     table.Padding = 5;
                     table.DefaultCell.HorizontalAlignment = 1;
                     table.DefaultCell.VerticalAlignment = 5;
@@ -109,7 +109,7 @@ namespace itext_4._2._0
                         Table table2 = new Table(7);
                         int[] widths = { 16, 24, 12, 14, 14, 10, 10 };
                         table2.SetWidths(widths);
-                        ((Rectangle)table2).Width = 100;
+                        table2.Width = 100;
                         table2.DefaultCell.HorizontalAlignment = 1;
                         table2.DefaultCell.VerticalAlignment = 5;
                         table2.AddCell(new Phrase(strObjName, Fontt(3)));
@@ -132,14 +132,14 @@ namespace itext_4._2._0
                             }
 
                             table2.AddCell(new Phrase(j.Tempobj.Eess.ToString("0.##"), Fontt(1)));
-                            table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp((int)sHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                            table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(sHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             if (sHeader.Env == 0)
                             {
                                 table2.AddCell(new Phrase("-", Fontt(1)));
                             }
                             else
                             {
-                                table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp((int)sHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(sHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             if (sHeader.Humid == 0)
                             {
@@ -161,7 +161,7 @@ namespace itext_4._2._0
                     {
                         Table table2 = new Table(9);
                         table2.SetWidths(tableWidths);
-                        ((Rectangle)table2).Width = 100;
+                        table2.Width = 100;
                         table2.DefaultCell.HorizontalAlignment = 1;
                         table2.DefaultCell.VerticalAlignment = 5;
                         table2.AddCell(new Phrase(strObjName, Fontt(3)));
@@ -195,14 +195,14 @@ namespace itext_4._2._0
                             }
                             table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(line.Tempobj.AvgTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             table2.AddCell(new Phrase(line.Tempobj.Eess.ToString("0.##"), Fontt(1)));
-                            table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp((int)sHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                            table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(sHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             if (sHeader.Env == 0)
                             {
                                 table2.AddCell(new Phrase("-", Fontt(1)));
                             }
                             else
                             {
-                                table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp((int)sHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(sHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             if (sHeader.Humid == 0)
                             {
@@ -222,7 +222,7 @@ namespace itext_4._2._0
                     {
                         Table table2 = new Table(9);
                         table2.SetWidths(tableWidths);
-                        ((Rectangle)table2).Width = 100;
+                        table2.Width = 100;
                         table2.DefaultCell.HorizontalAlignment = 1;
                         table2.DefaultCell.VerticalAlignment = 5;
                         table2.AddCell(new Phrase(strObjName, Fontt(3)));
@@ -255,14 +255,14 @@ namespace itext_4._2._0
                             }
                             table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(m.Tempobj.AvgTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             table2.AddCell(new Phrase(m.Tempobj.Eess.ToString("0.##"), Fontt(1)));
-                            table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp((int)sHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                            table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(sHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             if (sHeader.Env == 0)
                             {
                                 table2.AddCell(new Phrase("-", Fontt(1)));
                             }
                             else
                             {
-                                table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp((int)sHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(sHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             if (sHeader.Humid == 0)
                             {
@@ -283,7 +283,7 @@ namespace itext_4._2._0
                     {
                         Table table2 = new Table(9);
                         table2.SetWidths(tableWidths);
-                        ((Rectangle)table2).Width = 100;
+                        table2.Width = 100;
                         table2.DefaultCell.HorizontalAlignment = 1;
                         table2.DefaultCell.VerticalAlignment = 5;
                         table2.AddCell(new Phrase(strObjName, Fontt(3)));
@@ -316,14 +316,14 @@ namespace itext_4._2._0
                             }
                             table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(m.Tempobj.AvgTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             table2.AddCell(new Phrase(m.Tempobj.Eess.ToString("0.##"), Fontt(1)));
-                            table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp((int)sHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                            table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(sHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             if (sHeader.Env == 0)
                             {
                                 table2.AddCell(new Phrase("-", Fontt(1)));
                             }
                             else
                             {
-                                table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp((int)sHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                table2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(sHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             if (sHeader.Humid == 0)
                             {

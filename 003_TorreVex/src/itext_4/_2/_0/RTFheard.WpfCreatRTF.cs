@@ -196,8 +196,8 @@ namespace itext_4._2._0
                     {
                         pic.OpenImage(image.IRImagePath);
                        
-                    IRMeterLibrary.IR160struct.IR_Header_t header = (IRMeterLibrary.IR160struct.IR_Header_t)(pic.IRImageLibrary as IRMeterLibrary.Irimage_data).IRHeader;
-                    IRMeterLibrary.IR160struct.File_Para_t para = (IRMeterLibrary.IR160struct.File_Para_t)(pic.IRImageLibrary as IRMeterLibrary.Irimage_data).FilePara;
+                    IRMeterLibrary.IR160struct.IR_Header_t header = pic.IRImageLibrary.IRHeader;
+                    IRMeterLibrary.IR160struct.File_Para_t para = pic.IRImageLibrary.FilePara;
                     string time = Templates.GetTime(para.Save_Time);
                     DrawIRImageClass ddd = new DrawIRImageClass();
                     ddd.DrawIRImage(pic, Templates.PdfTempUnit);
@@ -248,12 +248,12 @@ namespace itext_4._2._0
                     }
                     else
                     {
-                        c324 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(string.Format("{0}{1}", Templates.GetTemp((int)header.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                        c324 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(string.Format("{0}{1}", Templates.GetTemp(header.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                     }
                     iTextSharp.text.Cell c325 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(strSaveDate /*"保存日期"*/, Fontt(3)));
                     iTextSharp.text.Cell c326 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(string.Format("{0}", time.Split(' ')[0]), Fontt(1)));
                     iTextSharp.text.Cell c327 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(strRelf /*"环境反射"*/, Fontt(3)));
-                    iTextSharp.text.Cell c328 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(string.Format("{0}{1}", Templates.GetTemp((int)header.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                    iTextSharp.text.Cell c328 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(string.Format("{0}{1}", Templates.GetTemp(header.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                     iTextSharp.text.Cell c329 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(strSaveHour /*"保存时间"*/, Fontt(3)));
                     iTextSharp.text.Cell c3210 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(string.Format("{0}", time.Split(' ')[1]), Fontt(1)));
                     iTextSharp.text.Cell c3211 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(strHum/*环境湿度 */, Fontt(3)));
@@ -269,11 +269,11 @@ namespace itext_4._2._0
                     iTextSharp.text.Cell c3213 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(strEmis/*发射率*/, Fontt(3)));
                     iTextSharp.text.Cell c3214 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(string.Format("{0}", header.Emiss / 100f), Fontt(1)));
                     iTextSharp.text.Cell c3215 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(strDistance/*"距离"*/, Fontt(3)));
-                    iTextSharp.text.Cell c3216 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(string.Format("{0}{1}", Templates.GetLength((float)header.Dist).ToString("0.#"), Templates.LengthUnit), Fontt(1)));
+                    iTextSharp.text.Cell c3216 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(string.Format("{0}{1}", Templates.GetLength(header.Dist).ToString("0.#"), Templates.LengthUnit), Fontt(1)));
                     iTextSharp.text.Cell c3217 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(strMaxTemp /*"区域最大值"*/, Fontt(3)));
-                    iTextSharp.text.Cell c3218 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(string.Format("{0}{1}", Templates.GetTemp((pic.IRImageLibrary as IRMeterLibrary.Irimage_data).RectMaxTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                    iTextSharp.text.Cell c3218 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(string.Format("{0}{1}", Templates.GetTemp(pic.IRImageLibrary.RectMaxTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                     iTextSharp.text.Cell c3219 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(strMinTemp/*"区域最小值"*/, Fontt(3)));
-                    iTextSharp.text.Cell c3220 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(string.Format("{0}{1}", Templates.GetTemp((pic.IRImageLibrary as IRMeterLibrary.Irimage_data).RectMinTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                    iTextSharp.text.Cell c3220 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(string.Format("{0}{1}", Templates.GetTemp(pic.IRImageLibrary.RectMinTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                     iTextSharp.text.Cell c3221 = new iTextSharp.text.Cell(new iTextSharp.text.Phrase(""));
 
                     iTextSharp.text.Table t21 = new iTextSharp.text.Table(4);

@@ -134,14 +134,14 @@ namespace itext_4._2._0
                                 Gaodu_2.AddCell(new Phrase(""));
                             }
                             Gaodu_2.AddCell(new Phrase(item.Tempobj.Eess.ToString("0.##"), Fontt(1)));
-                            Gaodu_2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp((int)mIRHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                            Gaodu_2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             if (mIRHeader.Env == 0)
                             {
                                 Gaodu_2.AddCell(new Phrase("-", Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp((int)mIRHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                Gaodu_2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             if (mIRHeader.Humid == 0)
                             {
@@ -195,14 +195,14 @@ namespace itext_4._2._0
                             }
                             Gaodu_3.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(linef.Tempobj.AvgTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             Gaodu_3.AddCell(new Phrase(linef.Tempobj.Eess.ToString("0.##"), Fontt(1)));
-                            Gaodu_3.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp((int)mIRHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                            Gaodu_3.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             if (mIRHeader.Env == 0)
                             {
                                 Gaodu_3.AddCell(new Phrase("-", Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_3.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp((int)mIRHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                Gaodu_3.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             if (mIRHeader.Humid == 0)
                             {
@@ -254,14 +254,14 @@ namespace itext_4._2._0
                             }
                             Gaodu_4.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(item3.Tempobj.AvgTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             Gaodu_4.AddCell(new Phrase(item3.Tempobj.Eess.ToString("0.##"), Fontt(1)));
-                            Gaodu_4.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp((int)mIRHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                            Gaodu_4.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             if (mIRHeader.Env == 0)
                             {
                                 Gaodu_4.AddCell(new Phrase("-", Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_4.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp((int)mIRHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                Gaodu_4.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             if (mIRHeader.Humid == 0)
                             {
@@ -313,14 +313,14 @@ namespace itext_4._2._0
                             }
                             Gaodu_5.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(item4.Tempobj.AvgTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             Gaodu_5.AddCell(new Phrase(item4.Tempobj.Eess.ToString("0.##"), Fontt(1)));
-                            Gaodu_5.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp((int)mIRHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                            Gaodu_5.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             if (mIRHeader.Env == 0)
                             {
                                 Gaodu_5.AddCell(new Phrase("-", Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_5.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp((int)mIRHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                Gaodu_5.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             if (mIRHeader.Humid == 0)
                             {

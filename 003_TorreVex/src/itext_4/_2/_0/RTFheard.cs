@@ -174,7 +174,7 @@ namespace itext_4._2._0
                 rowData1.CreateCell(0).SetCellValue(strNumber);
                 rowData1.GetCell(0).CellStyle = style;
                 sheet.SetColumnWidth(0, excelColumnWidth[0] * 256);
-                rowData1.CreateCell(1).SetCellValue(strAmbient + Templates.GetTemp((int)header.Env).ToString("0.#") + Templates.TempUnit);
+                rowData1.CreateCell(1).SetCellValue(strAmbient + Templates.GetTemp(header.Env).ToString("0.#") + Templates.TempUnit);
                 rowData1.GetCell(1).CellStyle = style;
                 sheet.SetColumnWidth(1, excelColumnWidth[1] * 256);
 
@@ -197,7 +197,7 @@ namespace itext_4._2._0
                 rowData4.HeightInPoints = 20.5f;
                 rowData4.CreateCell(0).SetCellValue(strDevPosition);
                 rowData4.GetCell(0).CellStyle = style;
-                rowData4.CreateCell(1).SetCellValue(strDistance + Templates.GetLength((float)header.Dist) + Templates.LengthUnit);
+                rowData4.CreateCell(1).SetCellValue(strDistance + Templates.GetLength(header.Dist) + Templates.LengthUnit);
                 rowData4.GetCell(1).CellStyle = style;
 
                 IRow rowData5 = sheet.CreateRow(5);
