@@ -186,8 +186,7 @@ namespace TorreVex
         {
             // Starts from the backed-up parameters so that fields not shown in the boxes keep
             // their opened values, then overwrites the five that the user can edit.
-            IR160struct._IR_Para_Setup ir_para = new IR160struct._IR_Para_Setup();
-            ir_para = Back_IRPara;
+            IR160struct._IR_Para_Setup ir_para = Back_IRPara;
             #region 写入图片参数;
 
             // Converts from display units back to stored form: distance through the length unit,
@@ -596,8 +595,7 @@ namespace TorreVex
         /// </summary>
         public float GetTemp(int tmp)
         {
-            float vale = 0;
-            vale = tmp / 10f - 100;
+            float vale = tmp / 10f - 100;
 
             return vale;
         }

@@ -362,8 +362,7 @@ namespace itext_4._2._0
         private byte[] ImageToByte(Bitmap bitmap)
         {
             byte[] imageBytes;
-            Bitmap btmap = bitmap;
-            double x = btmap.Width / (double)btmap.Height;
+            double x = bitmap.Width / (double)bitmap.Height;
             int wi = 0;
             int he = 0;
             if (x > 1)
@@ -376,7 +375,7 @@ namespace itext_4._2._0
                 he = 350;
                 wi = (int)(x * he);
             }
-            Bitmap btmap2 = new Bitmap(btmap, wi, he);
+            Bitmap btmap2 = new Bitmap(bitmap, wi, he);
             MemoryStream stream = new MemoryStream();
             btmap2.Save(stream, ImageFormat.Jpeg);
             imageBytes = stream.GetBuffer();

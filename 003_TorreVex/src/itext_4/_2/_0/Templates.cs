@@ -145,8 +145,7 @@ namespace itext_4._2._0
         /// <returns></returns>
         public static float GetTemp(int tmp)
         {
-            float tps = 0;
-            tps = tmp / 10.0f - 100.0f;
+            float tps = tmp / 10.0f - 100.0f;
             switch (TempUnit)
             {
                 case "°F":
