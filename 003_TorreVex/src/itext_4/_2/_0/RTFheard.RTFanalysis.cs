@@ -86,17 +86,17 @@ namespace itext_4._2._0
                     {
                         IRImageView.DrawIRObj.IRLineObj line = m;
                         System.Drawing.Image imAxis = Graph(p, line);
-                        iTextSharp.text.Image iTextAxix = iTextSharp.text.Image.GetInstance(Jpeg(imAxis));
-                        iTextAxix.ScaleToFit(250, 200);
-                        table.AddCell(new Cell(iTextAxix));
+                        iTextSharp.text.Image iTextAxis = iTextSharp.text.Image.GetInstance(Jpeg(imAxis));
+                        iTextAxis.ScaleToFit(250, 200);
+                        table.AddCell(new Cell(iTextAxis));
                         imAxis.Dispose();
                     }
                     foreach (IRImageView.DrawIRObj.IRRectObj m in rectlist)
                     {
                         System.Drawing.Image imAxis = Graph(p, m, ColorArray);
-                        iTextSharp.text.Image iTextAxix = iTextSharp.text.Image.GetInstance(Jpeg(imAxis));
-                        iTextAxix.ScaleToFit(250, 200);
-                        table.AddCell(new Cell(iTextAxix));
+                        iTextSharp.text.Image iTextAxis = iTextSharp.text.Image.GetInstance(Jpeg(imAxis));
+                        iTextAxis.ScaleToFit(250, 200);
+                        table.AddCell(new Cell(iTextAxis));
                         imAxis.Dispose();
                     }
                     document.Add(table);

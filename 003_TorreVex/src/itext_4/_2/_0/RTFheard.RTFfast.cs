@@ -35,13 +35,13 @@ namespace itext_4._2._0
 
                 String date = Templates.GetTime(filepara.Save_Time);
                 DrawIRImageClass drawimage = new DrawIRImageClass();
-                Bitmap image_bitmop = drawimage.DrawIRImage(irpictureBoxControl, Templates.PdfTempUnit);
-                iTextSharp.text.Image im_cunzhu = iTextSharp.text.Image.GetInstance(Jpeg(image_bitmop));
-                im_cunzhu.ScaleToFit(200, 200);
+                Bitmap image_bitmap = drawimage.DrawIRImage(irpictureBoxControl, Templates.PdfTempUnit);
+                iTextSharp.text.Image im_irImage = iTextSharp.text.Image.GetInstance(Jpeg(image_bitmap));
+                im_irImage.ScaleToFit(200, 200);
                 //释放位图
-                image_bitmop.Dispose();
+                image_bitmap.Dispose();
                 //将图片添加到单元格Cell中
-                Cell cunzhu = new Cell(im_cunzhu);
+                Cell irImageCell = new Cell(im_irImage);
                 //找到可见光路径
                 Cell cv;
                 
@@ -63,7 +63,7 @@ namespace itext_4._2._0
                 }
                 //添加至单元格中
                 Cell cunzhuback = new Cell(new Phrase(string.Format("{0}{1}", strThermalImage, count), Fontt(3)));
-                Cell kejianguangback = new Cell(new Phrase(string.Format("{0}{1}", strVisibleImage, count), Fontt(3)));
+                Cell visibleTitleCell = new Cell(new Phrase(string.Format("{0}{1}", strVisibleImage, count), Fontt(3)));
 
                 //创建表格进行显示
                 Table imagetable = new Table(2, 2);
@@ -74,10 +74,10 @@ namespace itext_4._2._0
                 imagetable.DefaultVerticalAlignment = 5;
                 int[] widthss = { 50, 50 };
                 imagetable.SetWidths(widthss);
-                imagetable.AddCell(cunzhu);
+                imagetable.AddCell(irImageCell);
                 imagetable.AddCell(cv);
                 imagetable.AddCell(cunzhuback);
-                imagetable.AddCell(kejianguangback);
+                imagetable.AddCell(visibleTitleCell);
 
                 //显示基础信息
                 //文件名
@@ -90,7 +90,7 @@ namespace itext_4._2._0
                 Cell baoguanhour = new Cell(new Phrase(strSaveHour, Fontt(3)));
                 Cell baoguanvalhour = new Cell(new Phrase(string.Format("{0}", date.Split(' ')[1]), Fontt(1)));
                 //环境温度
-                Cell huanjing = new Cell(new Phrase(strAmbient, Fontt(3)));
+                Cell ambientCell = new Cell(new Phrase(strAmbient, Fontt(3)));
                 Cell huanjingval;
                 if (ir_header.Env == 0)
                 {
@@ -119,7 +119,7 @@ namespace itext_4._2._0
                 Cell emissval = new Cell(new Phrase((ir_header.Emiss / 100.0f) + "", Fontt(1)));
 
                 //目标距离
-                Cell gaoli = new Cell(new Phrase(strDistance, Fontt(3)));
+                Cell distanceCell = new Cell(new Phrase(strDistance, Fontt(3)));
                 Cell gaolival = new Cell(new Phrase((Templates.GetLength(ir_header.Dist).ToString("0.#")) + Templates.LengthUnit, Fontt(1)));
 
                 Cell zuigaowen = new Cell(new Phrase(strMaxTemp, Fontt(3)));
@@ -130,82 +130,82 @@ namespace itext_4._2._0
 
                 Cell nullval = new Cell(new Phrase(""));
 
-                Table tongyong = new Table(4);
-                tongyong.Width = 100;
-                tongyong.Cellspacing = 0;
-                tongyong.Cellpadding = 2;
-                tongyong.DefaultHorizontalAlignment = 0;
+                Table infoTable = new Table(4);
+                infoTable.Width = 100;
+                infoTable.Cellspacing = 0;
+                infoTable.Cellpadding = 2;
+                infoTable.DefaultHorizontalAlignment = 0;
                 int[] width = { 25, 32, 30, 12 };
-                tongyong.SetWidths(width);
+                infoTable.SetWidths(width);
                 if (Templates.type == 1)
                 {
-                    tongyong.AddCell(file);
-                    tongyong.AddCell(fileval);
-                    tongyong.AddCell(emiss);
-                    tongyong.AddCell(emissval);
+                    infoTable.AddCell(file);
+                    infoTable.AddCell(fileval);
+                    infoTable.AddCell(emiss);
+                    infoTable.AddCell(emissval);
 
-                    tongyong.AddCell(baoguan);
-                    tongyong.AddCell(baoguanval);
+                    infoTable.AddCell(baoguan);
+                    infoTable.AddCell(baoguanval);
 
-                    tongyong.AddCell(huanjing);
-                    tongyong.AddCell(huanjingval);
+                    infoTable.AddCell(ambientCell);
+                    infoTable.AddCell(huanjingval);
 
-                    tongyong.AddCell(baoguanhour);
-                    tongyong.AddCell(baoguanvalhour);
+                    infoTable.AddCell(baoguanhour);
+                    infoTable.AddCell(baoguanvalhour);
 
-                    tongyong.AddCell(reftemp);
-                    tongyong.AddCell(reftempval);
+                    infoTable.AddCell(reftemp);
+                    infoTable.AddCell(reftempval);
 
-                    tongyong.AddCell(zuigaowen);
+                    infoTable.AddCell(zuigaowen);
                     if (irpictureBoxControl.ShowRectMaxTemp)
                     {
-                        tongyong.AddCell(zuigaowenval);
+                        infoTable.AddCell(zuigaowenval);
                     }
                     else
                     {
-                        tongyong.AddCell(nullval);
+                        infoTable.AddCell(nullval);
                     }
 
-                    tongyong.AddCell(humi);
-                    tongyong.AddCell(humval);
+                    infoTable.AddCell(humi);
+                    infoTable.AddCell(humval);
 
-                    tongyong.AddCell(zuidiwen);
+                    infoTable.AddCell(zuidiwen);
                     if (irpictureBoxControl.ShowRectMinTemp)
                     {
-                        tongyong.AddCell(zuidiwenval);
+                        infoTable.AddCell(zuidiwenval);
                     }
                     else
                     {
-                        tongyong.AddCell(nullval);
+                        infoTable.AddCell(nullval);
                     }
 
-                    tongyong.AddCell(gaoli);
-                    tongyong.AddCell(gaolival);
+                    infoTable.AddCell(distanceCell);
+                    infoTable.AddCell(gaolival);
                     document.Add(imagetable);
                 }
                 else
                 {
-                    tongyong.AddCell(file);
-                    tongyong.AddCell(fileval);
-                    tongyong.AddCell(huanjing);
-                    tongyong.AddCell(huanjingval);
+                    infoTable.AddCell(file);
+                    infoTable.AddCell(fileval);
+                    infoTable.AddCell(ambientCell);
+                    infoTable.AddCell(huanjingval);
 
-                    tongyong.AddCell(baoguan);
-                    tongyong.AddCell(baoguanval);
+                    infoTable.AddCell(baoguan);
+                    infoTable.AddCell(baoguanval);
 
-                    tongyong.AddCell(reftemp);
-                    tongyong.AddCell(reftempval);
+                    infoTable.AddCell(reftemp);
+                    infoTable.AddCell(reftempval);
 
-                    tongyong.AddCell(baoguanhour);
-                    tongyong.AddCell(baoguanvalhour);
+                    infoTable.AddCell(baoguanhour);
+                    infoTable.AddCell(baoguanvalhour);
 
-                    tongyong.AddCell(humi);
-                    tongyong.AddCell(humval);
+                    infoTable.AddCell(humi);
+                    infoTable.AddCell(humval);
 
-                    tongyong.AddCell(emiss);
-                    tongyong.AddCell(emissval);
-                    tongyong.AddCell(gaoli);
-                    tongyong.AddCell(gaolival);
+                    infoTable.AddCell(emiss);
+                    infoTable.AddCell(emissval);
+                    infoTable.AddCell(distanceCell);
+                    infoTable.AddCell(gaolival);
                     document.Add(imagetable);
                 }
 
@@ -217,7 +217,7 @@ namespace itext_4._2._0
                 Paragraph p4 = new Paragraph(string.Format("{0} {1}", strGeneral, count), Fontt(3));
                 document.Add(p4);
 
-                document.Add(tongyong);
+                document.Add(infoTable);
 
                 for (int i = 0; i < 2; i++)
                 {

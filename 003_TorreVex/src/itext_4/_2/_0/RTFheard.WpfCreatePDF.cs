@@ -345,8 +345,8 @@ namespace itext_4._2._0
 
 
 
-                Paragraph hbz = new Paragraph(strDescription + rmaimage.Description, Fontt(1));
-                document.Add(hbz);
+                Paragraph descriptionParagraph = new Paragraph(strDescription + rmaimage.Description, Fontt(1));
+                document.Add(descriptionParagraph);
                 for (int i = 0; i < 2; i++)
                 {
 

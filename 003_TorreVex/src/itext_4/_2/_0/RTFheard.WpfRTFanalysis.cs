@@ -82,257 +82,257 @@ namespace itext_4._2._0
                 });
                 if (mListPoint.Count != 0 || mListLine.Count != 0 || mListRect.Count != 0 || mListPointToPoint.Count != 0)
                 {
-                    Table Image = new Table(1);
-                    Image.Width = 100f;
-                    Image.Padding = 5;
-                    Image.DefaultCell.HorizontalAlignment = Element.ALIGN_CENTER;
-                    Image.DefaultCell.VerticalAlignment = Element.ALIGN_MIDDLE;
+                    Table imageTable = new Table(1);
+                    imageTable.Width = 100f;
+                    imageTable.Padding = 5;
+                    imageTable.DefaultCell.HorizontalAlignment = Element.ALIGN_CENTER;
+                    imageTable.DefaultCell.VerticalAlignment = Element.ALIGN_MIDDLE;
                     iTextSharp.text.Image mOriginalPic = iTextSharp.text.Image.GetInstance(Jpeg(pc.GetIRDrawImage()));
                     mOriginalPic.ScaleToFit(250f, 200f);
-                    Image.AddCell(new Cell(mOriginalPic));
+                    imageTable.AddCell(new Cell(mOriginalPic));
                     foreach (IRLineObj point in mListLine)
                     {
                         IRLineObj iRLine = point;
                         iTextSharp.text.Image img2 = iTextSharp.text.Image.GetInstance(Jpeg(Graph(pc,iRLine)));
                         img2.ScaleToFit(250f, 200f);
-                        Image.AddCell(new Cell(img2));
+                        imageTable.AddCell(new Cell(img2));
                     }
                     foreach (IRRectObj img in mListRect)
                     {
                         iTextSharp.text.Image img3 = iTextSharp.text.Image.GetInstance(Jpeg(Graph(pc,img, miIRArr)));
                         img3.ScaleToFit(250f, 200f);
-                        Image.AddCell(new Cell(img3));
+                        imageTable.AddCell(new Cell(img3));
                     }
-                    document.Add(Image);
+                    document.Add(imageTable);
                     document.Add(new Paragraph(" "));
                     document.Add(new Phrase(string.Format("{0} {1}:", strDetails, num), Fontt(3)));
                     document.Add(new Paragraph(" "));
                     if (mListPoint.Count != 0)
                     {
-                        Table Gaodu_2 = new Table(7);
+                        Table pointTable = new Table(7);
                         int[] w = new int[] { 16, 24, 12, 14, 14, 10, 10 };
-                        Gaodu_2.SetWidths(w);
-                        Gaodu_2.Width = 100f;
-                        Gaodu_2.DefaultCell.HorizontalAlignment = Element.ALIGN_CENTER;
-                        Gaodu_2.DefaultCell.VerticalAlignment = Element.ALIGN_MIDDLE;
-                        Gaodu_2.AddCell(new Phrase(strObjName, Fontt(3)));
-                        Gaodu_2.AddCell(new Phrase(strTemp, Fontt(3)));
-                        Gaodu_2.AddCell(new Phrase(strEmis2, Fontt(3)));
-                        Gaodu_2.AddCell(new Phrase(strRelf2, Fontt(3)));
-                        Gaodu_2.AddCell(new Phrase(strAmbient2, Fontt(3)));
-                        Gaodu_2.AddCell(new Phrase(strHum2,  Fontt(3)));
-                        Gaodu_2.AddCell(new Phrase(strDistance2, Fontt(3)));
+                        pointTable.SetWidths(w);
+                        pointTable.Width = 100f;
+                        pointTable.DefaultCell.HorizontalAlignment = Element.ALIGN_CENTER;
+                        pointTable.DefaultCell.VerticalAlignment = Element.ALIGN_MIDDLE;
+                        pointTable.AddCell(new Phrase(strObjName, Fontt(3)));
+                        pointTable.AddCell(new Phrase(strTemp, Fontt(3)));
+                        pointTable.AddCell(new Phrase(strEmis2, Fontt(3)));
+                        pointTable.AddCell(new Phrase(strRelf2, Fontt(3)));
+                        pointTable.AddCell(new Phrase(strAmbient2, Fontt(3)));
+                        pointTable.AddCell(new Phrase(strHum2,  Fontt(3)));
+                        pointTable.AddCell(new Phrase(strDistance2, Fontt(3)));
                         foreach (IRPointObj item in mListPoint)
                         {
-                            Gaodu_2.AddCell(new Phrase(string.Format("{0} {1}", strPoint, item.Index), Fontt(1)));
+                            pointTable.AddCell(new Phrase(string.Format("{0} {1}", strPoint, item.Index), Fontt(1)));
                             if (item.Tempobj.ShowAvgTemp || Templates.type == 2)
                             {
-                                Gaodu_2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(item.Tempobj.AvgTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                pointTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(item.Tempobj.AvgTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_2.AddCell(new Phrase(""));
+                                pointTable.AddCell(new Phrase(""));
                             }
-                            Gaodu_2.AddCell(new Phrase(item.Tempobj.Eess.ToString("0.##"), Fontt(1)));
-                            Gaodu_2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                            pointTable.AddCell(new Phrase(item.Tempobj.Eess.ToString("0.##"), Fontt(1)));
+                            pointTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             if (mIRHeader.Env == 0)
                             {
-                                Gaodu_2.AddCell(new Phrase("-", Fontt(1)));
+                                pointTable.AddCell(new Phrase("-", Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                pointTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             if (mIRHeader.Humid == 0)
                             {
-                                Gaodu_2.AddCell(new Phrase("-", Fontt(1)));
+                                pointTable.AddCell(new Phrase("-", Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_2.AddCell(new Phrase(string.Format("{0}%", mIRHeader.Humid), Fontt(1)));
+                                pointTable.AddCell(new Phrase(string.Format("{0}%", mIRHeader.Humid), Fontt(1)));
                             }
-                            Gaodu_2.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetLength(item.Tempobj.Dist).ToString("0.#"), Templates.LengthUnit), Fontt(1)));
+                            pointTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetLength(item.Tempobj.Dist).ToString("0.#"), Templates.LengthUnit), Fontt(1)));
                         }
-                        document.Add(Gaodu_2);
+                        document.Add(pointTable);
                         document.Add(new Paragraph(" "));
                     }
                     int[] ws = new int[] { 16, 8, 8, 8, 12, 14, 14, 10, 10 };
                     if (mListLine.Count != 0)
                     {
-                        Table Gaodu_3 = new Table(9);
-                        Gaodu_3.SetWidths(ws);
-                        Gaodu_3.Width = 100f;
-                        Gaodu_3.DefaultCell.HorizontalAlignment = Element.ALIGN_CENTER;
-                        Gaodu_3.DefaultCell.VerticalAlignment = Element.ALIGN_MIDDLE;
-                        Gaodu_3.AddCell(new Phrase(strObjName, Fontt(3)));
-                        Gaodu_3.AddCell(new Phrase(strMaxValue, Fontt(3)));
-                        Gaodu_3.AddCell(new Phrase(strMinValue, Fontt(3)));
-                        Gaodu_3.AddCell(new Phrase(strAvgValue, Fontt(3)));
-                        Gaodu_3.AddCell(new Phrase(strEmis2, Fontt(3)));
-                        Gaodu_3.AddCell(new Phrase(strRelf2, Fontt(3)));
-                        Gaodu_3.AddCell(new Phrase(strAmbient2, Fontt(3)));
-                        Gaodu_3.AddCell(new Phrase(strHum2, Fontt(3)));
-                        Gaodu_3.AddCell(new Phrase(strDistance2, Fontt(3)));
+                        Table lineTable = new Table(9);
+                        lineTable.SetWidths(ws);
+                        lineTable.Width = 100f;
+                        lineTable.DefaultCell.HorizontalAlignment = Element.ALIGN_CENTER;
+                        lineTable.DefaultCell.VerticalAlignment = Element.ALIGN_MIDDLE;
+                        lineTable.AddCell(new Phrase(strObjName, Fontt(3)));
+                        lineTable.AddCell(new Phrase(strMaxValue, Fontt(3)));
+                        lineTable.AddCell(new Phrase(strMinValue, Fontt(3)));
+                        lineTable.AddCell(new Phrase(strAvgValue, Fontt(3)));
+                        lineTable.AddCell(new Phrase(strEmis2, Fontt(3)));
+                        lineTable.AddCell(new Phrase(strRelf2, Fontt(3)));
+                        lineTable.AddCell(new Phrase(strAmbient2, Fontt(3)));
+                        lineTable.AddCell(new Phrase(strHum2, Fontt(3)));
+                        lineTable.AddCell(new Phrase(strDistance2, Fontt(3)));
                         foreach (IRLineObj item2 in mListLine)
                         {
                             IRLineObj linef = item2;
-                            Gaodu_3.AddCell(new Phrase(string.Format("{0} {1}", strLine, linef.Index), Fontt(1)));
+                            lineTable.AddCell(new Phrase(string.Format("{0} {1}", strLine, linef.Index), Fontt(1)));
                             if (linef.Tempobj.ShowMaxTemp || Templates.type == 2)
                             {
-                                Gaodu_3.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(linef.Tempobj.MaxTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                lineTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(linef.Tempobj.MaxTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_3.AddCell(new Phrase(""));
+                                lineTable.AddCell(new Phrase(""));
                             }
                             if (linef.Tempobj.ShowMinTemp || Templates.type == 2)
                             {
-                                Gaodu_3.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(linef.Tempobj.MinTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                lineTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(linef.Tempobj.MinTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_3.AddCell(new Phrase(""));
+                                lineTable.AddCell(new Phrase(""));
                             }
-                            Gaodu_3.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(linef.Tempobj.AvgTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
-                            Gaodu_3.AddCell(new Phrase(linef.Tempobj.Eess.ToString("0.##"), Fontt(1)));
-                            Gaodu_3.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                            lineTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(linef.Tempobj.AvgTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                            lineTable.AddCell(new Phrase(linef.Tempobj.Eess.ToString("0.##"), Fontt(1)));
+                            lineTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             if (mIRHeader.Env == 0)
                             {
-                                Gaodu_3.AddCell(new Phrase("-", Fontt(1)));
+                                lineTable.AddCell(new Phrase("-", Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_3.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                lineTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             if (mIRHeader.Humid == 0)
                             {
-                                Gaodu_3.AddCell(new Phrase("-", Fontt(1)));
+                                lineTable.AddCell(new Phrase("-", Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_3.AddCell(new Phrase(string.Format("{0}%", mIRHeader.Humid), Fontt(1)));
+                                lineTable.AddCell(new Phrase(string.Format("{0}%", mIRHeader.Humid), Fontt(1)));
                             }
-                            Gaodu_3.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetLength(linef.Tempobj.Dist).ToString("0.#"), Templates.LengthUnit), Fontt(1)));
+                            lineTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetLength(linef.Tempobj.Dist).ToString("0.#"), Templates.LengthUnit), Fontt(1)));
                         }
-                        document.Add(Gaodu_3);
+                        document.Add(lineTable);
                         document.Add(new Paragraph(" "));
                     }
                     if (mListRect.Count != 0)
                     {
-                        Table Gaodu_4 = new Table(9);
-                        Gaodu_4.SetWidths(ws);
-                        Gaodu_4.Width = 100f;
-                        Gaodu_4.DefaultCell.HorizontalAlignment = Element.ALIGN_CENTER;
-                        Gaodu_4.DefaultCell.VerticalAlignment = Element.ALIGN_MIDDLE;
-                        Gaodu_4.AddCell(new Phrase(strObjName, Fontt(3)));
-                        Gaodu_4.AddCell(new Phrase(strMaxValue, Fontt(3)));
-                        Gaodu_4.AddCell(new Phrase(strMinValue, Fontt(3)));
-                        Gaodu_4.AddCell(new Phrase(strAvgValue, Fontt(3)));
-                        Gaodu_4.AddCell(new Phrase(strEmis2, Fontt(3)));
-                        Gaodu_4.AddCell(new Phrase(strRelf2, Fontt(3)));
-                        Gaodu_4.AddCell(new Phrase(strAmbient2, Fontt(3)));
-                        Gaodu_4.AddCell(new Phrase(strHum2, Fontt(3)));
-                        Gaodu_4.AddCell(new Phrase(strDistance2, Fontt(3)));
+                        Table rectTable = new Table(9);
+                        rectTable.SetWidths(ws);
+                        rectTable.Width = 100f;
+                        rectTable.DefaultCell.HorizontalAlignment = Element.ALIGN_CENTER;
+                        rectTable.DefaultCell.VerticalAlignment = Element.ALIGN_MIDDLE;
+                        rectTable.AddCell(new Phrase(strObjName, Fontt(3)));
+                        rectTable.AddCell(new Phrase(strMaxValue, Fontt(3)));
+                        rectTable.AddCell(new Phrase(strMinValue, Fontt(3)));
+                        rectTable.AddCell(new Phrase(strAvgValue, Fontt(3)));
+                        rectTable.AddCell(new Phrase(strEmis2, Fontt(3)));
+                        rectTable.AddCell(new Phrase(strRelf2, Fontt(3)));
+                        rectTable.AddCell(new Phrase(strAmbient2, Fontt(3)));
+                        rectTable.AddCell(new Phrase(strHum2, Fontt(3)));
+                        rectTable.AddCell(new Phrase(strDistance2, Fontt(3)));
                         foreach (IRRectObj item3 in mListRect)
                         {
-                            Gaodu_4.AddCell(new Phrase(string.Format("{0} {1}", strArea, item3.Index), Fontt(1)));
+                            rectTable.AddCell(new Phrase(string.Format("{0} {1}", strArea, item3.Index), Fontt(1)));
                             if (item3.Tempobj.ShowMaxTemp || Templates.type == 2)
                             {
-                                Gaodu_4.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(item3.Tempobj.MaxTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                rectTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(item3.Tempobj.MaxTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_4.AddCell(new Phrase(""));
+                                rectTable.AddCell(new Phrase(""));
                             }
                             if (item3.Tempobj.ShowMinTemp || Templates.type == 2)
                             {
-                                Gaodu_4.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(item3.Tempobj.MinTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                rectTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(item3.Tempobj.MinTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_4.AddCell(new Phrase(""));
+                                rectTable.AddCell(new Phrase(""));
                             }
-                            Gaodu_4.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(item3.Tempobj.AvgTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
-                            Gaodu_4.AddCell(new Phrase(item3.Tempobj.Eess.ToString("0.##"), Fontt(1)));
-                            Gaodu_4.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                            rectTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(item3.Tempobj.AvgTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                            rectTable.AddCell(new Phrase(item3.Tempobj.Eess.ToString("0.##"), Fontt(1)));
+                            rectTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             if (mIRHeader.Env == 0)
                             {
-                                Gaodu_4.AddCell(new Phrase("-", Fontt(1)));
+                                rectTable.AddCell(new Phrase("-", Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_4.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                rectTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             if (mIRHeader.Humid == 0)
                             {
-                                Gaodu_4.AddCell(new Phrase("-", Fontt(1)));
+                                rectTable.AddCell(new Phrase("-", Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_4.AddCell(new Phrase(string.Format("{0}%", mIRHeader.Humid), Fontt(1)));
+                                rectTable.AddCell(new Phrase(string.Format("{0}%", mIRHeader.Humid), Fontt(1)));
                             }
-                            Gaodu_4.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetLength(item3.Tempobj.Dist).ToString("0.#"), Templates.LengthUnit), Fontt(1)));
+                            rectTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetLength(item3.Tempobj.Dist).ToString("0.#"), Templates.LengthUnit), Fontt(1)));
                         }
-                        document.Add(Gaodu_4);
+                        document.Add(rectTable);
                         document.Add(new Paragraph(" "));
                     }
                     if (mListPointToPoint.Count != 0)
                     {
-                        Table Gaodu_5 = new Table(9);
-                        Gaodu_5.SetWidths(ws);
-                        Gaodu_5.Width = 100f;
-                        Gaodu_5.DefaultCell.HorizontalAlignment = Element.ALIGN_CENTER;
-                        Gaodu_5.DefaultCell.VerticalAlignment = Element.ALIGN_MIDDLE;
-                        Gaodu_5.AddCell(new Phrase(strObjName, Fontt(3)));
-                        Gaodu_5.AddCell(new Phrase(strStart, Fontt(3)));
-                        Gaodu_5.AddCell(new Phrase(strEnd, Fontt(3)));
-                        Gaodu_5.AddCell(new Phrase(strTempDiffValue, Fontt(3)));
-                        Gaodu_5.AddCell(new Phrase(strEmis2, Fontt(3)));
-                        Gaodu_5.AddCell(new Phrase(strRelf2, Fontt(3)));
-                        Gaodu_5.AddCell(new Phrase(strAmbient2, Fontt(3)));
-                        Gaodu_5.AddCell(new Phrase(strHum2, Fontt(3)));
-                        Gaodu_5.AddCell(new Phrase(strDistance2, Fontt(3)));
+                        Table pointToPointTable = new Table(9);
+                        pointToPointTable.SetWidths(ws);
+                        pointToPointTable.Width = 100f;
+                        pointToPointTable.DefaultCell.HorizontalAlignment = Element.ALIGN_CENTER;
+                        pointToPointTable.DefaultCell.VerticalAlignment = Element.ALIGN_MIDDLE;
+                        pointToPointTable.AddCell(new Phrase(strObjName, Fontt(3)));
+                        pointToPointTable.AddCell(new Phrase(strStart, Fontt(3)));
+                        pointToPointTable.AddCell(new Phrase(strEnd, Fontt(3)));
+                        pointToPointTable.AddCell(new Phrase(strTempDiffValue, Fontt(3)));
+                        pointToPointTable.AddCell(new Phrase(strEmis2, Fontt(3)));
+                        pointToPointTable.AddCell(new Phrase(strRelf2, Fontt(3)));
+                        pointToPointTable.AddCell(new Phrase(strAmbient2, Fontt(3)));
+                        pointToPointTable.AddCell(new Phrase(strHum2, Fontt(3)));
+                        pointToPointTable.AddCell(new Phrase(strDistance2, Fontt(3)));
                         foreach (IRPointToPointObj item4 in mListPointToPoint)
                         {
-                            Gaodu_5.AddCell(new Phrase(string.Format("{0} {1}", strTempDiff, item4.Index), Fontt(1)));
+                            pointToPointTable.AddCell(new Phrase(string.Format("{0} {1}", strTempDiff, item4.Index), Fontt(1)));
                             if (item4.Tempobj.ShowMaxTemp || Templates.type == 2)
                             {
-                                Gaodu_5.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(item4.Tempobj.MaxTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                pointToPointTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(item4.Tempobj.MaxTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_5.AddCell(new Phrase(""));
+                                pointToPointTable.AddCell(new Phrase(""));
                             }
                             if (item4.Tempobj.ShowMinTemp || Templates.type == 2)
                             {
-                                Gaodu_5.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(item4.Tempobj.MinTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                pointToPointTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(item4.Tempobj.MinTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_5.AddCell(new Phrase(""));
+                                pointToPointTable.AddCell(new Phrase(""));
                             }
-                            Gaodu_5.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(item4.Tempobj.AvgTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
-                            Gaodu_5.AddCell(new Phrase(item4.Tempobj.Eess.ToString("0.##"), Fontt(1)));
-                            Gaodu_5.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                            pointToPointTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(item4.Tempobj.AvgTemp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                            pointToPointTable.AddCell(new Phrase(item4.Tempobj.Eess.ToString("0.##"), Fontt(1)));
+                            pointToPointTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Ref_Temp).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             if (mIRHeader.Env == 0)
                             {
-                                Gaodu_5.AddCell(new Phrase("-", Fontt(1)));
+                                pointToPointTable.AddCell(new Phrase("-", Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_5.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
+                                pointToPointTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(mIRHeader.Env).ToString("0.#"), Templates.TempUnit), Fontt(1)));
                             }
                             if (mIRHeader.Humid == 0)
                             {
-                                Gaodu_5.AddCell(new Phrase("-", Fontt(1)));
+                                pointToPointTable.AddCell(new Phrase("-", Fontt(1)));
                             }
                             else
                             {
-                                Gaodu_5.AddCell(new Phrase(string.Format("{0}%", mIRHeader.Humid), Fontt(1)));
+                                pointToPointTable.AddCell(new Phrase(string.Format("{0}%", mIRHeader.Humid), Fontt(1)));
                             }
-                            Gaodu_5.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetLength(item4.Tempobj.Dist).ToString("0.#"), Templates.LengthUnit), Fontt(1)));
+                            pointToPointTable.AddCell(new Phrase(string.Format("{0}{1}", Templates.GetLength(item4.Tempobj.Dist).ToString("0.#"), Templates.LengthUnit), Fontt(1)));
                         }
-                        document.Add(Gaodu_5);
+                        document.Add(pointToPointTable);
                     }
                     if (num != dic.Count)
                     {
