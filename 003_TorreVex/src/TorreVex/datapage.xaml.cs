@@ -242,10 +242,10 @@ namespace TorreVex
 
             float maxtemp = maxTemp;
             float mintemp = minTemp;
-            float qujiantemp = (maxtemp - mintemp) / 5f;//每个区间的温度
+            float intervalTemp = (maxtemp - mintemp) / 5f;//每个区间的温度
             int maxobjTemp = DataList.Max();//最大值
             int minobjTemp = DataList.Min();//最小值
-            float qujianobjTemp = (maxobjTemp - minobjTemp) / 5f;//每个区间的像素
+            float intervalObjTemp = (maxobjTemp - minobjTemp) / 5f;//每个区间的像素
             int zj1 = 0;//第1的个数
             int zj2 = 0;//第2的个数
             int zj3 = 0;//第3的个数
@@ -255,19 +255,19 @@ namespace TorreVex
             {
                 UInt16 j = (UInt16)i;
 
-                if (minobjTemp <= j && j < minobjTemp + qujianobjTemp)
+                if (minobjTemp <= j && j < minobjTemp + intervalObjTemp)
                 {
                     zj1++;
                 }
-                else if ((minobjTemp + qujianobjTemp) <= j && j < minobjTemp + qujianobjTemp * 2)
+                else if ((minobjTemp + intervalObjTemp) <= j && j < minobjTemp + intervalObjTemp * 2)
                 {
                     zj2++;
                 }
-                else if ((minobjTemp + qujianobjTemp * 2) <= j && j < minobjTemp + qujianobjTemp * 3)
+                else if ((minobjTemp + intervalObjTemp * 2) <= j && j < minobjTemp + intervalObjTemp * 3)
                 {
                     zj3++;
                 }
-                else if ((minobjTemp + qujianobjTemp * 3) <= j && j < minobjTemp + qujianobjTemp * 4)
+                else if ((minobjTemp + intervalObjTemp * 3) <= j && j < minobjTemp + intervalObjTemp * 4)
                 {
                     zj4++;
                 }
@@ -277,9 +277,9 @@ namespace TorreVex
                 }
             }
             list.Add(mintemp, zj1);
-            list2.Add((mintemp + qujiantemp), zj2);
-            list3.Add((mintemp + qujiantemp * 2), zj3);
-            list4.Add((mintemp + qujiantemp * 3), zj4);
+            list2.Add((mintemp + intervalTemp), zj2);
+            list3.Add((mintemp + intervalTemp * 2), zj3);
+            list4.Add((mintemp + intervalTemp * 3), zj4);
             list5.Add(maxtemp, zj5);
             System.Drawing.Color labelColor = System.Drawing.Color.FromArgb(173, 175, 178);
             GraphPane myPane = zedGraphControl.GraphPane;
@@ -331,7 +331,7 @@ namespace TorreVex
             for (int i = 0; i < 5; i++)
             {
                 t[i] = new TextObj();
-                t[i].Text = Templates.GetTemp(mintemp + qujiantemp * i).ToString("0.0");
+                t[i].Text = Templates.GetTemp(mintemp + intervalTemp * i).ToString("0.0");
                 t[i].FontSpec.Size = 24;
                 t[i].FontSpec.Border.IsVisible = false;
                 t[i].FontSpec.Fill = new Fill(System.Drawing.Color.FromArgb(0, 225, 225, 225));

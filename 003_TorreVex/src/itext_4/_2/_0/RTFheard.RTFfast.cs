@@ -47,15 +47,15 @@ namespace itext_4._2._0
                 
                 if (image.VisibleImagePath != "")
                 {
-                    iTextSharp.text.Image im_kejianguang = iTextSharp.text.Image.GetInstance(image.VisibleImagePath);
-                    im_kejianguang.ScaleToFit(200, 200);
-                    cv = new Cell(im_kejianguang);
+                    iTextSharp.text.Image im_visible = iTextSharp.text.Image.GetInstance(image.VisibleImagePath);
+                    im_visible.ScaleToFit(200, 200);
+                    cv = new Cell(im_visible);
                 }
                 else if (irpictureBoxControl.VisibleImage != null)
                 {
-                    iTextSharp.text.Image im_kejianguang = iTextSharp.text.Image.GetInstance(Jpeg(irpictureBoxControl.VisibleImage));
-                    im_kejianguang.ScaleToFit(200, 200);
-                    cv = new Cell(im_kejianguang);
+                    iTextSharp.text.Image im_visible = iTextSharp.text.Image.GetInstance(Jpeg(irpictureBoxControl.VisibleImage));
+                    im_visible.ScaleToFit(200, 200);
+                    cv = new Cell(im_visible);
                 }
                 else
                 {
@@ -91,14 +91,14 @@ namespace itext_4._2._0
                 Cell baoguanvalhour = new Cell(new Phrase(string.Format("{0}", date.Split(' ')[1]), Fontt(1)));
                 //环境温度
                 Cell ambientCell = new Cell(new Phrase(strAmbient, Fontt(3)));
-                Cell huanjingval;
+                Cell ambientval;
                 if (ir_header.Env == 0)
                 {
-                    huanjingval = new Cell(new Phrase("-", Fontt(1)));
+                    ambientval = new Cell(new Phrase("-", Fontt(1)));
                 }
                 else
                 {
-                    huanjingval = new Cell(new Phrase((Templates.GetTemp(ir_header.Env).ToString("0.#")) + Templates.TempUnit, Fontt(1)));
+                    ambientval = new Cell(new Phrase((Templates.GetTemp(ir_header.Env).ToString("0.#")) + Templates.TempUnit, Fontt(1)));
                 }
                 //参比温度
                 Cell reftemp = new Cell(new Phrase(strRelf, Fontt(3)));
@@ -120,13 +120,13 @@ namespace itext_4._2._0
 
                 //目标距离
                 Cell distanceCell = new Cell(new Phrase(strDistance, Fontt(3)));
-                Cell gaolival = new Cell(new Phrase((Templates.GetLength(ir_header.Dist).ToString("0.#")) + Templates.LengthUnit, Fontt(1)));
+                Cell distanceval = new Cell(new Phrase((Templates.GetLength(ir_header.Dist).ToString("0.#")) + Templates.LengthUnit, Fontt(1)));
 
-                Cell zuigaowen = new Cell(new Phrase(strMaxTemp, Fontt(3)));
-                Cell zuigaowenval = new Cell(new Phrase((Templates.GetTemp(irpictureBoxControl.IRImageLibrary.RectMaxTemp).ToString("0.#")) + Templates.TempUnit, Fontt(1)));
+                Cell maxTempCell = new Cell(new Phrase(strMaxTemp, Fontt(3)));
+                Cell maxTempval = new Cell(new Phrase((Templates.GetTemp(irpictureBoxControl.IRImageLibrary.RectMaxTemp).ToString("0.#")) + Templates.TempUnit, Fontt(1)));
 
-                Cell zuidiwen = new Cell(new Phrase(strMinTemp, Fontt(3)));
-                Cell zuidiwenval = new Cell(new Phrase((Templates.GetTemp(irpictureBoxControl.IRImageLibrary.RectMinTemp).ToString("0.#")) + Templates.TempUnit, Fontt(1)));
+                Cell minTempCell = new Cell(new Phrase(strMinTemp, Fontt(3)));
+                Cell minTempval = new Cell(new Phrase((Templates.GetTemp(irpictureBoxControl.IRImageLibrary.RectMinTemp).ToString("0.#")) + Templates.TempUnit, Fontt(1)));
 
                 Cell nullval = new Cell(new Phrase(""));
 
@@ -148,7 +148,7 @@ namespace itext_4._2._0
                     infoTable.AddCell(baoguanval);
 
                     infoTable.AddCell(ambientCell);
-                    infoTable.AddCell(huanjingval);
+                    infoTable.AddCell(ambientval);
 
                     infoTable.AddCell(baoguanhour);
                     infoTable.AddCell(baoguanvalhour);
@@ -156,10 +156,10 @@ namespace itext_4._2._0
                     infoTable.AddCell(reftemp);
                     infoTable.AddCell(reftempval);
 
-                    infoTable.AddCell(zuigaowen);
+                    infoTable.AddCell(maxTempCell);
                     if (irpictureBoxControl.ShowRectMaxTemp)
                     {
-                        infoTable.AddCell(zuigaowenval);
+                        infoTable.AddCell(maxTempval);
                     }
                     else
                     {
@@ -169,10 +169,10 @@ namespace itext_4._2._0
                     infoTable.AddCell(humi);
                     infoTable.AddCell(humval);
 
-                    infoTable.AddCell(zuidiwen);
+                    infoTable.AddCell(minTempCell);
                     if (irpictureBoxControl.ShowRectMinTemp)
                     {
-                        infoTable.AddCell(zuidiwenval);
+                        infoTable.AddCell(minTempval);
                     }
                     else
                     {
@@ -180,7 +180,7 @@ namespace itext_4._2._0
                     }
 
                     infoTable.AddCell(distanceCell);
-                    infoTable.AddCell(gaolival);
+                    infoTable.AddCell(distanceval);
                     document.Add(imagetable);
                 }
                 else
@@ -188,7 +188,7 @@ namespace itext_4._2._0
                     infoTable.AddCell(file);
                     infoTable.AddCell(fileval);
                     infoTable.AddCell(ambientCell);
-                    infoTable.AddCell(huanjingval);
+                    infoTable.AddCell(ambientval);
 
                     infoTable.AddCell(baoguan);
                     infoTable.AddCell(baoguanval);
@@ -205,7 +205,7 @@ namespace itext_4._2._0
                     infoTable.AddCell(emiss);
                     infoTable.AddCell(emissval);
                     infoTable.AddCell(distanceCell);
-                    infoTable.AddCell(gaolival);
+                    infoTable.AddCell(distanceval);
                     document.Add(imagetable);
                 }
 
