@@ -248,13 +248,11 @@ namespace itext_4._2._0
                     PdfPCell info_RefTemp_Title_cell = new PdfPCell(info_RefTemp_Title);
                     PdfPCell info_RefTemp_cell = new PdfPCell(info_RefTemp);
                     PdfPCell infoHum_Title_cell = new PdfPCell(new Phrase(strMaxTemp, Fontt(3)));
-                    PdfPCell infoHum_cell = new PdfPCell(new Phrase(""));
-                    infoHum_cell = new PdfPCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(irpicCam.IRImageLibrary.RectMaxTemp).ToString("0.#"), Templates.PdfTempUnit), Fontt(1)));
+                    PdfPCell infoHum_cell = new PdfPCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(irpicCam.IRImageLibrary.RectMaxTemp).ToString("0.#"), Templates.PdfTempUnit), Fontt(1)));
                     PdfPCell infoHein_Title_cell = new PdfPCell(infoHein_Title);
                     PdfPCell infoHein_cell = new PdfPCell(infoHein);
                     PdfPCell infoHum0_Title_cell = new PdfPCell(new Phrase(strMinTemp, Fontt(3)));
-                    PdfPCell infoHum0_cell = new PdfPCell(new Phrase(" "));
-                    infoHum0_cell = new PdfPCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(irpicCam.IRImageLibrary.RectMinTemp).ToString("0.#"), Templates.PdfTempUnit), Fontt(1)));
+                    PdfPCell infoHum0_cell = new PdfPCell(new Phrase(string.Format("{0}{1}", Templates.GetTemp(irpicCam.IRImageLibrary.RectMinTemp).ToString("0.#"), Templates.PdfTempUnit), Fontt(1)));
                     PdfPCell info_IRdit_Title_cell = new PdfPCell(info_IRdit_Title);
                     PdfPCell info_IRdit_cell = new PdfPCell(info_IRdit);
                     PdfPTable infoTable = new PdfPTable(4);

@@ -298,14 +298,12 @@ namespace itext_4._2._0
                 PdfPCell hp4 = new PdfPCell(h4);
                 PdfPCell hp44 = new PdfPCell(h44);
                 PdfPCell hp9 = new PdfPCell(new Phrase(strMaxTemp, Fontt(3)));
-                PdfPCell hp99 = new PdfPCell(new Phrase( "" ));
-                hp99 = new PdfPCell(new Phrase(Templates.GetTemp(ir.IRImageLibrary.RectMaxTemp).ToString("0.#") + Templates.PdfTempUnit, Fontt(1)));
+                PdfPCell hp99 = new PdfPCell(new Phrase(Templates.GetTemp(ir.IRImageLibrary.RectMaxTemp).ToString("0.#") + Templates.PdfTempUnit, Fontt(1)));
 
                 PdfPCell hp6 = new PdfPCell(h6);
                 PdfPCell hp66 = new PdfPCell(h66);
                 PdfPCell hp11t = new PdfPCell(new Phrase(strMinTemp, Fontt(3)));
-                PdfPCell hp11tt = new PdfPCell(new Phrase(" "));
-                hp11tt = new PdfPCell(new Phrase(Templates.GetTemp(ir.IRImageLibrary.RectMinTemp).ToString("0.#") + Templates.PdfTempUnit, Fontt(1)));
+                PdfPCell hp11tt = new PdfPCell(new Phrase(Templates.GetTemp(ir.IRImageLibrary.RectMinTemp).ToString("0.#") + Templates.PdfTempUnit, Fontt(1)));
                 PdfPCell hp12 = new PdfPCell(h12);
                 PdfPCell hp1212 = new PdfPCell(h1212);
 
