@@ -105,7 +105,7 @@ namespace DormeZa
             /// <summary>
             /// 保留 0x8006文件标志
             /// </summary>
-            public ushort ir_FileTpye;
+            public ushort ir_FileType;
             /// <summary>
             /// 下面都是红外裸数据
             /// </summary>
@@ -162,7 +162,7 @@ namespace DormeZa
             /// 备用字段
             /// </summary>
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 13)]
-            public byte[] ir_Reseved5;
+            public byte[] ir_Reserved5;
         }
 
         /// <summary>

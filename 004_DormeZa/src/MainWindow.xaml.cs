@@ -112,7 +112,7 @@ namespace DormeZa
 		public bool IsCanSampling = false;
 
 
-		public bool IsPrasing = false;
+		public bool IsParsing = false;
 
 		public string FileSavePath="";
         public int FileSaveType=0;
@@ -163,7 +163,7 @@ namespace DormeZa
         /// <summary>
         /// 热像数据处理的窗体
         /// </summary>
-        public IRImageProgessForm irImaggProgessForm;
+        public IRImageProgessForm irImageProgressForm;
 
         /// <summary>
         /// 热像图显示的窗体
@@ -407,7 +407,7 @@ namespace DormeZa
             listView = lstView;
 			lstView.ItemsSource = ObsCollect;
 			
-			irImaggProgessForm = new IRImageProgessForm();
+			irImageProgressForm = new IRImageProgessForm();
 			IrImageForm = new IRImageForm();
 			meterParser.irImageProgress = irImagePro;
 			meterParser.irImage = irImage;
@@ -437,7 +437,7 @@ namespace DormeZa
 		{
 			if (!formClosing)
 			{
-				if (IsConnect && IsPrasing)
+				if (IsConnect && IsParsing)
 				{
 					Action a = () =>
 					{
@@ -632,9 +632,9 @@ namespace DormeZa
 
 		private void IRBaseInfoTimer_Tick(object sender, EventArgs e)
 		{
-			if (IsConnect && IsPrasing)
+			if (IsConnect && IsParsing)
 			{
-				if (!meterParser.irBaseFalg)
+				if (!meterParser.irBaseFlag)
 				{
 					if (comMgr.OpenPort() || comMgr.comPort.IsOpen)
 					{
@@ -642,7 +642,7 @@ namespace DormeZa
 						Thread.Sleep(1000);
 					}
 				}
-				else if (!meterParser.irHighFalg)
+				else if (!meterParser.irHighFlag)
 				{
 					if (comMgr.OpenPort() || comMgr.comPort.IsOpen)
 					{
@@ -650,7 +650,7 @@ namespace DormeZa
 						Thread.Sleep(1000);
 					}
 				}
-				else if (!meterParser.irLowFalg)
+				else if (!meterParser.irLowFlag)
 				{
 					if (comMgr.OpenPort() || comMgr.comPort.IsOpen)
 					{
@@ -761,7 +761,7 @@ namespace DormeZa
 			}
 			if (IsConnect)
 			{
-				if (!IsPrasing)
+				if (!IsParsing)
 				{
 					if (comMgr != null && comMgr.comPort.IsOpen)
 					{
@@ -859,7 +859,7 @@ namespace DormeZa
 					{
 						if (meterParser.ParseData() && meterParser.IsMeterData)
 						{
-							IsPrasing = true;
+							IsParsing = true;
 							if (formClosing)
 								return;
 							//处理数据线程
@@ -886,32 +886,32 @@ namespace DormeZa
 
 		public void irImagePro(string value)
 		{
-			if (irImaggProgessForm.CheckAccess())
+			if (irImageProgressForm.CheckAccess())
 			{
 				if (value == "show")
 				{
-					irImaggProgessForm.Owner = this;
-					irImaggProgessForm.ShowInTaskbar = false;
-					irImaggProgessForm.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-					irImaggProgessForm.Value = 0;
-					irImaggProgessForm.ShowDialog();
+					irImageProgressForm.Owner = this;
+					irImageProgressForm.ShowInTaskbar = false;
+					irImageProgressForm.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+					irImageProgressForm.Value = 0;
+					irImageProgressForm.ShowDialog();
 				}
 				else if (value == "close")
 				{
-					irImaggProgessForm.Visibility = Visibility.Collapsed;
+					irImageProgressForm.Visibility = Visibility.Collapsed;
 				}
 				else
 				{
-					if (irImaggProgessForm.IsLoaded)
+					if (irImageProgressForm.IsLoaded)
 					{
 						float progress = float.Parse(value);
-						irImaggProgessForm.Value = progress;
+						irImageProgressForm.Value = progress;
 					}
 				}
 			}
 			else
 			{
-				irImaggProgessForm.Dispatcher.BeginInvoke(new MeterParse.IrImageProgress(irImagePro), value);
+				irImageProgressForm.Dispatcher.BeginInvoke(new MeterParse.IrImageProgress(irImagePro), value);
 			}
 		}
 
@@ -1002,7 +1002,7 @@ namespace DormeZa
 				myusb.RemoveUSBEventWatcher();
 				btnEnd_Click(null, new RoutedEventArgs());
 				scanWindow.Close();
-				irImaggProgessForm.Close();
+				irImageProgressForm.Close();
 				IrImageForm.Close();
 				IsConnect = false;
 				connectInfo.bDA = null;
@@ -1351,10 +1351,10 @@ namespace DormeZa
 
 				// ok, gained internal access to the eventRunner thread info class - now cause the thread to stop looping
 				object threadObj = f1Info.GetValue(internalSerialStream);
-				Type TthreadClassType = threadObj.GetType();
-				FieldInfo f2Info = TthreadClassType.GetField("endEventLoop", BindingFlags.NonPublic | BindingFlags.Instance);
-				FieldInfo f3Info = TthreadClassType.GetField("eventLoopEndedSignal", BindingFlags.NonPublic | BindingFlags.Instance);
-				FieldInfo f4Info = TthreadClassType.GetField("waitCommEventWaitHandle", BindingFlags.NonPublic | BindingFlags.Instance);
+				Type threadClassType = threadObj.GetType();
+				FieldInfo f2Info = threadClassType.GetField("endEventLoop", BindingFlags.NonPublic | BindingFlags.Instance);
+				FieldInfo f3Info = threadClassType.GetField("eventLoopEndedSignal", BindingFlags.NonPublic | BindingFlags.Instance);
+				FieldInfo f4Info = threadClassType.GetField("waitCommEventWaitHandle", BindingFlags.NonPublic | BindingFlags.Instance);
 
 				if ((f2Info == null) || (f3Info == null) || (f4Info == null))
 				{
@@ -2000,7 +2000,7 @@ namespace DormeZa
 			Dispatcher.Invoke((Action)(() =>
 			{
 				IsConnect = false;
-				IsPrasing = false;
+				IsParsing = false;
 				meterLCD.IsConnect = false;
 				btnSampling.IsChecked = false;
 				ReconnectTimer.Start();

@@ -293,7 +293,7 @@ namespace DormeZa
                 // Setting UnitType here can clear the chart and the collected readings through
                 // UnitTypeCallBack.
                 UnitType = CEMUnit.GetLegendUnit(meterData.Data[0].Unit);
-                lblGlobalSybol.Content = CEMUnit.GetOtherSymbol(meterData.GlobalFlag);
+                lblGlobalSymbol.Content = CEMUnit.GetOtherSymbol(meterData.GlobalFlag);
                 DetailData mainData = meterData.Data[0];
                 lblMainValue.Content = GetValueStr(mainData.DecType, mainData.Value, mainData.Unit);
                 float mainValue = 0;
@@ -325,22 +325,22 @@ namespace DormeZa
                 switch (CEMUnit.GetSymbol(mainData.ShowFlag))
                 {
                     case "Diode":
-                        lblMainSybol.Content = DiodeImg;
+                        lblMainSymbol.Content = DiodeImg;
                         break;
                     case "Break":
-                        lblMainSybol.Content = BreakImg;
+                        lblMainSymbol.Content = BreakImg;
                         break;
                     case "G":
-                        lblMainSybol.Content = FlexibleImg;
+                        lblMainSymbol.Content = FlexibleImg;
                         break;
                     case "H":
-                        lblMainSybol.Content = HighImg;
+                        lblMainSymbol.Content = HighImg;
                         break;
                     case "L":
-                        lblMainSybol.Content = ClampImg;
+                        lblMainSymbol.Content = ClampImg;
                         break;
                     default:
-                        lblMainSybol.Content = CEMUnit.GetSymbol(mainData.ShowFlag);
+                        lblMainSymbol.Content = CEMUnit.GetSymbol(mainData.ShowFlag);
                         break;
                 }
                 // With one reading both secondary rows are cleared, with two the first row is
@@ -350,10 +350,10 @@ namespace DormeZa
                     case 1:
                         lblSupValue.Content = "";
                         lblSupUnit.Content = "";
-                        lblSupSybol.Content = "";
+                        lblSupSymbol.Content = "";
                         lblSupValue2.Content = "";
                         lblSupUnit2.Content = "";
-                        lblSupSybol2.Content = "";
+                        lblSupSymbol2.Content = "";
                         break;
                     case 2:
                         DetailData subData = meterData.Data[1];
@@ -361,10 +361,10 @@ namespace DormeZa
                         lblSupUnit.Content = CEMUnit.GetUnit(subData.Unit);
                         // In the two-reading case the symbol is always shown as text. Secondary
                         // symbols are mapped to images only in the three-reading case.
-                        lblSupSybol.Content = CEMUnit.GetSymbol(subData.ShowFlag);
+                        lblSupSymbol.Content = CEMUnit.GetSymbol(subData.ShowFlag);
                         lblSupValue2.Content = "";
                         lblSupUnit2.Content = "";
-                        lblSupSybol2.Content = "";
+                        lblSupSymbol2.Content = "";
                         break;
                     case 3:
                         DetailData subData1 = meterData.Data[1];
@@ -373,22 +373,22 @@ namespace DormeZa
                         switch (CEMUnit.GetSymbol(subData1.ShowFlag))
                         {
                             case "Diode":
-                                lblSupSybol.Content = new Image { Source = DiodeImg.Source };
+                                lblSupSymbol.Content = new Image { Source = DiodeImg.Source };
                                 break;
                             case "Break":
-                                lblSupSybol.Content = new Image { Source = BreakImg.Source };
+                                lblSupSymbol.Content = new Image { Source = BreakImg.Source };
                                 break;
                             case "G":
-                                lblSupSybol.Content = new Image { Source = FlexibleImg.Source };
+                                lblSupSymbol.Content = new Image { Source = FlexibleImg.Source };
                                 break;
                             case "H":
-                                lblSupSybol.Content = new Image { Source = HighImg.Source };
+                                lblSupSymbol.Content = new Image { Source = HighImg.Source };
                                 break;
                             case "L":
-                                lblSupSybol.Content = new Image { Source = ClampImg.Source };
+                                lblSupSymbol.Content = new Image { Source = ClampImg.Source };
                                 break;
                             default:
-                                lblSupSybol.Content = CEMUnit.GetSymbol(subData1.ShowFlag);
+                                lblSupSymbol.Content = CEMUnit.GetSymbol(subData1.ShowFlag);
                                 break;
                         }
                         DetailData subData2 = meterData.Data[2];
@@ -397,22 +397,22 @@ namespace DormeZa
                         switch (CEMUnit.GetSymbol(subData2.ShowFlag))
                         {
                             case "Diode":
-                                lblSupSybol2.Content = new Image { Source = DiodeImg.Source };
+                                lblSupSymbol2.Content = new Image { Source = DiodeImg.Source };
                                 break;
                             case "Break":
-                                lblSupSybol2.Content = new Image { Source = BreakImg.Source };
+                                lblSupSymbol2.Content = new Image { Source = BreakImg.Source };
                                 break;
                             case "G":
-                                lblSupSybol2.Content = new Image { Source = FlexibleImg.Source };
+                                lblSupSymbol2.Content = new Image { Source = FlexibleImg.Source };
                                 break;
                             case "H":
-                                lblSupSybol2.Content = new Image { Source = HighImg.Source };
+                                lblSupSymbol2.Content = new Image { Source = HighImg.Source };
                                 break;
                             case "L":
-                                lblSupSybol2.Content = new Image { Source = ClampImg.Source };
+                                lblSupSymbol2.Content = new Image { Source = ClampImg.Source };
                                 break;
                             default:
-                                lblSupSybol2.Content = CEMUnit.GetSymbol(subData2.ShowFlag);
+                                lblSupSymbol2.Content = CEMUnit.GetSymbol(subData2.ShowFlag);
                                 break;
                         }
                         break;

@@ -90,10 +90,10 @@ namespace DormeZa{
 
         public Boolean IsMeterData = false;
 
-        public Boolean irBaseFalg = false;
-        public Boolean irHighFalg = false;
-        public Boolean irLowFalg = false;
-        public Boolean irRealFalg = false;
+        public Boolean irBaseFlag = false;
+        public Boolean irHighFlag = false;
+        public Boolean irLowFlag = false;
+        public Boolean irRealFlag = false;
 
         public byte[] ImageData = null;
 
@@ -317,15 +317,15 @@ namespace DormeZa{
                             }   
                             else
                             {
-                                Boolean[] err = new Boolean[]{irBaseFalg,irHighFalg,irLowFalg,irRealFalg};
+                                Boolean[] err = new Boolean[]{irBaseFlag,irHighFlag,irLowFlag,irRealFlag};
 
                                 byte[] binfo = Common.StructureToByteArray(irBaseInfo);
                                 byte[] high_Biaoding_t = Common.StructureToByteArray(irHigh_Biaoding_t);
                                 byte[] low_Biaoding_t = Common.StructureToByteArray(irLow_Biaoding_t);
                                 byte[] irRealtimeInfob = Common.StructureToByteArray(irRealtimeInfoBase);
 
-                                err = new Boolean[]{irBaseFalg,irHighFalg,irLowFalg,irRealFalg};
-                                if (irBaseFalg && irHighFalg && irLowFalg && irRealFalg)
+                                err = new Boolean[]{irBaseFlag,irHighFlag,irLowFlag,irRealFlag};
+                                if (irBaseFlag && irHighFlag && irLowFlag && irRealFlag)
                                 {
                                     BLEIR.initInfo(binfo, high_Biaoding_t, high_Biaoding_t.Length, low_Biaoding_t, low_Biaoding_t.Length);
 
@@ -344,14 +344,14 @@ namespace DormeZa{
                                         re = true;
                                         Debug.WriteLine("图片保存成功！");
                                         //图片加载
-                                        IRPictureBoxLibrary picelib = new IRPictureBoxLibrary();
-                                        picelib.Width=600;
-                                        picelib.Height=600;
-                                        picelib.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
-                                        picelib.OpenImage(fileName);
-                                        picelib.SaveImage();
-                                        picelib.CloseImage();
-                                        picelib.Dispose();
+                                        IRPictureBoxLibrary irPictureBox = new IRPictureBoxLibrary();
+                                        irPictureBox.Width=600;
+                                        irPictureBox.Height=600;
+                                        irPictureBox.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
+                                        irPictureBox.OpenImage(fileName);
+                                        irPictureBox.SaveImage();
+                                        irPictureBox.CloseImage();
+                                        irPictureBox.Dispose();
                                         if (irImage != null)
                                         {
                                             irImage(fileName);
@@ -427,15 +427,15 @@ namespace DormeZa{
                             else
                             {
 
-                                Boolean[] err = new Boolean[] { irBaseFalg, irHighFalg, irLowFalg, irRealFalg };
+                                Boolean[] err = new Boolean[] { irBaseFlag, irHighFlag, irLowFlag, irRealFlag };
 
                                 byte[] binfo = Common.StructureToByteArray(irBaseInfo);
                                 byte[] high_Biaoding_t = Common.StructureToByteArray(irHigh_Biaoding_t);
                                 byte[] low_Biaoding_t = Common.StructureToByteArray(irLow_Biaoding_t);
                                 byte[] irRealtimeInfob = Common.StructureToByteArray(irRealtimeInfoBase);
 
-                                err = new Boolean[] { irBaseFalg, irHighFalg, irLowFalg, irRealFalg };
-                                if (irBaseFalg && irHighFalg && irLowFalg && irRealFalg)
+                                err = new Boolean[] { irBaseFlag, irHighFlag, irLowFlag, irRealFlag };
+                                if (irBaseFlag && irHighFlag && irLowFlag && irRealFlag)
                                 {
                                     //进行压缩红外图解压缩
                                     ushort[] data1 = null;
@@ -463,14 +463,14 @@ namespace DormeZa{
                                         }
                                         re = true;
                                         //图片加载
-                                        IRPictureBoxLibrary picelib = new IRPictureBoxLibrary();
-                                        picelib.Width = 600;
-                                        picelib.Height = 600;
-                                        picelib.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
-                                        picelib.OpenImage(fileName);
-                                        picelib.SaveImage();
-                                        picelib.CloseImage();
-                                        picelib.Dispose();
+                                        IRPictureBoxLibrary irPictureBox = new IRPictureBoxLibrary();
+                                        irPictureBox.Width = 600;
+                                        irPictureBox.Height = 600;
+                                        irPictureBox.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
+                                        irPictureBox.OpenImage(fileName);
+                                        irPictureBox.SaveImage();
+                                        irPictureBox.CloseImage();
+                                        irPictureBox.Dispose();
                                         if (irImage != null)
                                         {
                                             irImage(fileName);
@@ -496,8 +496,7 @@ namespace DormeZa{
                         }
                         break;
                     case ParserStateEnum.packet_IrBaseInfo_t:
-                        int tempregcount = 0;
-                        tempregcount = dataLen;
+                        int tempregcount = dataLen;
                         if (_dataBuffer.Count > (tempregcount))
                         {
                             byte[] temp = new byte[tempregcount];
@@ -512,7 +511,7 @@ namespace DormeZa{
                                 Debug.WriteLine("------------------接收红外基本信息表 成功！---------------------------");
                                 irBaseInfo = (IRDataStruct.IrBaseInfo_t)ob;
                                 re = true;
-                                irBaseFalg = true;
+                                irBaseFlag = true;
                                 IsMeterData = false;
                                 ParserState = ParserStateEnum.packet_Start;
                             }
@@ -523,8 +522,7 @@ namespace DormeZa{
                         }
                         break;
                     case ParserStateEnum.packet_High_Biaoding_t:
-                        int tempcount0 = 0;
-                        tempcount0 = dataLen;
+                        int tempcount0 = dataLen;
                         if (_dataBuffer.Count > (tempcount0))
                         {
                             byte[] temp = new byte[tempcount0];
@@ -539,7 +537,7 @@ namespace DormeZa{
                                 irHigh_Biaoding_t = (IRDataStruct.High_Biaoding_t)ob;
                                 re = true;
                                 IsMeterData = false;
-                                irHighFalg = true;
+                                irHighFlag = true;
                                 Debug.WriteLine("-------------接收高标定数据成功！-------------------------------");
                                 ParserState = ParserStateEnum.packet_Start;
                             }
@@ -550,8 +548,7 @@ namespace DormeZa{
                         }
                         break;
                     case ParserStateEnum.packet_Low_Biaoding_t:
-                        int tempcount1 = 0;
-                        tempcount1 = dataLen;
+                        int tempcount1 = dataLen;
                         if (_dataBuffer.Count > (tempcount1))
                         {
                             byte[] temp = new byte[tempcount1];
@@ -565,7 +562,7 @@ namespace DormeZa{
                             {
                                 irLow_Biaoding_t = (IRDataStruct.Low_Biaoding_t)ob;
                                 re = true;
-                                irLowFalg = true;
+                                irLowFlag = true;
                                 IsMeterData = false;
                                 Debug.WriteLine("-------------接收低标定数据成功！-------------------------------");
                                 ParserState = ParserStateEnum.packet_Start;
@@ -577,8 +574,7 @@ namespace DormeZa{
                         }
                         break;
                     case ParserStateEnum.packet_IrRealtimeInfoBase:
-                        int tempcount2 = 0;
-                        tempcount2 = dataLen;
+                        int tempcount2 = dataLen;
                         if (_dataBuffer.Count > (tempcount2))
                         {
                             byte[] temp = new byte[tempcount2];
@@ -592,7 +588,7 @@ namespace DormeZa{
                             {
                                 irRealtimeInfoBase = (IRDataStruct.IrRealtimeInfoBase)ob;
                                 re = true;
-                                irRealFalg = true;
+                                irRealFlag = true;
                                 IsMeterData = false;
                                 Debug.WriteLine("------------------接收红外算温数据 成功！---------------------------");
                                 ParserState = ParserStateEnum.packet_Start;
@@ -635,7 +631,7 @@ namespace DormeZa{
             {
                 for (int i = 0; i < dstWidth; i++)
                 {
-                    dstData[j * dstWidth + i] = (ushort)((dstData[(j - 1) * dstWidth + i]));
+                    dstData[j * dstWidth + i] = dstData[(j - 1) * dstWidth + i];
                 }
             }
         }
@@ -651,8 +647,8 @@ namespace DormeZa{
             int dstWidth = 80;
             int dstHeight = 80;
 
-            double xScale = (double)srcWidth / (double)dstWidth;
-            double yScale = (double)srcHeight / (double)dstHeight;
+            double xScale = (double)srcWidth / dstWidth;
+            double yScale = (double)srcHeight / dstHeight;
             ushort[] src = srcData;
             ushort[] dst = dstData;
             int dstPtr = 0;
@@ -672,13 +668,13 @@ namespace DormeZa{
 
                     for (int cc = -1; cc <= 2; ++cc)
                     {
-                        double wy = BiCubicInterpolator(fy - (double)cc);
+                        double wy = BiCubicInterpolator(fy - cc);
                         int r = intRow + cc;
                         if (r < 0) r = 0;
                         if (r > r0) r = r0;
                         for (int rr = -1; rr <= 2; ++rr)
                         {
-                            double w = wy * BiCubicInterpolator((double)rr - fx);
+                            double w = wy * BiCubicInterpolator(rr - fx);
                             int c = intCol + rr;
                             if (c < 0) c = 0;
                             if (c > c0) c = c0;
@@ -730,8 +726,7 @@ namespace DormeZa{
             bytedata = new byte[ushortdata.Length * 2];
             for (Int32 iIndex = 0; iIndex < ushortdata.Length; iIndex++)
             {
-                byte[] b = new byte[2];
-                b = BitConverter.GetBytes(ushortdata[iIndex]);
+                byte[] b = BitConverter.GetBytes(ushortdata[iIndex]);
                 bytedata[iIndex * 2] = b[1];
                 bytedata[iIndex * 2 + 1] = b[0];
             }
