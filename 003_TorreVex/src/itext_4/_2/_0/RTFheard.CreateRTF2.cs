@@ -49,7 +49,7 @@ namespace itext_4._2._0
                 string header2 = "";
                 string temBar = "";
                 string userbar = "";
-                string EquipemntInfo = "";
+                string EquipmentInfo = "";
                 if (Templates.Logo != null)
                 {
                     System.Drawing.Image image = Templates.Logo;
@@ -74,11 +74,11 @@ namespace itext_4._2._0
                 userbar = @"CusName:{0};CusCity:{1};CusAddress:{2};CusEmail:{3};CusFax:{4};CusTel:{5}";
                 userbar = string.Format(userbar, Templates.CusName, Templates.CusCity, Templates.CusAddress, Templates.CusEMial,
                     Templates.CusFax, Templates.CusTel);
-                EquipemntInfo = @"Manufacturer:{0};Model:{1};SerialNum:{2}";
-                EquipemntInfo = string.Format(EquipemntInfo, Templates.Manufacturer, Templates.Model, Templates.SerialNum);
+                EquipmentInfo = @"Manufacturer:{0};Model:{1};SerialNum:{2}";
+                EquipmentInfo = string.Format(EquipmentInfo, Templates.Manufacturer, Templates.Model, Templates.SerialNum);
 
                 subject = @"Type:{0};Title:{1};Font:{2};Logo:{3};{4};{5};{6};{7}";
-                subject = string.Format(subject, Templates.type, Templates.ProjectName, Templates.fontName, header2, temBar, userbar, EquipemntInfo, imageStr);
+                subject = string.Format(subject, Templates.type, Templates.ProjectName, Templates.fontName, header2, temBar, userbar, EquipmentInfo, imageStr);
                 subject = "<" + System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(subject)) + ">";
                 document.AddSubject(subject);
                 frmRMA.pro.Invoke(new Action(
