@@ -903,10 +903,7 @@ namespace TorreVex
                                     if (logo != "")
                                     {
                                         byte[] tmpBuffer = Convert.FromBase64String(logo);
-                                        using (MemoryStream imgStream = new MemoryStream(tmpBuffer))
-                                        {
-                                            Templates.Logo = new Bitmap(System.Drawing.Image.FromStream(imgStream));
-                                        }
+                                        Templates.Logo = Templates.BytesToImage(tmpBuffer);
                                     }
                                     //是报告打开,报告详细数据
                                     string data2 = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(t[t.Length - 1]));
@@ -1072,10 +1069,7 @@ namespace TorreVex
                                     if (logo2 != "")
                                     {
                                         byte[] tmpBuffer = Convert.FromBase64String(logo2);
-                                        using (MemoryStream imgStream = new MemoryStream(tmpBuffer))
-                                        {
-                                            Templates.Logo = new Bitmap(System.Drawing.Image.FromStream(imgStream));
-                                        }
+                                        Templates.Logo = Templates.BytesToImage(tmpBuffer);
                                     }
                                     //是报告打开,报告详细数据
                                     string data4 = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(t[t.Length - 1]));
@@ -1103,10 +1097,7 @@ namespace TorreVex
                                     if (logo3 != "")
                                     {
                                         byte[] tmpBuffer = Convert.FromBase64String(logo3);
-                                        using (MemoryStream imgStream = new MemoryStream(tmpBuffer))
-                                        {
-                                            Templates.Logo = new Bitmap(System.Drawing.Image.FromStream(imgStream));
-                                        }
+                                        Templates.Logo = Templates.BytesToImage(tmpBuffer);
                                     }
                                     //是报告打开,报告详细数据
                                     string data5 = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(t[t.Length - 1]));
